@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityGameFramework.Extension;
+using UnityEngine.Scripting;
+using Renderers;
+using UnityGameFramework.Runtime;
+using GameFramework.Event;
+using DG.Tweening;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using GameFramework;
+
+namespace StarForce
+{
+    public class ActiveAccountPage : UGuiFormPage<ActiveAccountPage, ActiveAccountPageModel>
+    {
+        /// <summary>
+        /// Set only when the page is opened with an ActiveAccountMessage. Opening with a plain
+        /// string name leaves it unchanged.
+        /// </summary>
+        private string out_trade_no;
+        protected override void OnInit(object userData)
+        {
+            base.OnInit(userData);
+        }
+        protected override void OnOpen(object userData)
+        {
+            base.OnOpen(userData);
+
+            if (userData != null)
+            {
+                // A string carries only the name. Any other non-null userData must be an
+                // ActiveAccountMessage, or the cast below throws InvalidCastException.
+                if (userData is string name)
+                {
+                    Model.Name = name;
+                }
+                else
+                {
+                    ActiveAccountMessage message = (ActiveAccountMessage)userData;
+                    Model.Name = message.Name;
+                    out_trade_no = message.out_trade_no;
+                }
+
+                Model.Type = 2;
+            }
+            GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
+
+
+        }
+        protected override void OnClose(bool isShutdown, object userData)
+        {
+            base.OnClose(isShutdown, userData);
+            GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
+        }
+        private void OnWebRequestSuccess(object sender, GameEventArgs e)
+        {
+            WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
+            if (ne.UserData.ToString() == "entAuth")
+            {
+                JObject json_data1 = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)json_data1["code"] == 200)
+                {
+                    // On success the page closes and then shows the tip.
+                    Close();
+                    UIExtension.OpenTipPage(GameEntry.UI, "成功", TipType.Success);
+                }
+                else
+                {
+                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Success);
+                }
+            }
+        }
+        public void Send()
+        {
+            Dictionary<string, object> dic = new Dictionary<string, object>();
+            // Sends the amount in cents as a double, so "12.5" is sent as 1250. double.Parse
+            // throws on empty or non-numeric input.
+            dic.Add("amount", double.Parse(Model.Amount)*100);
+            dic.Add("out_trade_no", out_trade_no);
+            WebUtility.Post(dic, "entAuth");
+        }
+    }
+}

@@ -1,0 +1,89 @@
+using GameFramework.Event;
+using Newtonsoft.Json.Linq;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityGameFramework.Runtime;
+
+namespace StarForce
+{
+    public class DocComponent : GameFrameworkComponent
+    {
+        private Dictionary<string, string> m_Txtdata;
+        private byte[] m_SignName;
+        private byte[] m_Rootdle;
+        private Vector3 m_Pos;
+        public Vector3 Pos { get { return m_Pos; } }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            m_Pos = Camera.main.transform.position;
+        }
+
+        /// <summary>
+        /// Runs in two steps: "GetOssHand" returns a code, the code picks the signature image URL,
+        /// and the "OssHandImg" reply holds the image bytes that go into the document.
+        /// </summary>
+        private void OnWebRequest(object sender, GameEventArgs e)
+        {
+            WebRequestSuccessEventArgs ne = e as WebRequestSuccessEventArgs;
+            if (ne == null)
+            {
+                return;
+            }
+
+            if (ne.UserData.ToString() == "OssHandImg")
+            {
+                DocUtility.ReadDoc(m_Txtdata, m_SignName, ne.GetWebResponseBytes());
+                // Unsubscribes after the image arrives, so each ReadDoc call without Rootdle
+                // handles exactly one signature download.
+                GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequest);
+            }
+
+            if (ne.UserData.ToString() == "GetOssHand")
+            {
+                JObject json = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
+                if ((int)json["code"] == 200)
+                {
+
+                    GameEntry.WebRequest.AddWebRequest("http://hand-images.example/image/img/img/" + json["data"]["code"].ToString() + ".png", "OssHandImg");
+                }
+            }
+
+        }
+
+
+        public void ReadDoc(Dictionary<string, string> Txtdata, byte[] SignName,byte[] Rootdle = null)
+        {
+            m_Txtdata = Txtdata;
+            m_SignName = SignName;
+            m_Rootdle = Rootdle;
+            // With no image supplied, the signature image is fetched from the server first; with
+            // one, the company document is filled right away.
+            if (Rootdle == null)
+            {
+                GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, OnWebRequest);
+                WebUtility.Post(null, "GetOssHand", false);
+            }
+            else
+            {
+                DocUtility.ReadDocCompany(m_Txtdata, m_SignName, Rootdle);
+            }
+        }
+
+
+        /// <summary>
+        /// strStart and strEnd are inserted into the pattern as regex text, not escaped; the lazy
+        /// group returns the shortest text after the last strStart match, or "" if no match.
+        /// </summary>
+        public string GetValueAnd(string strStart, string strEnd, string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return "";
+            return new Regex("^.*" + strStart + "(?<content>.+?)" + strEnd + ".*$", RegexOptions.Singleline).Match(text).Groups["content"].Value;
+        }
+
+
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using GameFramework.Event;
+using UnityGameFramework.Runtime;
+using GameFramework;
+
+namespace StarForce
+{
+	public class MainPageModel : UGuiFormModel<MainPage, MainPageModel>
+	{
+		public Property<int> TypeProperty
+		{
+			get { return _privateTypeProperty; }
+		}
+		public int Type
+		{
+			get { return _privateTypeProperty.GetValue(); }
+			set { _privateTypeProperty.SetValue(value); }
+		}
+		private readonly Property<int> _privateTypeProperty = new Property<int>();
+		public void Merchant()
+		{
+			Type = 1;
+		}
+		public void ServiceProvider()
+		{
+			Type = 2;
+		}
+
+		public void UserHome()
+		{
+			Type = 3;
+		}
+	}
+}

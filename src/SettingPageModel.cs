@@ -1,0 +1,24 @@
+using CatJson;
+using UnityEngine;
+using UnityEngine.UI;
+using UGuiForm;
+using UnityEngine.Networking;
+using GameFramework.Http;
+using UnityGameFramework.Runtime;
+namespace StarForce
+{
+    /// <summary>
+    /// Forwards the settings page buttons to the page.
+    /// </summary>
+    public class SettingPageModel : UGuiFormModel<SettingPage,SettingPageModel>
+    {
+        public void OpenAgreePage()
+        {
+            Page.OpenAgreePage();
+        }
+        public void OpenCancelAccount()
+        {
+            Page.OpenCancelAccount();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+namespace StarForce
+{
+    [RequireComponent(typeof(RectTransform))]
+    [DisallowMultipleComponent]
+    public class UGUIPositionBinding : VectorBinding
+    {
+        [SerializeField]
+        [InspectorReadOnly]
+        private RectTransform m_RectTransform;
+
+        /// <summary>
+        /// Sets world-space position, not anchoredPosition, so the value must be in world
+        /// coordinates.
+        /// </summary>
+        protected override void ApplyNewValue(Vector3 newValue)
+        {
+            this.m_RectTransform.position = newValue;
+        }
+
+        protected override void OnEditorValue()
+        {
+            if (this.m_RectTransform == null)
+            {
+                this.m_RectTransform = base.GetComponent<RectTransform>();
+            }
+        }
+    }
+}

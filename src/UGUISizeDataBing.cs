@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+namespace StarForce
+{
+    [RequireComponent(typeof(RectTransform))]
+    [DisallowMultipleComponent]
+    public class UGUISizeDataBing : VectorBinding
+    {
+        [SerializeField]
+        [InspectorReadOnly]
+        private RectTransform m_RectTransform;
+
+        protected override void ApplyNewValue(Vector3 newValue)
+        {
+            // Only x is used, as the width; height is kept and z ignored. sizeDelta equals the
+            // width only when the horizontal anchors coincide.
+            this.m_RectTransform.sizeDelta = new Vector2(newValue.x, this.m_RectTransform.sizeDelta.y);
+        }
+
+        protected override void OnEditorValue()
+        {
+            if (this.m_RectTransform == null)
+            {
+                this.m_RectTransform = base.GetComponent<RectTransform>();
+            }
+        }
+    }
+}

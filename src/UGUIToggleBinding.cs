@@ -1,0 +1,52 @@
+using UnityEngine;
+using UnityEngine.UI;
+namespace StarForce
+{
+    [RequireComponent(typeof(Toggle))]
+    [DisallowMultipleComponent]
+    public class UGUIToggleBinding : BooleanBinding
+    {
+        [SerializeField]
+        [InspectorReadOnly]
+        private Toggle m_Toggle;
+        public Toggle Toggle
+        {
+            get
+            {
+                return m_Toggle;
+            }
+            set
+            {
+                m_Toggle = value;
+            }
+        }
+
+        protected override bool Bind()
+        {
+            // The listener must be added before base.Bind runs. User changes to the toggle go back
+            // through ApplyInputValue. Unbind removes the same method.
+            this.m_Toggle.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<bool>(this.ApplyInputValue));
+            return base.Bind();
+        }
+
+        protected override void Unbind()
+        {
+            // The listener stays attached until after base.Unbind runs.
+            base.Unbind();
+            this.m_Toggle.onValueChanged.RemoveListener(new UnityEngine.Events.UnityAction<bool>(this.ApplyInputValue));
+        }
+
+        protected override void ApplyNewValue(bool newValue)
+        {
+            this.m_Toggle.isOn = newValue;
+        }
+
+        protected override void OnEditorValue()
+        {
+            if (this.m_Toggle == null)
+            {
+                this.m_Toggle = base.GetComponent<Toggle>();
+            }
+        }
+    }
+}

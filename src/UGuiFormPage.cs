@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityGameFramework.Runtime;
+
+namespace StarForce
+{
+    /// <summary>
+    /// 界面。
+    /// </summary>
+    /// <typeparam name="T1">界面类型</typeparam>
+    /// <typeparam name="T2">Model类型</typeparam>
+    public abstract class UGuiFormPage<T1, T2> : UGuiFormPage where T1 : UGuiFormPage<T1, T2>
+        where T2 : UGuiFormModel<T1, T2>, new()
+    {
+        private T2 m_Model;
+
+        public T2 Model => m_Model;
+
+        /// <summary>
+        /// Creates the model and binds it as the view context in Awake, so Model is ready before
+        /// the page's other methods run.
+        /// </summary>
+        private void Awake()
+        {
+            m_Model = new T2();
+            m_Model.SetUGuiFormPage((T1)this);
+            Context = m_Model;
+            ModelView.SetContext(Context);
+        }
+    }
+}
