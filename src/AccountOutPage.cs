@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityGameFramework.Extension;
 using UnityEngine.Scripting;
-using Renderers;
 using UnityGameFramework.Runtime;
 using GameFramework.Event;
 using DG.Tweening;

@@ -3,7 +3,7 @@ using System.Linq;
 using DG.Tweening;
 using GameFramework.Event;
 using GameFramework.Resource;
-using GameFramework.Utility;
+using static GameFramework.Utility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;

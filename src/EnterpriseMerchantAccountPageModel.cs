@@ -2,7 +2,6 @@ using UnityEngine;
 using GameFramework;
 using UnityEngine.UI;
 using UnityGameFramework.Runtime;
-using RennoliaEngine;
 using DG.Tweening;
 using System;
 using Newtonsoft.Json;

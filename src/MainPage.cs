@@ -9,6 +9,16 @@ namespace StarForce
     /// </summary>
     public class MainPage : UGuiFormPage<MainPage, MainPageModel>
     {
+        /// <summary>
+        /// The sections, as MainPageModel's Type numbers them.
+        /// </summary>
+        public enum Type
+        {
+            MerchantPage = 1,
+            ServiceProviderPage = 2,
+            UserCenterPage = 3,
+        }
+
         private int? m_PageId;
         protected override void OnInit(object userData)
         {

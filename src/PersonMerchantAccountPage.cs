@@ -12,7 +12,6 @@ using UnityEngine.UI;
 using UnityGameFramework.Runtime;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using zxingMgr;
 
 namespace StarForce
 {

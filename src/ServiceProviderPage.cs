@@ -1,16 +1,13 @@
 using GameFramework.Localization;
 using System;
-using UGuiForm;
 using UnityEngine;
 using UnityGameFramework.Runtime;
-using CatJson;
 using UnityEngine.Events;
 using GameFramework.Resource;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using GameFramework.Network;
 using ICSharpCode.SharpZipLib.Zip;
-using QRCode;
 using Aliyun.OSS;
 using GameFramework.Cryptography;
 using UnityEngine.Networking;

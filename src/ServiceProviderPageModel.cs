@@ -1,14 +1,11 @@
 using GameFramework.Localization;
-using UGuiForm;
 using UnityEngine;
 using UnityGameFramework.Runtime;
-using CatJson;
 using UnityEngine.Events;
 using GameFramework.Resource;
 using UnityEngine.UI;
 using GameFramework.Network;
 using ICSharpCode.SharpZipLib.Zip;
-using QRCode;
 using Aliyun.OSS;
 using GameFramework.Cryptography;
 using UnityEngine.Networking;

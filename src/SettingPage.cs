@@ -1,9 +1,7 @@
 using GameFramework.Localization;
-using UGuiForm;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using CatJson;
 using GameFramework.Resource;
 namespace StarForce
 {

@@ -1,7 +1,5 @@
-using CatJson;
 using UnityEngine;
 using UnityEngine.UI;
-using UGuiForm;
 using UnityEngine.Networking;
 using GameFramework.Http;
 using UnityGameFramework.Runtime;

@@ -1,7 +1,4 @@
-using CatJson;
 using LitJson;
-using QRCode;
-using UGuiForm;
 using UnityEngine;
 using UnityEngine.UI;
 namespace StarForce

@@ -1,8 +1,5 @@
-using CatJson;
 using LitJson;
-using QRCode;
 using System;
-using UGuiForm;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

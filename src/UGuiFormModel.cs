@@ -3,6 +3,13 @@ using UnityGameFramework.Runtime;
 namespace StarForce
 {
     /// <summary>
+    /// The non-generic base of every page model: a data context.
+    /// </summary>
+    public abstract class UGuiFormModel : Context
+    {
+    }
+
+    /// <summary>
     /// The base type for every page model. It holds a reference to its page, which the page sets in
     /// Awake.
     /// </summary>

@@ -4,6 +4,33 @@ using UnityGameFramework.Runtime;
 namespace StarForce
 {
     /// <summary>
+    /// A UI form whose view binds to its Context through the ModelView on the form.
+    /// </summary>
+    public abstract class UGuiFormPage : UIFormLogic
+    {
+        private ModelView m_ModelView;
+
+        public Context Context { get; set; }
+
+        public ModelView ModelView
+        {
+            get
+            {
+                if (m_ModelView == null)
+                {
+                    m_ModelView = GetComponent<ModelView>() ?? gameObject.AddComponent<ModelView>();
+                }
+                return m_ModelView;
+            }
+        }
+
+        public void Close()
+        {
+            GameEntry.UI.CloseUIForm(this);
+        }
+    }
+
+    /// <summary>
     /// 界面。
     /// </summary>
     /// <typeparam name="T1">界面类型</typeparam>

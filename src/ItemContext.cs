@@ -1,0 +1,26 @@
+using System;
+using GameFramework;
+
+namespace StarForce
+{
+    /// <summary>
+    /// A list row's context. Pressing the row raises OnItemClick with the row.
+    /// </summary>
+    public class ItemContext : Context, IReference
+    {
+        public event Action<ItemContext> OnItemClick;
+
+        public int Index { get; set; }
+
+        public void Click()
+        {
+            OnItemClick?.Invoke(this);
+        }
+
+        public virtual void Clear()
+        {
+            OnItemClick = null;
+            Index = 0;
+        }
+    }
+}

@@ -1,0 +1,93 @@
+// Stand-in for UGF prefab loading (UnityGameFramework.Runtime): builds a form or entity object from its logic class.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UnityGameFramework.Runtime
+{
+    internal static class AssetLoader
+    {
+        private static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
+
+        // The non-abstract subclass of baseType named after the asset's file name, in any loaded assembly.
+        internal static Type FindLogicType(string assetName, Type baseType)
+        {
+            string name = Path.GetFileNameWithoutExtension(assetName ?? string.Empty);
+            string key = baseType.FullName + "/" + name;
+            if (s_Types.TryGetValue(key, out Type found) && found != null)
+            {
+                return found;
+            }
+
+            found = AllTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract && !t.ContainsGenericParameters && baseType.IsAssignableFrom(t));
+            s_Types[key] = found;
+            return found;
+        }
+
+        internal static IEnumerable<Type> AllTypes()
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types.Where(t => t != null).ToArray();
+                }
+
+                foreach (Type type in types)
+                {
+                    yield return type;
+                }
+            }
+        }
+
+        // An inactive object under parent carrying a blank Image (background art) and the logic; each
+        // null [SerializeField] Component field gets a child object named after it. Awake runs on activation.
+        internal static Component Create(string name, Type logicType, Transform parent)
+        {
+            GameObject root = new GameObject(name);
+            root.SetActive(false);
+            root.transform.SetParent(parent, false);
+            root.AddComponent<Image>();
+            Component logic = root.AddComponent(logicType);
+            for (Type type = logicType; type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type fieldType = field.FieldType;
+                    if (!field.IsDefined(typeof(SerializeField), true) || !typeof(Component).IsAssignableFrom(fieldType)
+                        || (fieldType.IsAbstract && !typeof(Transform).IsAssignableFrom(fieldType))
+                        || (field.GetValue(logic) as UnityEngine.Object) != null)
+                    {
+                        continue;
+                    }
+
+                    GameObject child = new GameObject(field.Name);
+                    child.transform.SetParent(root.transform, false);
+                    if (typeof(Transform).IsAssignableFrom(fieldType))
+                    {
+                        // Every object already has its (Rect)Transform.
+                        if (fieldType.IsInstanceOfType(child.transform))
+                        {
+                            field.SetValue(logic, child.transform);
+                        }
+                    }
+                    else
+                    {
+                        field.SetValue(logic, child.AddComponent(fieldType));
+                    }
+                }
+            }
+
+            return logic;
+        }
+    }
+}
