@@ -29,6 +29,7 @@ namespace StarForce.Player
             else
             {
                 server = Launcher.StartServer();
+                Console.WriteLine("Server stand-in at " + server.Url + ", MQTT broker at 127.0.0.1:" + server.MqttPort);
             }
             Launcher.BuildScene();
             BlockingCollection<string> input = new BlockingCollection<string>();
@@ -45,7 +46,7 @@ namespace StarForce.Player
             while (!input.IsCompleted)
             {
                 Launcher.Run(Launcher.FrameSeconds, true, PrintNewTips);
-                while (input.TryTake(out string line))
+                if (input.TryTake(out string line))
                 {
                     if (!Execute(line.Trim()))
                     {

@@ -19,6 +19,49 @@ namespace StarForce.Tests
     public static class App
     {
         private static StandInServer s_Server;
+        private static readonly StringWriter s_Printed = new StringWriter();
+
+        static App()
+        {
+            TextWriter console = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(new Tee(console, s_Printed)));
+        }
+
+        private sealed class Tee : TextWriter
+        {
+            private readonly TextWriter m_First, m_Second;
+
+            public Tee(TextWriter first, TextWriter second)
+            {
+                m_First = first;
+                m_Second = second;
+            }
+
+            public override System.Text.Encoding Encoding
+            {
+                get { return m_First.Encoding; }
+            }
+
+            public override void Write(char value)
+            {
+                m_First.Write(value);
+                m_Second.Write(value);
+            }
+        }
+
+        public static void ClearPrinted()
+        {
+            s_Printed.GetStringBuilder().Clear();
+        }
+
+        /// <summary>
+        /// The last value that a printed line matching the pattern shows in its group 1, as a person reads it off the console.
+        /// </summary>
+        public static string LastPrinted(string pattern)
+        {
+            System.Text.RegularExpressions.MatchCollection matches = System.Text.RegularExpressions.Regex.Matches(s_Printed.ToString(), pattern);
+            return matches.Count == 0 ? null : matches[matches.Count - 1].Groups[1].Value;
+        }
 
         public static StandInServer Server
         {
@@ -47,14 +90,24 @@ namespace StarForce.Tests
         }
 
         /// <summary>
+        /// Lets that much real time pass, as the player's wait does.
+        /// </summary>
+        public static void Wait(float seconds)
+        {
+            Launcher.Run(seconds, true);
+        }
+
+        /// <summary>
         /// Runs frames, letting real time pass for replies, until the condition holds.
         /// </summary>
         public static void RunUntil(Func<bool> condition, float timeoutSeconds = 10)
         {
             Stopwatch watch = Stopwatch.StartNew();
+            System.Collections.Generic.HashSet<string> seen = new System.Collections.Generic.HashSet<string>();
             while (!condition())
             {
-                Assert.True(watch.Elapsed.TotalSeconds < timeoutSeconds, "timed out");
+                seen.UnionWith(Tips);
+                Assert.True(watch.Elapsed.TotalSeconds < timeoutSeconds, "timed out; forms " + string.Join(", ", Pages.Select(page => page.Name)) + "; tips seen " + string.Join(", ", seen));
                 Frames(Launcher.FrameSeconds);
                 Thread.Sleep(2);
             }
