@@ -164,13 +164,23 @@ namespace StarForce.Player
             {
                 Console.WriteLine("dialog: " + dialog.Model.Title + " | " + dialog.Model.Content + " | [" + dialog.Model.LeftBtn + "] [" + dialog.Model.RightBtn + "]");
             }
-            foreach (UnityGameFramework.Runtime.Entity entity in GameEntry.Entity.GetAllLoadedEntities())
+            foreach (Tips tips in VisibleTips())
             {
-                if (entity.Logic is Tips tips && tips.Visible)
-                {
-                    Console.WriteLine("tip: " + tips.GetComponentInChildren<Text>().text);
-                }
+                Console.WriteLine("tip: " + TipText(tips));
             }
+        }
+
+        /// <summary>
+        /// The tips on screen.
+        /// </summary>
+        public static Tips[] VisibleTips()
+        {
+            return GameEntry.Entity.GetAllLoadedEntities().Select(entity => entity.Logic).OfType<Tips>().Where(tips => tips.Visible).ToArray();
+        }
+
+        public static string TipText(Tips tips)
+        {
+            return tips.GetComponentInChildren<Text>().text;
         }
 
         private static void PrintContext(Context context, string indent)
@@ -199,14 +209,15 @@ namespace StarForce.Player
         /// </summary>
         public static void PrintNewTips()
         {
-            foreach (UnityGameFramework.Runtime.Entity entity in GameEntry.Entity.GetAllLoadedEntities())
+            Tips[] visible = VisibleTips();
+            foreach (Tips tips in visible)
             {
-                if (entity.Logic is Tips tips && tips.Visible && s_ShownTips.Add(entity.GetInstanceID()))
+                if (s_ShownTips.Add(tips.GetInstanceID()))
                 {
-                    Console.WriteLine("tip: " + tips.GetComponentInChildren<Text>().text);
+                    Console.WriteLine("tip: " + TipText(tips));
                 }
             }
-            s_ShownTips.RemoveWhere(id => !GameEntry.Entity.GetAllLoadedEntities().Any(entity => entity.GetInstanceID() == id && entity.Logic.Visible));
+            s_ShownTips.RemoveWhere(id => !visible.Any(tips => tips.GetInstanceID() == id));
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Threading;
 using StarForce.Player;
 using StarForce.Server;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -125,11 +124,7 @@ namespace StarForce.Tests
 
         public static string[] Tips
         {
-            get
-            {
-                return GameEntry.Entity.GetAllLoadedEntities().Where(entity => entity.Logic is Tips && entity.Logic.Visible)
-                    .Select(entity => entity.Logic.GetComponentInChildren<Text>().text).ToArray();
-            }
+            get { return Player.Program.VisibleTips().Select(Player.Program.TipText).ToArray(); }
         }
     }
 }
