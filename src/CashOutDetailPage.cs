@@ -455,7 +455,7 @@ namespace StarForce
                 JObject jarray = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 if ((int)jarray["code"] == 200)
                 {
-                    System.DateTime datetime = TimeUtility.StampToDateTime(jarray["data"][0]["date"].ToString());
+                    System.DateTime datetime = DateUtility.StampToDateTime(jarray["data"][0]["date"].ToString());
                     Model.date = Utility.Text.Format("{0} {1}", datetime.ToString("yyyy-M-d"), datetime.ToString("HH:mm:ss"));
                     Model.bank_acct_no = Utility.Text.Format("{0}({1})", jarray["data"][0]["bank_name"].ToString(), jarray["data"][0]["bank_acct_no"].ToString());
                     string state = jarray["data"][0]["state"].ToString();

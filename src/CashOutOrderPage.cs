@@ -109,7 +109,7 @@ namespace StarForce
                                 jsonObj["data"][j]["bank_acct_no"]);
                             cashOutRecordItem.Money = Text.Format("￥{0:f2}",
                                 (float) jsonObj["data"][j]["amount"] / 100);
-                            DateTime dt = TimeUtility.StampToDateTime(jsonObj["data"][j]["date"].ToString());
+                            DateTime dt = DateUtility.StampToDateTime(jsonObj["data"][j]["date"].ToString());
                             cashOutRecordItem.Time = Text.Format("{0} {1}", dt.ToString("yyyy-M-d"),
                                 dt.ToString("HH:mm:ss"));
                             cashOutRecordItem.OutTradeNo = jsonObj["data"][j]["out_trade_no"].ToString();

@@ -66,7 +66,7 @@ namespace StarForce
                 switch (userData)
                 {
                     case MerchantMsg _:
-                        var item = userData as MerchantMsg;
+                        var item = (MerchantMsg)userData;
                         out_trade_no = item.out_trade_no;
                         dic.Add("out_trade_no", out_trade_no);
                         WebUtility.Post(dic, "selectMerchantAll", false);

@@ -22,6 +22,9 @@ namespace StarForce
         public static ImageComponent Image { get; private set; }
         public static AliOssUpLoad AliOssUp { get; private set; }
         public static BadWordComponent BadWord { get; private set; }
+        public static DocComponent Doc { get; private set; }
+        public static SweepQrCodeComponent SweepQrCodeComponent { get; private set; }
+        public static NotificationTest NotificationTest { get; private set; }
         public static UserInfoData UserInfoData { get; private set; }
 
         private void Awake()
@@ -37,6 +40,9 @@ namespace StarForce
             Image = GetComponent<ImageComponent>();
             AliOssUp = GetComponent<AliOssUpLoad>();
             BadWord = GetComponent<BadWordComponent>();
+            Doc = GetComponent<DocComponent>();
+            SweepQrCodeComponent = GetComponent<SweepQrCodeComponent>();
+            NotificationTest = GetComponent<NotificationTest>();
             UserInfoData = new UserInfoData();
             DataTable.CreateDataTable<DREntity>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DataTables", "Entity.txt")));
         }

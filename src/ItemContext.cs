@@ -1,12 +1,11 @@
 using System;
-using GameFramework;
 
 namespace StarForce
 {
     /// <summary>
     /// A list row's context. Pressing the row raises OnItemClick with the row.
     /// </summary>
-    public class ItemContext : Context, IReference
+    public class ItemContext : Context
     {
         public event Action<ItemContext> OnItemClick;
 
@@ -15,12 +14,6 @@ namespace StarForce
         public void Click()
         {
             OnItemClick?.Invoke(this);
-        }
-
-        public virtual void Clear()
-        {
-            OnItemClick = null;
-            Index = 0;
         }
     }
 }

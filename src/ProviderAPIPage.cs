@@ -30,17 +30,6 @@ namespace StarForce
         }
 
         /// <summary>
-        /// 关闭时触发。
-        /// </summary>
-        /// <param name="isShutdown">是否关闭时触发</param>
-        /// <param name="userData">用户传入的数据</param>
-        protected override void OnClose(bool isShutdown, object userData)
-        {
-            // base.OnClose is not called here, unlike the other pages.
-            GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
-        }
-
-        /// <summary>
         /// Web请求成功事件。
         /// </summary>
         /// <param name="sender">事件源。</param>
@@ -48,7 +37,7 @@ namespace StarForce
         private void OnWebRequestSuccess(object sender, GameEventArgs e)
         {
             WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
-            if (ne.UserData.ToString() == "setting")
+            if (ne.UserData.ToString() == Constant.setting)
             {
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
 
@@ -69,13 +58,14 @@ namespace StarForce
                 }
             }
 
-            if (ne.UserData.ToString() == "callbackInterface")
+            if (ne.UserData.ToString() == Constant.callbackInterface)
             {
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
 
-                if ((int)jsonData[Constant.json_code] == Constant.request_success)
+                // The server answers 200 with a boolean data; only true commits the new address.
+                if ((int)jsonData[Constant.json_code] == Constant.request_success && (bool)jsonData[Constant.json_data])
                 {
-                    GameEntry.UI.OpenTipPage("更新成功", TipType.Success);
+                    GameEntry.UI.OpenTipPage("修改成功", TipType.Success);
                     // Other listeners get the new address before the local copy is updated.
                     GameEntry.Event.Fire(this, ReferencePool.Acquire<TechnologyCallback>().Fill(Model.InputCallBackUrl));
                     Model.callback_url = Model.InputCallBackUrl;
@@ -110,11 +100,21 @@ namespace StarForce
                 GameEntry.UI.OpenTipPage("输入内容与原有内容一致", TipType.Success);
                 return;
             }
-            Dictionary<string, object> m_Test = new Dictionary<string, object>();
-
-            m_Test.Add(Constant.api_notify_url, Model.InputCallBackUrl);
-
-            WebUtility.Post(m_Test, Constant.callbackInterface);
+            // Validation runs before the dialog so an invalid address never reaches the
+            // confirmation step.
+            if (!IsUrl(Model.InputCallBackUrl))
+            {
+                UIExtension.OpenTipPage(GameEntry.UI, "请填写正确的URl", TipType.Success);
+                return;
+            }
+            UIExtension.OpenDialog(GameEntry.UI, ReferencePool.Acquire<DialogParams>().Fill("提示", "确认修改回调地址吗?", () =>
+            {
+                // Cancelling does nothing; the edit panel stays open with the typed text.
+                LeftCanel();
+            }, () =>
+            {
+                RightSure();
+            }));
         }
 
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Security.Cryptography;
 using System.Text;
 using GameFramework;
 using Newtonsoft.Json;
@@ -37,16 +36,6 @@ namespace StarForce
             Dictionary<string, object> fields = WithSign(form);
             string body = json ? JsonConvert.SerializeObject(fields) : UrlEncode(fields);
             GameEntry.WebRequest.AddWebRequest(ApiBase + action, Encoding.UTF8.GetBytes(body), action);
-        }
-
-        /// <summary>
-        /// Sends the request's signature as the field key.
-        /// </summary>
-        public static void Post(Dictionary<string, object> form, string action, string key)
-        {
-            Dictionary<string, object> fields = WithSign(form);
-            fields["key"] = key;
-            Post(fields, action, false);
         }
 
         public static void Post(Dictionary<string, object> form, byte[] jpg, string action)
@@ -97,16 +86,6 @@ namespace StarForce
         public static void SendToIncoming(byte[] jpg, string tag)
         {
             Upload(WithSign(null), jpg, "incomingUpload", tag);
-        }
-
-        public static string md5(string text)
-        {
-            StringBuilder builder = new StringBuilder();
-            foreach (byte b in MD5.HashData(Encoding.UTF8.GetBytes(text)))
-            {
-                builder.Append(b.ToString("x2"));
-            }
-            return builder.ToString();
         }
 
         private static Dictionary<string, object> WithSign(Dictionary<string, object> form)

@@ -29,7 +29,7 @@ namespace StarForce.Player
         {
             PlayerLoop.Reset();
             GameObject gameEntry = new GameObject("GameEntry");
-            foreach (Type type in new[] { typeof(EventComponent), typeof(UIComponent), typeof(WebRequestComponent), typeof(SettingComponent), typeof(EntityComponent), typeof(DataTableComponent), typeof(ResourceComponent), typeof(LocalizationComponent), typeof(ImageComponent), typeof(AliOssUpLoad), typeof(BadWordComponent), typeof(GameEntry) })
+            foreach (Type type in new[] { typeof(EventComponent), typeof(UIComponent), typeof(WebRequestComponent), typeof(SettingComponent), typeof(EntityComponent), typeof(DataTableComponent), typeof(ResourceComponent), typeof(LocalizationComponent), typeof(ImageComponent), typeof(AliOssUpLoad), typeof(BadWordComponent), typeof(DocComponent), typeof(SweepQrCodeComponent), typeof(NotificationTest), typeof(GameEntry) })
             {
                 gameEntry.AddComponent(type);
             }

@@ -17,23 +17,6 @@ namespace UnityGameFramework.Runtime
         private readonly List<UIGroup> m_Groups = new List<UIGroup>(); // in order of creation
         private readonly Dictionary<string, List<UIForm>> m_Pool = new Dictionary<string, List<UIForm>>();
         private int m_SerialId;
-        private GameObject m_Throbber;
-
-        // A plain child object the app shows and hides.
-        public GameObject throbber
-        {
-            get
-            {
-                if (m_Throbber == null)
-                {
-                    m_Throbber = new GameObject("Throbber");
-                    m_Throbber.SetActive(false);
-                    m_Throbber.transform.SetParent(transform, false);
-                }
-
-                return m_Throbber;
-            }
-        }
 
         public int OpenUIForm(string uiFormAssetName, string uiGroupName)
         {
