@@ -84,6 +84,15 @@ namespace StarForce.Player
                     case "photo":
                         Phone.NextPhotoFile = rest;
                         break;
+                    case "date":
+                        // Turning the date picker's wheels to that day.
+                        DatePickerGroup._selectTime = DateTime.ParseExact(rest, "yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        break;
+                    case "city":
+                        // Confirming a province and a city on the province picker.
+                        string[] place = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        RoomStyleAndType.Instance.Choose(place[0], place[1]);
+                        break;
                     case "show":
                         Show();
                         break;
@@ -94,7 +103,7 @@ namespace StarForce.Player
                         Tap(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries));
                         break;
                     default:
-                        Console.WriteLine("commands: show | set Property text | tap Method | tap Collection index [Method] | photo file | wait seconds | quit");
+                        Console.WriteLine("commands: show | set Property text | tap Method | tap Collection index [Method] | photo file | date yyyy-MM-dd | city Province City | wait seconds | quit");
                         break;
                 }
             }

@@ -18,13 +18,13 @@ namespace StarForce.Server
             Fields.TryGetValue(name, out var t) && t != null && t.Type != JTokenType.Null ? t.ToString().Trim() : "";
     }
 
-    public static class Endpoints
+    public static partial class Endpoints
     {
         public delegate JObject Handler(Store store, Req req);
-        delegate JObject SignedHandler(Store store, Req req, User user);
+        public delegate JObject SignedHandler(Store store, Req req, User user);
 
-        // action → handler; later issues add their actions here.
-        public static readonly Dictionary<string, Handler> Handlers = new Dictionary<string, Handler>
+        // action → handler: the account actions here, the others from the files beside this one.
+        public static readonly Dictionary<string, Handler> Handlers = WithSettlementActions(new Dictionary<string, Handler>
         {
             ["makeImageAuth"] = MakeImageAuth,
             ["getTelephoneSign"] = (s, r) => SendSms(s, r, "register"),
@@ -39,12 +39,11 @@ namespace StarForce.Server
             })),
             ["deleteAccount"] = Signed(DeleteAccount),
             ["findMerchantSigninList"] = Signed((s, r, u) => Ok(new JArray(u.Merchants.Select(m => m.DeepClone())))),
-            ["selectMyOpenList"] = Signed((s, r, u) => Ok(new JArray(u.Accounts.Select(a => a.DeepClone())))),
             // state 3: not a service provider yet (the page then offers to open one).
             ["selectPromoteServiceInfo"] = Signed((s, r, u) => Ok(new JObject { ["state"] = u.Service != null ? 1 : 3 })),
             ["selectServiceInfo"] = Signed(ServiceInfo),
             ["selectServiceTotalInfo"] = Signed(ServiceInfo),
-        };
+        });
 
         public static JObject Ok(JToken data, string message = "成功") =>
             new JObject { ["code"] = 200, ["message"] = message, ["data"] = data ?? JValue.CreateNull() };
@@ -52,7 +51,7 @@ namespace StarForce.Server
         public static JObject Fail(int code, string message) =>
             new JObject { ["code"] = code, ["message"] = message, ["data"] = JValue.CreateNull() };
 
-        static Handler Signed(SignedHandler handler) => (s, r) =>
+        public static Handler Signed(SignedHandler handler) => (s, r) =>
         {
             var user = s.BySign(r.Sign);
             return user == null ? Fail(401, "登录已失效，请重新登录") : handler(s, r, user);

@@ -108,7 +108,26 @@ namespace StarForce.Server
                 await PublishAsync(user, await new StreamReader(rq.Body, Encoding.UTF8).ReadToEndAsync());
                 await ctx.Response.WriteAsync("published to user/" + user + "\n");
             }
+            else if (HttpMethods.IsPost(rq.Method) && Controls.Has(rq.Path))
+            {
+                try { await ctx.Response.WriteAsync(Controls.Run(m_Store, rq.Path, rq.Query) + "\n"); }
+                catch (ArgumentException e)
+                {
+                    ctx.Response.StatusCode = 400;
+                    await ctx.Response.WriteAsync(e.Message + "\n");
+                }
+            }
             else if (string.Equals(rq.Host.Host, ApiHost, StringComparison.OrdinalIgnoreCase)) await Api(ctx);
+            else if (rq.Host.Host.StartsWith(Registry.HostPrefix, StringComparison.OrdinalIgnoreCase) && HttpMethods.IsGet(rq.Method))
+            {
+                string page = Registry.Page(rq.Path.Value ?? "");
+                if (page == null) ctx.Response.StatusCode = 404;
+                else
+                {
+                    ctx.Response.ContentType = "text/html; charset=utf-8";
+                    await ctx.Response.WriteAsync(page);
+                }
+            }
             else if (HttpMethods.IsGet(rq.Method) || HttpMethods.IsHead(rq.Method)) await ServeFile(ctx);
             else ctx.Response.StatusCode = 404;
         }
@@ -166,15 +185,19 @@ namespace StarForce.Server
             return req;
         }
 
-        // A file host: the OSS storage folder by path, else the generated image-code picture, else 404.
+        // A file host: the OSS storage folder by path (with the OSS image processing), else the generated image-code picture, else 404.
         static async Task ServeFile(HttpContext ctx)
         {
             string rel = (ctx.Request.Path.Value ?? "").TrimStart('/');
             string root = Path.GetFullPath(StoragePath);
             string full = Path.GetFullPath(Path.Combine(root, rel));
             byte[] bytes = null;
+            string process = ctx.Request.Query["x-oss-process"].ToString();
             if (rel != "" && full.StartsWith(root.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar) && File.Exists(full))
-                bytes = await File.ReadAllBytesAsync(full);
+            {
+                bytes = Pictures.Process(await File.ReadAllBytesAsync(full), process);
+                if (process.Contains("format,jpg")) rel = Path.ChangeExtension(rel, ".jpg");
+            }
             else if (rel.StartsWith("imageAuth/code/") && rel.EndsWith(".png"))
                 bytes = s_BlankPng;
             if (bytes == null) { ctx.Response.StatusCode = 404; return; }

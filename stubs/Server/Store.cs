@@ -11,7 +11,25 @@ namespace StarForce.Server
         public string Account, Telephone, Password;
         public JObject Service;                            // null: not a service provider
         public List<JObject> Merchants = new List<JObject>(); // findMerchantSigninList rows
-        public List<JObject> Accounts = new List<JObject>();  // selectMyOpenList rows
+        public List<Account> Accounts = new List<Account>();
+    }
+
+    // A settlement account: what the app submitted, and what the platform made of it.
+    public sealed class Account
+    {
+        public const int UnderReview = 0, AwaitingDeposit = 3, Active = 4, Rejected = 6;
+        public const int Personal = 1, Enterprise = 2;   // merchant_types
+        public User Owner;
+        public int Types, State;
+        public string AccountNo, ExtraAccountNo, OutTradeNo, Msg = "";
+        public JObject Fields;                           // the submission (updateOpenBank or openCompany)
+        public long Balance, Deposit;                    // fen; Deposit: the verification deposit
+        public readonly List<JObject> Recharges = new List<JObject>(), Withdrawals = new List<JObject>();
+
+        public string Name => Fields.Value<string>("name");
+        public string BankName => Fields.Value<string>("bank_name");
+        public string BankAccountNo => Fields.Value<string>(Types == Personal ? "bank_acct_no" : "bank_account_no");
+        public string License => Types == Enterprise ? Fields.Value<string>("license_no") : null;
     }
 
     // One store per server; handlers run under a lock on it, so plain collections are enough.
@@ -21,7 +39,29 @@ namespace StarForce.Server
         public readonly Dictionary<string, User> Signs = new Dictionary<string, User>();   // sign → logged-in user
         public readonly Dictionary<string, string> ImageCodes = new Dictionary<string, string>(); // telephone → code
         public readonly Dictionary<string, string> SmsCodes = new Dictionary<string, string>();   // "purpose/telephone" → code
-        int m_NextUserId = 10001;
+        public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();  // account_no → account
+        public readonly HashSet<string> Files = new HashSet<string>();   // ids of the pictures uploaded to the bank
+        int m_NextUserId = 10001, m_Serial;
+
+        // A number unique on this server: prefix, time, serial.
+        public string NewNumber(string prefix) => prefix + DateTime.Now.ToString("yyyyMMddHHmmss") + (++m_Serial).ToString("0000");
+
+        public Account AddAccount(User owner, int types, JObject fields)
+        {
+            int n = Accounts.Count + 1;
+            var account = new Account
+            {
+                Owner = owner, Types = types, Fields = fields, OutTradeNo = NewNumber("KH"),
+                AccountNo = (60000000 + n).ToString(), ExtraAccountNo = "8800" + (100000000000L + n),
+            };
+            Accounts[account.AccountNo] = account;
+            owner.Accounts.Add(account);
+            Console.WriteLine($"[server] settlement account {account.AccountNo} ({account.Name}) submitted by user {owner.UserId}, under review");
+            return account;
+        }
+
+        public Account AccountByLicense(User owner, string license) =>
+            owner.Accounts.Find(a => a.License != null && string.Equals(a.License, license, StringComparison.OrdinalIgnoreCase));
 
         public User AddUser(string account, string telephone, string password)
         {

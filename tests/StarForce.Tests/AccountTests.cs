@@ -2,6 +2,7 @@ using System;
 using GameFramework.Event;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static StarForce.Tests.Users;
 
 namespace StarForce.Tests
 {
@@ -10,71 +11,6 @@ namespace StarForce.Tests
     /// </summary>
     public class AccountTests
     {
-        private static int s_Phone;
-
-        private static string NewPhone()
-        {
-            return "138" + (++s_Phone).ToString("00000000");
-        }
-
-        private static LoginPage StartAtLogin()
-        {
-            App.Launch();
-            App.Frames(2.1f);
-            App.Page<FristShowPage>().Model.Agree();
-            return App.Page<LoginPage>();
-        }
-
-        private static void ExpectTip(string tip)
-        {
-            App.RunUntil(() => Array.IndexOf(App.Tips, tip) >= 0);
-        }
-
-        /// <summary>
-        /// The image-code step that open starts: types the code the server printed and sends the SMS.
-        /// </summary>
-        private static void PassImageCode(string phone, Action open)
-        {
-            App.ClearPrinted();
-            open();
-            App.RunUntil(() => App.LastPrinted("image code for " + phone + ": (\\d+)") != null && App.Page<LoadingPage>() == null);
-            ImageCodePage imageCode = App.Page<ImageCodePage>();
-            imageCode.Model.Calculation = App.LastPrinted("image code for " + phone + ": (\\d+)");
-            imageCode.Model.Next();
-            App.RunUntil(() => App.LastPrinted("SMS code for " + phone + ": (\\d+)") != null);
-            ExpectTip("手机验证码发送成功");
-        }
-
-        private static RegisterPage FillRegister(LoginPage login, string phone, string password)
-        {
-            login.Model.Register();
-            RegisterPage register = App.Page<RegisterPage>();
-            register.Model.UserName = "shop";
-            register.Model.Tel = phone;
-            register.Model.Password = password;
-            register.Model.ConfirmPassword = password;
-            register.Model.AgreeBtn();
-            return register;
-        }
-
-        private static void Register(LoginPage login, string phone, string password)
-        {
-            RegisterPage register = FillRegister(login, phone, password);
-            PassImageCode(phone, register.Model.GetCode);
-            register.Model.CodeNum = App.LastPrinted("SMS code for " + phone + ": (\\d+)");
-            register.Model.Register();
-            ExpectTip("注册成功");
-            App.Frames(0.1f);
-        }
-
-        private static void LogIn(LoginPage login, string phone, string password)
-        {
-            login.Model.UserName = phone;
-            login.Model.Password = password;
-            login.Model.Login();
-            App.RunUntil(() => App.Page<MerchantPage>() != null && App.Page<LoadingPage>() == null);
-        }
-
         private static JObject Reply(string action)
         {
             JObject reply = null;

@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using UnityEngine;
+
+namespace StarForce.Tests
+{
+    /// <summary>
+    /// What a person does before the jobs: registering, logging in; the pictures the camera sees; and the
+    /// platform's side, through the server stand-in's control endpoints.
+    /// </summary>
+    public static class Users
+    {
+        public static int s_Phone;
+
+        public static string NewPhone()
+        {
+            return "138" + (++s_Phone).ToString("00000000");
+        }
+
+        public static LoginPage StartAtLogin()
+        {
+            App.Launch();
+            App.Frames(2.1f);
+            App.Page<FristShowPage>().Model.Agree();
+            return App.Page<LoginPage>();
+        }
+
+        public static void ExpectTip(string tip)
+        {
+            App.RunUntil(() => Array.IndexOf(App.Tips, tip) >= 0);
+        }
+
+        /// <summary>
+        /// The image-code step that open starts: types the code the server printed and sends the SMS.
+        /// </summary>
+        public static void PassImageCode(string phone, Action open)
+        {
+            App.ClearPrinted();
+            open();
+            App.RunUntil(() => App.LastPrinted("image code for " + phone + ": (\\d+)") != null && App.Page<LoadingPage>() == null);
+            ImageCodePage imageCode = App.Page<ImageCodePage>();
+            imageCode.Model.Calculation = App.LastPrinted("image code for " + phone + ": (\\d+)");
+            imageCode.Model.Next();
+            App.RunUntil(() => App.LastPrinted("SMS code for " + phone + ": (\\d+)") != null);
+            ExpectTip("手机验证码发送成功");
+        }
+
+        public static RegisterPage FillRegister(LoginPage login, string phone, string password, string refereeId = null)
+        {
+            login.Model.Register();
+            RegisterPage register = App.Page<RegisterPage>();
+            register.Model.UserName = "shop";
+            register.Model.Tel = phone;
+            register.Model.Password = password;
+            register.Model.ConfirmPassword = password;
+            register.Model.RefereeId = refereeId;
+            register.Model.AgreeBtn();
+            return register;
+        }
+
+        public static void Register(LoginPage login, string phone, string password, string refereeId = null)
+        {
+            RegisterPage register = FillRegister(login, phone, password, refereeId);
+            PassImageCode(phone, register.Model.GetCode);
+            register.Model.CodeNum = App.LastPrinted("SMS code for " + phone + ": (\\d+)");
+            register.Model.Register();
+            ExpectTip("注册成功");
+            App.Frames(0.1f);
+        }
+
+        public static void LogIn(LoginPage login, string phone, string password)
+        {
+            login.Model.UserName = phone;
+            login.Model.Password = password;
+            login.Model.Login();
+            App.RunUntil(() => App.Page<MerchantPage>() != null && App.Page<LoadingPage>() == null);
+        }
+
+        /// <summary>
+        /// A new user, registered and logged in on a freshly started app; the user's phone number.
+        /// </summary>
+        public static string SignedIn(string refereeId = null)
+        {
+            LoginPage login = StartAtLogin();
+            string phone = NewPhone();
+            Register(login, phone, "abc123", refereeId);
+            LogIn(login, phone, "abc123");
+            return phone;
+        }
+
+        /// <summary>
+        /// What the camera and the photo library give next: a picture holding a QR code of that text, or
+        /// none when text is null.
+        /// </summary>
+        public static void Photo(string text)
+        {
+            Texture2D picture = new Texture2D(400, 300);
+            Color[] paper = new Color[400 * 300];
+            Array.Fill(paper, new Color(0.95f, 0.95f, 0.9f, 1));
+            picture.SetPixels(paper);
+            if (text != null)
+            {
+                picture = QRCodeUtility.MixImagAndQRCode(picture, QRCodeUtility.GenerateQRImageConstantSize(text), 72, 22);
+            }
+            string file = Path.Combine(Path.GetTempPath(), "starforce-tests", Guid.NewGuid().ToString("N") + ".png");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllBytes(file, picture.EncodeToPNG());
+            Phone.NextPhotoFile = file;
+        }
+
+        /// <summary>
+        /// Posts to a control endpoint of the server stand-in; its status and its line of text.
+        /// </summary>
+        public static (int Status, string Text) Control(string pathAndQuery)
+        {
+            using (HttpClient client = new HttpClient())
+            using (HttpResponseMessage response = client.PostAsync(App.Server.Url + pathAndQuery, new ByteArrayContent(new byte[0])).GetAwaiter().GetResult())
+            {
+                return ((int)response.StatusCode, response.Content.ReadAsStringAsync().GetAwaiter().GetResult().Trim());
+            }
+        }
+    }
+}
