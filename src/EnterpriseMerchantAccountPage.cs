@@ -349,6 +349,7 @@ namespace StarForce
 
             if (ss.Texture2D == null)
             {
+                GameEntry.UI.CloseLoading(this);
                 GameEntry.UI.OpenTipPage("获取签名失败", TipType.Success);
                 return;
             }

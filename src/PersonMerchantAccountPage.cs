@@ -312,6 +312,7 @@ namespace StarForce
 
             if (ee.Texture2D == null)
             {
+                GameEntry.UI.CloseLoading(this);
                 GameEntry.UI.OpenTipPage("获取签名失败", TipType.Success);
                 return;
             }

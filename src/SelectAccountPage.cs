@@ -188,7 +188,7 @@ namespace StarForce
         }
 
 
-        private void Select()
+        public void Select()
         {
             Page.Select();
         }

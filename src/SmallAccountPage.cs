@@ -251,7 +251,7 @@ namespace StarForce
 
         /// <summary>
         /// Reached after Submission captures the signature camera. A null texture means no
-        /// signature was captured, and the chain stops here with only a tip.
+        /// signature was captured: the loading overlay closes, a tip shows and the chain stops.
         /// </summary>
         private void OnGetTexture(object sender, GameEventArgs e)
         {
@@ -262,6 +262,7 @@ namespace StarForce
             }
             if (ne.Texture2D==null)
             {
+                GameEntry.UI.CloseLoading(this);
                 GameEntry.UI.OpenTipPage("获取签名失败",TipType.Success);
                 return;
             }

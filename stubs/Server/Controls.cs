@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
 
@@ -26,11 +27,13 @@ namespace StarForce.Server
             lock (s) return s_Controls[path](s, q);
         }
 
-        // The platform's staff: account=NO approves a settlement account under review, account=NO&reason=TEXT rejects it.
+        // The platform's staff: account=NO approves a settlement account under review, account=NO&reason=TEXT rejects it;
+        // merchant=OUT_TRADE_NO does the same for a merchant application.
         static string Review(Store s, IQueryCollection q)
         {
             string reason = q["reason"].ToString();
-            if (q["account"].ToString() == "") throw new ArgumentException("name account=ACCOUNT_NO [reason=TEXT]");
+            if (q["merchant"].ToString() != "") return ReviewMerchant(s, q["merchant"].ToString(), reason);
+            if (q["account"].ToString() == "") throw new ArgumentException("name account=ACCOUNT_NO or merchant=OUT_TRADE_NO [reason=TEXT]");
             if (!s.Accounts.TryGetValue(q["account"].ToString(), out Account a)) throw new ArgumentException("no such account");
             if (a.State != Account.UnderReview) throw new ArgumentException("account " + a.AccountNo + " is not under review");
             if (reason != "")
@@ -48,6 +51,22 @@ namespace StarForce.Server
             a.Deposit = Random.Shared.Next(1, 100);
             Console.WriteLine($"[server] verification deposit for account {a.AccountNo}: {a.Deposit / 100.0:f2}");
             return $"account {a.AccountNo} approved; a verification deposit was sent";
+        }
+
+        // An approved merchant gets its merchant code and state 2; a rejected one state 0 and the reason.
+        static string ReviewMerchant(Store s, string outTradeNo, string reason)
+        {
+            if (!s.Applications.TryGetValue(outTradeNo, out Merchant m)) throw new ArgumentException("no such merchant application");
+            if (m.State != Merchant.UnderReview) throw new ArgumentException("application " + outTradeNo + " is not under review");
+            if (reason != "")
+            {
+                m.State = Merchant.Rejected;
+                m.Msg = reason;
+                return $"merchant application {outTradeNo} rejected: {reason}";
+            }
+            m.State = Merchant.Approved;
+            if (m.MerchantCode == "") m.MerchantCode = "M" + (10000001 + s.Applications.Values.Count(x => x.MerchantCode != ""));
+            return $"merchant application {outTradeNo} approved: merchant {m.MerchantCode}";
         }
 
         // A bank transfer of amount yuan into the settlement account.

@@ -24,7 +24,7 @@ namespace StarForce.Server
         public delegate JObject SignedHandler(Store store, Req req, User user);
 
         // action → handler: the account actions here, the others from the files beside this one.
-        public static readonly Dictionary<string, Handler> Handlers = WithSettlementActions(new Dictionary<string, Handler>
+        public static readonly Dictionary<string, Handler> Handlers = WithMerchantActions(WithSettlementActions(new Dictionary<string, Handler>
         {
             ["makeImageAuth"] = MakeImageAuth,
             ["getTelephoneSign"] = (s, r) => SendSms(s, r, "register"),
@@ -38,12 +38,11 @@ namespace StarForce.Server
                 ["isXftAccount"] = u.Accounts.Count > 0, ["isMerchant"] = u.Merchants.Count > 0, ["isService"] = u.Service != null,
             })),
             ["deleteAccount"] = Signed(DeleteAccount),
-            ["findMerchantSigninList"] = Signed((s, r, u) => Ok(new JArray(u.Merchants.Select(m => m.DeepClone())))),
             // state 3: not a service provider yet (the page then offers to open one).
             ["selectPromoteServiceInfo"] = Signed((s, r, u) => Ok(new JObject { ["state"] = u.Service != null ? 1 : 3 })),
             ["selectServiceInfo"] = Signed(ServiceInfo),
             ["selectServiceTotalInfo"] = Signed(ServiceInfo),
-        });
+        }));
 
         public static JObject Ok(JToken data, string message = "成功") =>
             new JObject { ["code"] = 200, ["message"] = message, ["data"] = data ?? JValue.CreateNull() };

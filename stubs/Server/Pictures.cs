@@ -43,5 +43,19 @@ namespace StarForce.Server
             else image.SaveAsPng(ms);
             return ms.ToArray();
         }
+    
+        // The platform's hand signature that goes into a person's document: a dark stroke on white.
+        public static byte[] HandSignature()
+        {
+            using var image = new Image<Rgba32>(300, 120, new Rgba32(255, 255, 255, 255));
+            for (int x = 20; x < 280; x++)
+            {
+                int y = 60 + (int)(30 * System.Math.Sin(x / 18.0));
+                for (int d = -2; d <= 2; d++) image[x, y + d] = new Rgba32(20, 20, 60, 255);
+            }
+            var ms = new MemoryStream();
+            image.SaveAsPng(ms);
+            return ms.ToArray();
+        }
     }
 }

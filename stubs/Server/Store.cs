@@ -1,6 +1,7 @@
 // Stand-in for the payment backend's data (users, login signs, image and SMS codes), kept in memory.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace StarForce.Server
@@ -10,8 +11,24 @@ namespace StarForce.Server
         public int UserId;
         public string Account, Telephone, Password;
         public JObject Service;                            // null: not a service provider
-        public List<JObject> Merchants = new List<JObject>(); // findMerchantSigninList rows
+        public List<Merchant> Merchants = new List<Merchant>();
         public List<Account> Accounts = new List<Account>();
+    }
+
+    // A merchant application, and once approved, the merchant.
+    public sealed class Merchant
+    {
+        public const int Rejected = 0, UnderReview = 1, Approved = 2;
+        public const string Person = "1", Enterprise = "2", Micro = "5";   // merchant_types
+        public User Owner;
+        public int State = UnderReview;
+        public string OutTradeNo, MerchantCode = "", Msg = "";
+        public long CreateTime;                          // Unix seconds
+        public JObject Fields;                           // the application (MerchantSignin)
+
+        public string Types => Fields.Value<string>("merchant_types");
+        public string FullName => Fields.Value<string>(Types == Micro ? "contact_name" : "full_name");
+        public string AccountNo => Fields.Value<string>("account_no") ?? "";
     }
 
     // A settlement account: what the app submitted, and what the platform made of it.
@@ -41,6 +58,7 @@ namespace StarForce.Server
         public readonly Dictionary<string, string> SmsCodes = new Dictionary<string, string>();   // "purpose/telephone" → code
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();  // account_no → account
         public readonly HashSet<string> Files = new HashSet<string>();   // ids of the pictures uploaded to the bank
+        public readonly Dictionary<string, Merchant> Applications = new Dictionary<string, Merchant>(); // out_trade_no → merchant
         int m_NextUserId = 10001, m_Serial;
 
         // A number unique on this server: prefix, time, serial.
@@ -59,6 +77,21 @@ namespace StarForce.Server
             Console.WriteLine($"[server] settlement account {account.AccountNo} ({account.Name}) submitted by user {owner.UserId}, under review");
             return account;
         }
+
+        public Merchant AddMerchant(User owner, JObject fields)
+        {
+            var merchant = new Merchant
+            {
+                Owner = owner, Fields = fields, OutTradeNo = NewNumber("SH"), CreateTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+            };
+            Applications[merchant.OutTradeNo] = merchant;
+            owner.Merchants.Add(merchant);
+            Console.WriteLine($"[server] merchant application {merchant.OutTradeNo} ({merchant.FullName}) submitted by user {owner.UserId}, under review");
+            return merchant;
+        }
+
+        public Merchant MerchantByCode(string code) =>
+            code == "" ? null : Applications.Values.FirstOrDefault(m => m.MerchantCode == code);
 
         public Account AccountByLicense(User owner, string license) =>
             owner.Accounts.Find(a => a.License != null && string.Equals(a.License, license, StringComparison.OrdinalIgnoreCase));
