@@ -88,6 +88,17 @@ namespace StarForce.Player
                         // Turning the date picker's wheels to that day.
                         DatePickerGroup._selectTime = DateTime.ParseExact(rest, "yyyy-MM-dd", CultureInfo.InvariantCulture);
                         break;
+                    case "save":
+                        // A photo of the screen: the picture that the top form's RawImage of that name shows.
+                        string[] picture = rest.Split(' ', 2);
+                        RawImage image = OpenPages().First().GetComponentsInChildren<RawImage>().First(raw => raw.gameObject.name == picture[0]);
+                        System.IO.File.WriteAllBytes(picture[1], ((Texture2D)image.texture).EncodeToPNG());
+                        Console.WriteLine("saved " + picture[0] + " (" + image.texture.width + "x" + image.texture.height + ") to " + picture[1]);
+                        break;
+                    case "scroll":
+                        // Dragging the top form's list past its end.
+                        OpenPages().First().GetComponentInChildren<ScrollRect>().onValueChanged.Invoke(new Vector2(0, -0.01f));
+                        break;
                     case "city":
                         // Confirming a province and a city on the province picker.
                         string[] place = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -103,7 +114,7 @@ namespace StarForce.Player
                         Tap(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries));
                         break;
                     default:
-                        Console.WriteLine("commands: show | set Property text | tap Method | tap Collection index [Method] | photo file | date yyyy-MM-dd | city Province City | wait seconds | quit");
+                        Console.WriteLine("commands: show | set Property text | tap Method | tap Collection index [Method] | photo file | date yyyy-MM-dd | city Province City | scroll | save Picture file | wait seconds | quit");
                         break;
                 }
             }
@@ -156,7 +167,11 @@ namespace StarForce.Player
             }
             else
             {
-                target = PageWith(method).Context;
+                // A button of the top form's model, else of a widget on the top form (the calendar's switch).
+                target = OpenPages().Any(page => page.Context != null && page.Context.GetType().GetMethod(method) != null)
+                    ? PageWith(method).Context
+                    : OpenPages().First().GetComponentsInChildren<MonoBehaviour>().FirstOrDefault(widget => widget.GetType().GetMethod(method, Type.EmptyTypes) != null)
+                    ?? throw new InvalidOperationException("no open form has " + method);
             }
             target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(target, null);
         }
@@ -168,6 +183,10 @@ namespace StarForce.Player
             if (pages.Length > 0)
             {
                 PrintContext(pages[0].Context, "  ");
+                foreach (SpringGUI.Calendar calendar in pages[0].GetComponentsInChildren<SpringGUI.Calendar>())
+                {
+                    Console.WriteLine("  calendar: " + string.Join(" | ", calendar.Cells.Where(cell => !cell.EndsWith(" "))));
+                }
             }
             foreach (DialogPage dialog in pages.OfType<DialogPage>())
             {

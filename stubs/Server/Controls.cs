@@ -17,6 +17,7 @@ namespace StarForce.Server
         {
             ["/_review"] = Review,
             ["/_recharge"] = Recharge,
+            ["/_pay"] = Pay,
         };
 
         public static bool Has(string path) => s_Controls.ContainsKey(path);
@@ -33,6 +34,7 @@ namespace StarForce.Server
         {
             string reason = q["reason"].ToString();
             if (q["merchant"].ToString() != "") return ReviewMerchant(s, q["merchant"].ToString(), reason);
+            if (q["provider"].ToString() != "") return OpenProvider(s, q["provider"].ToString());
             if (q["account"].ToString() == "") throw new ArgumentException("name account=ACCOUNT_NO or merchant=OUT_TRADE_NO [reason=TEXT]");
             if (!s.Accounts.TryGetValue(q["account"].ToString(), out Account a)) throw new ArgumentException("no such account");
             if (a.State != Account.UnderReview) throw new ArgumentException("account " + a.AccountNo + " is not under review");
@@ -69,14 +71,55 @@ namespace StarForce.Server
             return $"merchant application {outTradeNo} approved: merchant {m.MerchantCode}";
         }
 
+        // provider=PHONE: the platform opens a service provider for the user; the user's next login carries it.
+        static string OpenProvider(Store s, string phone)
+        {
+            if (!s.Users.TryGetValue(phone, out User u)) throw new ArgumentException("no user with that phone");
+            if (u.FacilitatorId != null) throw new ArgumentException("user " + u.UserId + " is a service provider already");
+            u.FacilitatorId = (900001 + s.Users.Values.Count(x => x.FacilitatorId != null)).ToString();
+            u.Service = new JObject { ["facilitator_id"] = u.FacilitatorId };
+            return $"user {u.UserId} is service provider {u.FacilitatorId}";
+        }
+
+        // A customer's wallet paying amount yuan at a pay code (code=CODE, or the code's whole URL), with product
+        // WECHAT (default) or ALIPAY.
+        static string Pay(Store s, IQueryCollection q)
+        {
+            string code = q["code"].ToString();
+            if (code.Contains("code=")) code = code.Substring(code.IndexOf("code=") + 5);
+            Merchant m = Endpoints.PayCodeMerchant(s, code);
+            if (m == null || m.State != Merchant.Approved) throw new ArgumentException("no merchant takes payments at that code");
+            long fen = Fen(q["amount"].ToString());
+            if (fen > m.Quota) throw new ArgumentException("over the merchant's single-payment limit");
+            if (m.Orders.Where(o => o.Time.Date == DateTime.Today).Sum(o => o.Amount) + fen > m.DayQuota)
+                throw new ArgumentException("over the merchant's daily limit");
+            bool t0 = code == m.T0Code;
+            decimal rate = t0 ? m.T0Rate : m.T1Rate;
+            var order = new Order
+            {
+                Id = s.Applications.Values.Sum(x => x.Orders.Count) + 1, OutTradeNo = s.NewNumber("ZF"), Merchant = m, PayCode = code, Amount = fen, Rate = rate, T0 = t0, Time = DateTime.Now,
+                Fee = (long)Math.Round(fen * rate / 1000m, MidpointRounding.AwayFromZero),
+                Product = q["product"].ToString().ToUpperInvariant() == "ALIPAY" ? "ALIPAY_DYNAMIC_SCAN_CODE" : "WECHAT_DYNAMIC_SCAN_CODE",
+            };
+            m.Orders.Add(order);
+            if (t0) m.SingleBalance += order.Net;
+            else m.Balance += order.Net;
+            return $"order {order.OutTradeNo}: {fen / 100.0:f2} paid to merchant {m.MerchantCode} ({(t0 ? "T+0" : "T+1")}), fee {order.Fee / 100.0:f2}";
+        }
+
+        static long Fen(string yuan)
+        {
+            if (!decimal.TryParse(yuan, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal value) || value <= 0)
+                throw new ArgumentException("amount must be a positive number of yuan");
+            return (long)Math.Round(value * 100);
+        }
+
         // A bank transfer of amount yuan into the settlement account.
         static string Recharge(Store s, IQueryCollection q)
         {
             if (!s.Accounts.TryGetValue(q["account"].ToString(), out Account a)) throw new ArgumentException("name account=ACCOUNT_NO amount=YUAN");
-            if (!decimal.TryParse(q["amount"].ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal yuan) || yuan <= 0)
-                throw new ArgumentException("amount must be a positive number of yuan");
+            long fen = Fen(q["amount"].ToString());
             if (a.State != Account.Active) throw new ArgumentException("account " + a.AccountNo + " is not active");
-            long fen = (long)Math.Round(yuan * 100);
             a.Balance += fen;
             a.Recharges.Add(new JObject
             {

@@ -24,7 +24,7 @@ namespace StarForce.Server
         public delegate JObject SignedHandler(Store store, Req req, User user);
 
         // action → handler: the account actions here, the others from the files beside this one.
-        public static readonly Dictionary<string, Handler> Handlers = WithMerchantActions(WithSettlementActions(new Dictionary<string, Handler>
+        public static readonly Dictionary<string, Handler> Handlers = WithMerchantHomeActions(WithMerchantActions(WithSettlementActions(new Dictionary<string, Handler>
         {
             ["makeImageAuth"] = MakeImageAuth,
             ["getTelephoneSign"] = (s, r) => SendSms(s, r, "register"),
@@ -42,7 +42,7 @@ namespace StarForce.Server
             ["selectPromoteServiceInfo"] = Signed((s, r, u) => Ok(new JObject { ["state"] = u.Service != null ? 1 : 3 })),
             ["selectServiceInfo"] = Signed(ServiceInfo),
             ["selectServiceTotalInfo"] = Signed(ServiceInfo),
-        }));
+        })));
 
         public static JObject Ok(JToken data, string message = "成功") =>
             new JObject { ["code"] = 200, ["message"] = message, ["data"] = data ?? JValue.CreateNull() };

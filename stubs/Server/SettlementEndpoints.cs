@@ -173,7 +173,11 @@ namespace StarForce.Server
                 ["name"] = a.Name, ["bank_id"] = a.Fields.Value<string>("bank_id") ?? "", ["bank_name"] = a.BankName,
                 ["bank_account_no"] = a.BankAccountNo, ["open_bank_name"] = "Z银行", ["extra_account_no"] = a.ExtraAccountNo,
                 ["mobile"] = a.Fields.Value<string>(a.Types == Account.Personal ? "mobile" : "transactor_mobile"),
-                ["amount"] = a.Balance, ["list"] = new JArray(),
+                ["amount"] = a.Balance,
+                ["list"] = new JArray(s.Applications.Values.Where(m => m.State == Merchant.Approved && m.AccountNo == a.AccountNo).Select(m => new JObject
+                {
+                    ["full_name"] = m.FullName, ["available_amount"] = m.Balance, ["merchant_code"] = m.MerchantCode,
+                })),
             });
         }
 

@@ -11,6 +11,7 @@ namespace StarForce.Server
         public int UserId;
         public string Account, Telephone, Password;
         public JObject Service;                            // null: not a service provider
+        public string FacilitatorId;                       // the provider's ID, once the platform made the user one
         public List<Merchant> Merchants = new List<Merchant>();
         public List<Account> Accounts = new List<Account>();
     }
@@ -29,6 +30,50 @@ namespace StarForce.Server
         public string Types => Fields.Value<string>("merchant_types");
         public string FullName => Fields.Value<string>(Types == Micro ? "contact_name" : "full_name");
         public string AccountNo => Fields.Value<string>("account_no") ?? "";
+
+        // Once approved: rates in ‰, the T+1 ("balance") and T+0 ("singleBalance") pools in fen, the records.
+        public decimal T0Rate = 6.0m, T1Rate = 3.8m;
+        public long Balance, SingleBalance;
+        public long Quota = 500000, DayQuota = 5000000;  // single and daily caps, fen
+        public bool QuotaRequested;
+        public readonly List<Order> Orders = new List<Order>();
+        public readonly List<Withdrawal> Withdrawals = new List<Withdrawal>();
+        public readonly List<User> Admins = new List<User>();
+        public readonly List<Acquiring> Providers = new List<Acquiring>();
+        public readonly HashSet<string> ReadRewards = new HashSet<string>();   // the days whose reward message was listed
+        public string T0Code => "T0" + MerchantCode;   // the codes getMerchantPayCode shows
+        public string T1Code => "T1" + MerchantCode;
+    }
+
+    // A customer's payment at a merchant's pay code.
+    public sealed class Order
+    {
+        public int Id;
+        public string OutTradeNo, Product, PayCode;
+        public Merchant Merchant;
+        public long Amount, Fee;                         // fen
+        public decimal Rate;                             // ‰
+        public int State;                                // 0 支付成功
+        public bool T0;
+        public DateTime Time;
+        public long Net => Amount - Fee;
+    }
+
+    // A merchant's (or provider's, or user's) withdrawal to its bank.
+    public sealed class Withdrawal
+    {
+        public string OutTradeNo, BankName, BankAcctNo, Name;
+        public long Amount;
+        public int State;                                // 0 提现成功
+        public DateTime Time;
+        public bool T0;
+    }
+
+    // A service provider that a merchant added, and whether the merchant has it switched on.
+    public sealed class Acquiring
+    {
+        public User Provider;
+        public bool Open = true;
     }
 
     // A settlement account: what the app submitted, and what the platform made of it.
@@ -59,6 +104,7 @@ namespace StarForce.Server
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();  // account_no → account
         public readonly HashSet<string> Files = new HashSet<string>();   // ids of the pictures uploaded to the bank
         public readonly Dictionary<string, Merchant> Applications = new Dictionary<string, Merchant>(); // out_trade_no → merchant
+        public readonly Dictionary<string, Merchant> PayCodes = new Dictionary<string, Merchant>();     // bound pay code → merchant
         int m_NextUserId = 10001, m_Serial;
 
         // A number unique on this server: prefix, time, serial.
@@ -92,6 +138,9 @@ namespace StarForce.Server
 
         public Merchant MerchantByCode(string code) =>
             code == "" ? null : Applications.Values.FirstOrDefault(m => m.MerchantCode == code);
+
+        public User Provider(string facilitatorId) =>
+            facilitatorId == "" ? null : Users.Values.FirstOrDefault(u => u.FacilitatorId == facilitatorId);
 
         public Account AccountByLicense(User owner, string license) =>
             owner.Accounts.Find(a => a.License != null && string.Equals(a.License, license, StringComparison.OrdinalIgnoreCase));

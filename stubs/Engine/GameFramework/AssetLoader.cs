@@ -50,7 +50,8 @@ namespace UnityGameFramework.Runtime
         }
 
         // An inactive object under parent carrying a blank Image (background art) and the logic; each
-        // null [SerializeField] Component field gets a child object named after it. Awake runs on activation.
+        // null [SerializeField] Component field gets a child object named after it, and so on for the
+        // components made for those fields (a widget's own parts). Awake runs on activation.
         internal static Component Create(string name, Type logicType, Transform parent)
         {
             GameObject root = new GameObject(name);
@@ -58,36 +59,42 @@ namespace UnityGameFramework.Runtime
             root.transform.SetParent(parent, false);
             root.AddComponent<Image>();
             Component logic = root.AddComponent(logicType);
-            for (Type type = logicType; type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+            FillSerializedFields(logic);
+            return logic;
+        }
+
+        private static void FillSerializedFields(Component owner)
+        {
+            for (Type type = owner.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Type fieldType = field.FieldType;
                     if (!field.IsDefined(typeof(SerializeField), true) || !typeof(Component).IsAssignableFrom(fieldType)
                         || (fieldType.IsAbstract && !typeof(Transform).IsAssignableFrom(fieldType))
-                        || (field.GetValue(logic) as UnityEngine.Object) != null)
+                        || (field.GetValue(owner) as UnityEngine.Object) != null)
                     {
                         continue;
                     }
 
                     GameObject child = new GameObject(field.Name);
-                    child.transform.SetParent(root.transform, false);
+                    child.transform.SetParent(owner.transform, false);
                     if (typeof(Transform).IsAssignableFrom(fieldType))
                     {
                         // Every object already has its (Rect)Transform.
                         if (fieldType.IsInstanceOfType(child.transform))
                         {
-                            field.SetValue(logic, child.transform);
+                            field.SetValue(owner, child.transform);
                         }
                     }
                     else
                     {
-                        field.SetValue(logic, child.AddComponent(fieldType));
+                        Component part = child.AddComponent(fieldType);
+                        field.SetValue(owner, part);
+                        FillSerializedFields(part);
                     }
                 }
             }
-
-            return logic;
         }
     }
 }

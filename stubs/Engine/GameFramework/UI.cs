@@ -68,7 +68,8 @@ namespace UnityGameFramework.Runtime
             form.UIFormAssetName = uiFormAssetName;
             form.PauseCoveredUIForm = pauseCoveredUIForm;
             form.Group = group;
-            form.Covered = form.Paused = false;
+            // A new form starts covered and paused; the refresh after OnOpen resumes and reveals it.
+            form.Covered = form.Paused = true;
             form.gameObject.SetActive(true);
             if (isNew)
             {
@@ -108,6 +109,19 @@ namespace UnityGameFramework.Runtime
             uiForm.Group = null;
             try
             {
+                // Leaving the stack covers and pauses the form before it closes.
+                if (!uiForm.Covered)
+                {
+                    uiForm.Covered = true;
+                    uiForm.Logic.OnCover();
+                }
+
+                if (!uiForm.Paused)
+                {
+                    uiForm.Paused = true;
+                    uiForm.Logic.OnPause();
+                }
+
                 uiForm.Logic.Close(false, userData);
             }
             finally
