@@ -1,0 +1,495 @@
+using System;
+using System.Buffers.Binary;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text.RegularExpressions;
+using GameFramework.Event;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using static StarForce.Tests.Users;
+
+namespace StarForce.Tests
+{
+    /// <summary>
+    /// Issue 7, merchant sign-up: choosing the kind, the personal, enterprise and micro forms, the review and
+    /// the modification of a rejected application, through the pages as a person drives them.
+    /// </summary>
+    public class MerchantSignupTests
+    {
+        private const string IdNo = "430104199001011234";
+
+        [Fact]
+        public void ChooseOpensTheFormOfTheKindWithTheChosenAccount()
+        {
+            string phone = SignedIn();
+            string account = ActivePersonalAccount(phone, "李小明");
+            App.Page<MerchantPage>().Model.AddMerchant();
+            SelectAddMerchantPageModel choose = App.Page<SelectAddMerchantPage>().Model;
+            Assert.Equal(3, choose.Type);
+            choose.Determine();
+            Assert.IsType<SmallAccountPage>(App.Pages[0]);
+            App.Page<SmallAccountPage>().Model.Return();
+
+            choose.Enterprise();
+            Reply("selectMyOpenList", choose.Determine);
+            SelectAccountPage select = App.Page<SelectAccountPage>();
+            Assert.Empty(select.Model.AccountItem.Items);
+            select.Model.OnTapClose();
+
+            choose.Personal();
+            Reply("selectMyOpenList", choose.Determine);
+            AccountItem row = Assert.Single(select.Model.AccountItem.Items);
+            Assert.Equal(account, row.AccountNo);
+            Assert.Equal(0, row.State);
+            row.Click();
+            Assert.Equal(1, row.State);
+            select.Model.MerchantAccount();
+            PersonMerchantAccountPageModel form = Assert.IsType<PersonMerchantAccountPage>(App.Pages[0]).Model;
+            Assert.True(form.HasAccount);
+        }
+
+        [Fact]
+        public void PersonalMerchantSignsUpOnItsAccount()
+        {
+            string phone = SignedIn();
+            string account = ActivePersonalAccount(phone, "李小明");
+            PersonMerchantAccountPageModel form = Choose<PersonMerchantAccountPage>(1, account).Model;
+            string mobile = UniqueMobile();
+            FillDetails(form, "李小明", "http://gsxt.hnaic.example/licence/92430104MA4M5N6P7Q", true, mobile);
+            Assert.Equal("李小明", form.legal_name);
+            Assert.Equal("湖南省长沙市岳麓区桐梓坡路8号", form.address);
+            UploadPhotos(form);
+            form.Next();
+            App.RunUntil(() => form.BankName == "Z银行");
+
+            UnityEngine.Phone.NextPhotoFile = null;
+            Check(form.Send, "获取签名失败");
+            App.RunUntil(() => App.Page<LoadingPage>() == null);
+            string no = Submit(form.Send, "长沙市岳麓区小李便利店");
+            Assert.Equal(new[] { "MerchantPage", "MainPage" }, Array.ConvertAll(App.Pages, page => page.GetType().Name));
+            Assert.Equal(1, Row(no).Type);
+
+            string xml = Document(mobile).Xml;
+            foreach (string line in new[] { "商户名称：长沙市岳麓区小李便利店", "营业执照编号：92430104MA4M5N6P7Q", "法人/负责人：李小明",
+                "经营地址：湖南省长沙市岳麓区桐梓坡路8号", "联系电话：" + mobile, "结算账号：" + form.AccountNo, "开户银行：Z银行", "账户名称：李小明",
+                "日期：" + DateTime.Now.Year + "年" + DateTime.Now.Month + "月" + DateTime.Now.Day + "日" })
+            {
+                Assert.Contains(line, xml);
+            }
+            Assert.DoesNotContain("{", xml);
+        }
+
+        [Fact]
+        public void EnterpriseMerchantSignsUpWithANewBankAccountAndItsSeal()
+        {
+            SignedIn();
+            EnterpriseMerchantAccountPageModel form = Choose<EnterpriseMerchantAccountPage>(2, null).Model;
+            Assert.False(form.HasAccount);
+            string mobile = UniqueMobile();
+            FillDetails(form, "王建国", "http://gsxt.hnaic.example/licence/91430100MA4L1A2B3C", true, mobile);
+            Assert.Equal("湖南省长沙市岳麓区麓谷大道100号", form.address);
+            UploadPhotos(form);
+            Check(form.Send, "公章不能为空");
+            Photo(null);
+            form.OfficialSeal();
+            App.Page<DialogPage>().Model.Canel();
+            form.Next();
+            form.BankName = "中国建设银行";
+            form.BranchName = "长沙";
+            App.RunUntil(() => form.BankNameItem.Count == 1 && form.BankNameItem.GetItem(0).Text == "中国建设银行长沙芙蓉支行");
+            form.BankNameItem.GetItem(0).Click();
+            form.AccountNo = "6217002710001234567";
+
+            string no = Submit(form.Send, "长沙星力商贸有限公司");
+            Assert.Equal(1, Row(no).Type);
+            (string xml, string file) = Document(mobile);
+            Assert.Contains("开户银行：中国建设银行", xml);
+            Assert.Contains("结算账号：6217002710001234567", xml);
+            Assert.Contains("法人/负责人：王建国", xml);
+            using (ZipArchive zip = ZipFile.OpenRead(file))
+            using (BinaryReader seal = new BinaryReader(zip.GetEntry("word/media/image2.png").Open()))
+            {
+                byte[] header = seal.ReadBytes(24);
+                Assert.Equal((1730, 1231), (BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(20))));
+            }
+        }
+
+        [Fact]
+        public void MicroMerchantSignsUpWithItsBankCard()
+        {
+            SignedIn();
+            string mobile = UniqueMobile();
+            string no = SignUpMicro(mobile);
+            Assert.Equal(1, Row(no).Type);
+            (string xml, string file) = Document(mobile);
+            Assert.Contains(Path.Combine("imageAuth", "XiaoWei"), file);
+            foreach (string line in new[] { "商户名称：张三", "经营地址：湖南省长沙市雨花区韶山路18号", "结算账号：6228480010001234567", "开户银行：农业银行", "账户名称：张三" })
+            {
+                Assert.Contains(line, xml);
+            }
+            Assert.DoesNotContain("{", xml);
+        }
+
+        [Fact]
+        public void RejectedApplicationIsModifiedAndThenApproved()
+        {
+            string phone = SignedIn();
+            string mobile = UniqueMobile();
+            string no = SignUpMicro(mobile);
+            Assert.Equal(200, Control("/_review?merchant=" + no + "&reason=" + Uri.EscapeDataString("门头照不清晰")).Status);
+
+            // Later, on the app started again.
+            LogIn(StartAtLogin(), phone, "abc123");
+            MerchantItem row = Row(no);
+            Assert.Equal(0, row.Type);
+            row.Click();
+            RecordExaminePage examine = App.Page<RecordExaminePage>();
+            Assert.Equal("错误原因：门头照不清晰", examine.Model.Msg);
+            examine.Model.Modify();
+            SmallAccountPageModel form = Assert.IsType<SmallAccountPage>(App.Pages[0]).Model;
+            App.RunUntil(() => form.Phone == mobile);
+            Assert.Equal(("张三", IdNo, "湖南省长沙市雨花区韶山路18号", "6228480010001234567"), (form.Name, form.ID, form.address, form.BankCard));
+            PickCategory(form);
+            PickMicroBranch(form);
+            Upload(form.Indoor);
+            Assert.Equal(no, Submit(form.Submission, "张三", true));
+            Assert.Null(App.Page<SmallAccountPage>());
+            Assert.Equal(1, Row(no).Type);
+
+            (int status, string text) = Control("/_review?merchant=" + no);
+            Assert.Equal(200, status);
+            string code = Regex.Match(text, "merchant (M\\d+)$").Groups[1].Value;
+            row = Row(no);
+            Assert.Equal(2, row.Type);
+            row.Click();
+            MerchantHomePage home = App.Page<MerchantHomePage>();
+            Assert.Equal(("张三", code), (home.Model.MerchantName, home.Model.MerchantCode));
+        }
+
+        [Fact]
+        public void FormChecksStopAtTheFirstGapInOrder()
+        {
+            SignedIn();
+            PersonMerchantAccountPageModel form = Choose<PersonMerchantAccountPage>(1, null).Model;
+            Check(form.Send, "营业执照编号不能为空");
+            string licence = "{\"socialCreditCode\":\"91430100MA4L1A2B3C\",\"fullName\":\"长沙星力商贸有限公司\",\"legalName\":\"王建国\"}";
+            FillDetails(form, "王建国", licence, false, "13900001111", email: "bad-mail", category: false);
+            Assert.Equal(("91430100MA4L1A2B3C", "长沙星力商贸有限公司"), (form.social_credit_code, form.full_name));
+            form.address = "湖南省长沙市岳麓区麓谷大道100号";
+            form.Next();
+            Check(form.Send, "联系人邮箱有误");
+            Assert.Equal(1, form.Type);
+            form.contact_email = "shop@example.com";
+            Check(form.Send, "经营类目不能为空");
+
+            form.SelectMerchantCategory();
+            App.RunUntil(() => form.ManagementItem1.Count == 3);
+            form.ManagementItem1.GetItem(1).Click();
+            App.RunUntil(() => form.DownType == 2);
+            Assert.Equal("零售百货", form.MerchantName);
+            Check(form.Send, "经营类目不能为空");
+            form.ReturnFirst();
+            Assert.Equal((1, "请选择一个类目"), (form.DownType, form.MerchantName));
+            PickCategory(form);
+            Check(form.Send, "营业执照不能为空");
+            Assert.Equal(3, form.Type);
+        }
+
+        [Fact]
+        public void ApplicationsAreRefusedWhenIncompleteOrOutOfTurn()
+        {
+            SignedIn();
+            string mobile = UniqueMobile();
+            string no = SignUpMicro(mobile);
+            string storage = Aliyun.OSS.OssClient.StoragePath;
+            string document = Path.GetRelativePath(storage, Path.GetDirectoryName(Document(mobile).File)).Replace('\\', '/');
+            string photo = Path.GetRelativePath(storage, Directory.GetFiles(Path.Combine(storage, "imageAuth", "Image")).OrderByDescending(File.GetLastWriteTimeUtc).First()).Replace('\\', '/');
+            Assert.Equal("经营类目不正确", Post("MerchantSignin", MicroApplication(document, photo, "20"))["message"]);
+            Assert.Equal("缺少签名的商户协议", Post("MerchantSignin", MicroApplication("imageAuth/Image", photo, "5499"))["message"]);
+
+            Dictionary<string, object> again = MicroApplication(document, photo, "5499");
+            again["out_trade_no"] = no;
+            Assert.Equal("该申请不在可修改的状态", Post("ReInsertMerchantSignin", again)["message"]);
+            Assert.Equal(200, Control("/_review?merchant=" + no + "&reason=" + Uri.EscapeDataString("照片不清晰")).Status);
+            Assert.Equal(400, Control("/_review?merchant=" + no).Status);
+            Assert.Equal(200, (int)Post("ReInsertMerchantSignin", again)["code"]);
+            Assert.Equal(200, Control("/_review?merchant=" + no).Status);
+            Assert.Equal(400, Control("/_review?merchant=" + no).Status);
+            Assert.Equal(400, Control("/_review?merchant=" + no + "&reason=late").Status);
+            Assert.Equal("该申请不在可修改的状态", Post("ReInsertMerchantSignin", again)["message"]);
+            Assert.Equal(2, Row(no).Type);
+            Assert.Equal(400, Control("/_review?merchant=SH0").Status);
+        }
+
+        // --- what the person does, step by step ---
+
+        private static string IdCard(string name)
+        {
+            return "{\"legalName\":\"" + name + "\",\"legalCertificationNo\":\"" + IdNo + "\"}";
+        }
+
+        private static string UniqueMobile()
+        {
+            return "139" + Random.Shared.Next(10000000, 100000000);
+        }
+
+        /// <summary>
+        /// Does act once no tip of that text shows any more, and waits for the tip.
+        /// </summary>
+        private static void Check(Action act, string tip)
+        {
+            App.RunUntil(() => Array.IndexOf(App.Tips, tip) < 0);
+            act();
+            ExpectTip(tip);
+        }
+
+        /// <summary>
+        /// A plain photo taken for that button, waited for until it is uploaded.
+        /// </summary>
+        private static void Upload(Action button)
+        {
+            Photo(null);
+            App.RunUntil(() => Array.IndexOf(App.Tips, "上传成功") < 0);
+            button();
+            App.Page<DialogPage>().Model.Canel();
+            App.RunUntil(() => App.Page<LoadingPage>() == null && Array.IndexOf(App.Tips, "上传成功") >= 0);
+        }
+
+        /// <summary>
+        /// Adds a personal settlement account in that name, which the platform then makes active; its number.
+        /// </summary>
+        private static string ActivePersonalAccount(string phone, string name)
+        {
+            App.Page<MerchantPage>().Model.AddSettlement();
+            PersonalAccountPageModel page = App.Page<PersonalAccountPage>().Model;
+            Photo(IdCard(name));
+            page.GetImage();
+            App.Page<DialogPage>().Model.Canel();
+            App.RunUntil(() => page.ID == IdNo && App.Page<LoadingPage>() == null);
+            Upload(page.IDPositive);
+            Upload(page.IDBack);
+            page.BankCard = "6216610010001234567";
+            page.Bank = "中国银行";
+            page.Branch = "长沙";
+            App.RunUntil(() => page.BankNameItem.Count > 0);
+            page.BankNameItem.GetItem(0).Click();
+            page.Phone = phone;
+            App.ClearPrinted();
+            page.GetCode();
+            App.RunUntil(() => App.LastPrinted("SMS code for " + phone + ": (\\d+)") != null);
+            page.Verification = App.LastPrinted("SMS code for " + phone + ": (\\d+)");
+            page.Submission();
+            ExpectTip("添加账户成功");
+            string account = App.LastPrinted("settlement account (\\d+) \\(" + name + "\\) submitted");
+            Assert.Equal(200, Control("/_review?account=" + account).Status);
+            return account;
+        }
+
+        /// <summary>
+        /// Adds a merchant of that kind (1 personal, 2 enterprise) on that account, or on a new one when null; the form.
+        /// </summary>
+        private static T Choose<T>(int kind, string account) where T : UGuiFormPage
+        {
+            App.Page<MerchantPage>().Model.AddMerchant();
+            SelectAddMerchantPageModel choose = App.Page<SelectAddMerchantPage>().Model;
+            if (kind == 1)
+            {
+                choose.Personal();
+            }
+            else
+            {
+                choose.Enterprise();
+            }
+            SelectAccountPage select = null;
+            Reply("selectMyOpenList", () =>
+            {
+                choose.Determine();
+                select = App.Page<SelectAccountPage>();
+            });
+            if (account == null)
+            {
+                select.Model.Select();
+            }
+            else
+            {
+                select.Model.AccountItem.Items.Single(item => item.AccountNo == account).Click();
+            }
+            select.Model.MerchantAccount();
+            return Assert.IsType<T>(App.Pages[0]);
+        }
+
+        /// <summary>
+        /// The details of the personal or enterprise form: the ID card, the licence (its QR code scanned, or
+        /// photographed), the contact and, when category, the business category.
+        /// </summary>
+        private static void FillDetails(dynamic form, string legalName, string licence, bool scan, string mobile, string email = "shop@example.com", bool category = true)
+        {
+            Photo(IdCard(legalName));
+            form.LegalPerson();
+            App.Page<DialogPage>().Model.Canel();
+            App.RunUntil(() => (string)form.legal_certification_no == IdNo && App.Page<LoadingPage>() == null);
+            Photo(licence);
+            form.BusinessLicenseId();
+            if (scan)
+            {
+                App.Page<DialogPage>().Model.Sure();
+            }
+            else
+            {
+                App.Page<DialogPage>().Model.Canel();
+            }
+            App.RunUntil(() => !string.IsNullOrEmpty((string)form.social_credit_code) && App.Page<LoadingPage>() == null && App.Page<ShowQRCodePage>() == null);
+            Assert.Equal(legalName, (string)form.legal_name);
+            form.name = "星力";
+            form.contact_mobile = mobile;
+            form.contact_email = email;
+            if (category)
+            {
+                PickCategory(form);
+            }
+        }
+
+        private static void PickCategory(dynamic form)
+        {
+            form.SelectMerchantCategory();
+            App.RunUntil(() => (int)form.ManagementItem1.Count == 3);
+            form.ManagementItem1.GetItem(1).Click();
+            App.RunUntil(() => (int)form.DownType == 2 && (int)form.ManagementItem2.Count == 2);
+            form.ManagementItem2.GetItem(1).Click();
+            App.RunUntil(() => (string)form.MerchantCategory == "零售百货/便利店");
+        }
+
+        private static void UploadPhotos(dynamic form)
+        {
+            foreach (Action button in new Action[] { () => form.Image1(), () => form.Image2(), () => form.Image3(), () => form.Image4(), () => form.Image5(), () => form.Image6(), () => form.Image7() })
+            {
+                Upload(button);
+            }
+        }
+
+        private static void PickMicroBranch(SmallAccountPageModel form)
+        {
+            form.Bank = "农业银行";
+            form.Branch = "长沙";
+            App.RunUntil(() => form.BankNameItem.Count == 1 && form.BankNameItem.GetItem(0).Text == "中国农业银行长沙雨花支行");
+            form.BankNameItem.GetItem(0).Click();
+        }
+
+        /// <summary>
+        /// Signs (the pad gives a plain picture) and sends, until the merchant list has reloaded; the number of
+        /// the application that the server took, or took again.
+        /// </summary>
+        private static string Submit(Action send, string name, bool again = false)
+        {
+            string pattern = "merchant application (SH\\d+) \\(" + Regex.Escape(name) + "\\) submitted " + (again ? "again" : "by");
+            Photo(null);
+            App.ClearPrinted();
+            Reply("findMerchantSigninList", send);
+            ExpectTip("开通商户成功");
+            return App.LastPrinted(pattern);
+        }
+
+        private static string SignUpMicro(string mobile)
+        {
+            App.Page<MerchantPage>().Model.AddMerchant();
+            App.Page<SelectAddMerchantPage>().Model.Determine();
+            SmallAccountPageModel form = App.Page<SmallAccountPage>().Model;
+            Photo(IdCard("张三"));
+            form.GetImage();
+            App.Page<DialogPage>().Model.Canel();
+            App.RunUntil(() => form.ID == IdNo && App.Page<LoadingPage>() == null);
+            form.Phone = mobile;
+            form.address = "湖南省长沙市雨花区韶山路18号";
+            PickCategory(form);
+            form.BankCard = "6228480010001234567";
+            PickMicroBranch(form);
+            Upload(form.IDPositive);
+            Upload(form.IDBack);
+            Upload(form.Indoor);
+            Upload(form.BankCardPositive);
+            return Submit(form.Submission, "张三");
+        }
+
+        /// <summary>
+        /// The merchant list's row of that application, reloaded.
+        /// </summary>
+        private static MerchantItem Row(string outTradeNo)
+        {
+            MerchantPage merchants = App.Page<MerchantPage>();
+            Reply("findMerchantSigninList", merchants.Model.Management);
+            return merchants.Model.MerchantItem.Items.Single(item => item.OutTradeNo == outTradeNo);
+        }
+
+        /// <summary>
+        /// The uploaded document whose text holds marker: its word/document.xml and its file in storage.
+        /// </summary>
+        private static (string Xml, string File) Document(string marker)
+        {
+            foreach (string file in Directory.GetFiles(Path.Combine(Aliyun.OSS.OssClient.StoragePath, "imageAuth"), "*.docx", SearchOption.AllDirectories)
+                .OrderByDescending(File.GetLastWriteTimeUtc))
+            {
+                string xml;
+                try
+                {
+                    using (ZipArchive zip = ZipFile.OpenRead(file))
+                    using (StreamReader body = new StreamReader(zip.GetEntry("word/document.xml").Open()))
+                    {
+                        xml = body.ReadToEnd();
+                    }
+                }
+                catch (Exception e) when (e is IOException || e is InvalidDataException || e is NullReferenceException)
+                {
+                    continue; // another run's document, still being written
+                }
+                if (xml.Contains(marker))
+                {
+                    return (xml, file);
+                }
+            }
+            throw new Xunit.Sdk.XunitException("no uploaded document holds " + marker);
+        }
+
+        /// <summary>
+        /// A micro application as the app sends it, on the stored document's folder and a stored photo.
+        /// </summary>
+        private static Dictionary<string, object> MicroApplication(string documentFolder, string photo, string mcc)
+        {
+            string url = "http://images.example/" + photo;
+            return new Dictionary<string, object>
+            {
+                ["contact_name"] = "张三", ["contact_certification_no"] = IdNo, ["contact_mobile"] = UniqueMobile(), ["address"] = "湖南省长沙市雨花区韶山路18号",
+                ["mcc"] = mcc, ["bank_account_no"] = "6228480010001234567", ["bank_code"] = "103551000017", ["bank_name"] = "张三", ["merchant_types"] = "5",
+                ["legal_certification_front_photo_oss"] = url, ["legal_certification_back_photo_oss"] = url, ["bank_card_front_photo_oss"] = url, ["door_head_photo_oss"] = url,
+                ["additional_photo"] = Enumerable.Range(1, 5).Select(i => new { name = "第" + i + "页", url = "http://images.example/" + documentFolder + "/" + i + ".jpg", oss = "" }).ToArray(),
+            };
+        }
+
+        private static JObject Post(string action, Dictionary<string, object> fields)
+        {
+            return Reply(action, () => WebUtility.Post(fields, action, true));
+        }
+
+        /// <summary>
+        /// Does send and waits for the reply to that action.
+        /// </summary>
+        private static JObject Reply(string action, Action send)
+        {
+            JObject reply = null;
+            EventHandler<GameEventArgs> handler = (sender, e) =>
+            {
+                WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
+                if (ne.UserData.ToString() == action)
+                {
+                    reply = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
+                }
+            };
+            GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, handler);
+            send();
+            App.RunUntil(() => reply != null);
+            GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, handler);
+            return reply;
+        }
+    }
+}
