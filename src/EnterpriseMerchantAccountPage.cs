@@ -80,6 +80,8 @@ namespace StarForce
             }
             else
             {
+                account_no = null;
+                out_trade_no = string.Empty;
                 Model.HasAccount = false;
             }
 

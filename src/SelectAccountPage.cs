@@ -295,6 +295,7 @@ namespace StarForce
                     }
                     else
                     {
+                        Model.AccountItem.Clear();
                         Model.Type = 1;
                     }
                    

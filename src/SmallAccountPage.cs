@@ -79,6 +79,7 @@ namespace StarForce
         {
             base.OnOpen(userData);
             var m_Test = new Dictionary<string, object>();
+            out_trade_no = null;
             if (userData != null)
             {
                 out_trade_no = (string)userData;
@@ -96,6 +97,7 @@ namespace StarForce
             // The request with id "0" loads the top level of the category tree. Its response fills
             // ManagementItem1 only while that list is empty, so this also decides how later
             // GetClassification replies are read.
+            Model.ManagementItem1.Clear();
             m_Test = new Dictionary<string, object>();
             m_Test.Add("id", "0");
             
