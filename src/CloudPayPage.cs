@@ -141,9 +141,9 @@ namespace StarForce
         {
             base.OnOpen(userData);
 
-            // userData must be non-null here, or ToString throws. Its text becomes the merchant
-            // code for every Pay request from this page.
-            merchant_code = userData.ToString();
+            // userData's text becomes the merchant code for every Pay request from this page; opened
+            // with none (the list's own buy button), Pay names no merchant.
+            merchant_code = userData?.ToString();
 
             // The page resets on every open: one step, box hidden, Alipay chosen, and a label
             // matching PayNum.

@@ -78,6 +78,8 @@ namespace StarForce.Server
             if (u.FacilitatorId != null) throw new ArgumentException("user " + u.UserId + " is a service provider already");
             u.FacilitatorId = (900001 + s.Users.Values.Count(x => x.FacilitatorId != null)).ToString();
             u.Service = new JObject { ["facilitator_id"] = u.FacilitatorId };
+            u.AppId = "app" + u.FacilitatorId;
+            u.PublicKey = Convert.ToBase64String(Guid.NewGuid().ToByteArray()) + Convert.ToBase64String(Guid.NewGuid().ToByteArray());
             return $"user {u.UserId} is service provider {u.FacilitatorId}";
         }
 
@@ -87,6 +89,7 @@ namespace StarForce.Server
         {
             string code = q["code"].ToString();
             if (code.Contains("code=")) code = code.Substring(code.IndexOf("code=") + 5);
+            if (s.SoundOrders.TryGetValue(code, out SoundOrder speakers)) return PaySpeakers(speakers, q["amount"].ToString());
             Merchant m = Endpoints.PayCodeMerchant(s, code);
             if (m == null || m.State != Merchant.Approved) throw new ArgumentException("no merchant takes payments at that code");
             long fen = Fen(q["amount"].ToString());
@@ -102,9 +105,19 @@ namespace StarForce.Server
                 Product = q["product"].ToString().ToUpperInvariant() == "ALIPAY" ? "ALIPAY_DYNAMIC_SCAN_CODE" : "WECHAT_DYNAMIC_SCAN_CODE",
             };
             m.Orders.Add(order);
+            foreach (Acquiring a in m.Providers) order.Commissions[a.Provider] = Endpoints.Commission(a.Provider, order);
             if (t0) m.SingleBalance += order.Net;
             else m.Balance += order.Net;
             return $"order {order.OutTradeNo}: {fen / 100.0:f2} paid to merchant {m.MerchantCode} ({(t0 ? "T+0" : "T+1")}), fee {order.Fee / 100.0:f2}";
+        }
+
+        // A speaker order's payment URL pays its own amount.
+        static string PaySpeakers(SoundOrder order, string yuan)
+        {
+            if (order.Paid) throw new ArgumentException("speaker order " + order.OrderId + " is paid already");
+            if (yuan != "" && Fen(yuan) != order.Amount) throw new ArgumentException("speaker order " + order.OrderId + " costs " + Endpoints.Yuan(order.Amount));
+            order.Paid = true;
+            return $"speaker order {order.OrderId} paid: {Endpoints.Yuan(order.Amount)} for {order.Num} speakers of merchant {order.Merchant.MerchantCode}";
         }
 
         static long Fen(string yuan)

@@ -24,7 +24,7 @@ namespace StarForce.Server
         public delegate JObject SignedHandler(Store store, Req req, User user);
 
         // action → handler: the account actions here, the others from the files beside this one.
-        public static readonly Dictionary<string, Handler> Handlers = WithMerchantHomeActions(WithMerchantActions(WithSettlementActions(new Dictionary<string, Handler>
+        public static readonly Dictionary<string, Handler> Handlers = WithUserCenterActions(WithProviderActions(WithMerchantHomeActions(WithMerchantActions(WithSettlementActions(new Dictionary<string, Handler>
         {
             ["makeImageAuth"] = MakeImageAuth,
             ["getTelephoneSign"] = (s, r) => SendSms(s, r, "register"),
@@ -38,11 +38,7 @@ namespace StarForce.Server
                 ["isXftAccount"] = u.Accounts.Count > 0, ["isMerchant"] = u.Merchants.Count > 0, ["isService"] = u.Service != null,
             })),
             ["deleteAccount"] = Signed(DeleteAccount),
-            // state 3: not a service provider yet (the page then offers to open one).
-            ["selectPromoteServiceInfo"] = Signed((s, r, u) => Ok(new JObject { ["state"] = u.Service != null ? 1 : 3 })),
-            ["selectServiceInfo"] = Signed(ServiceInfo),
-            ["selectServiceTotalInfo"] = Signed(ServiceInfo),
-        })));
+        })))));
 
         public static JObject Ok(JToken data, string message = "成功") =>
             new JObject { ["code"] = 200, ["message"] = message, ["data"] = data ?? JValue.CreateNull() };
@@ -82,8 +78,11 @@ namespace StarForce.Server
             string account = r["account"], tel = r["telephone"], password = r["password"];
             if (account == "" || tel == "" || password == "") return Fail(400, "用户名、手机号和密码不能为空");
             if (s.Users.ContainsKey(tel)) return Fail(400, "该手机号已注册");
+            int.TryParse(r["referee_id"], out int referee);
+            if (referee != 0 && !s.Users.Values.Any(u => u.UserId == referee)) return Fail(400, "推荐人不存在");
             if (!s.UseSms("register", tel, r["yzm"])) return Fail(400, "短信验证码错误");
             var user = s.AddUser(account, tel, password);
+            user.RefereeId = referee;
             return Ok(new JObject { ["user_id"] = user.UserId }, "注册成功");
         }
 
@@ -116,17 +115,6 @@ namespace StarForce.Server
             if (u.Accounts.Count > 0 || u.Merchants.Count > 0 || u.Service != null) return Fail(400, "尚有账户信息未处理");
             s.RemoveUser(u);
             return Ok(null, "账号注销成功");
-        }
-
-        // Both provider queries answer from the user's service record (amounts in fen).
-        static JObject ServiceInfo(Store s, Req r, User u)
-        {
-            if (u.Service == null) return Fail(400, "尚未开通服务商");
-            var data = (JObject)u.Service.DeepClone();
-            foreach (var k in new[] { "serviceNum", "day_quota", "income", "total", "rate", "quota",
-                                      "available_amount", "monthIncome", "todayIncome", "totalIncome" })
-                if (data[k] == null) data[k] = 0;
-            return Ok(data);
         }
     }
 }

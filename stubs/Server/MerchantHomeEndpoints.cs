@@ -49,7 +49,7 @@ namespace StarForce.Server
             });
             h["selectAcquiringList"] = OfMerchant((s, r, u, m) => Ok(new JArray(m.Providers.Select(a => new JObject
             {
-                ["name"] = a.Provider.Account, ["amount"] = m.Orders.Sum(o => Commission(a.Provider, o)),
+                ["name"] = a.Provider.Account, ["amount"] = m.Orders.Sum(o => o.Commissions.GetValueOrDefault(a.Provider)),
                 ["facilitator_id"] = a.Provider.FacilitatorId, ["facilitator_open"] = a.Open ? "1" : "0",
             }))));
             h["getMerchantPayCode"] = OfMerchant((s, r, u, m) => Ok(new JObject
@@ -156,11 +156,11 @@ namespace StarForce.Server
             s.PayCodes.TryGetValue(code, out Merchant m) ? m
             : s.Applications.Values.FirstOrDefault(x => x.MerchantCode != "" && (x.T0Code == code || x.T1Code == code));
 
-        // The provider's commission on a payment at a merchant that has it added and switched on: amount × rate ‰.
+        // The provider's commission on a payment at a merchant that has it added and both switches on: amount × rate ‰.
         public static long Commission(User provider, Order o)
         {
             Acquiring a = o.Merchant.Providers.Find(x => x.Provider == provider);
-            return a == null || !a.Open ? 0 : (long)Math.Round(o.Amount * ProviderRate / 1000m, MidpointRounding.AwayFromZero);
+            return a == null || !a.Open || !a.ProviderOpen ? 0 : (long)Math.Round(o.Amount * ProviderRate / 1000m, MidpointRounding.AwayFromZero);
         }
 
         public const decimal ProviderRate = 1m;          // ‰

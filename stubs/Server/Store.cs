@@ -12,6 +12,11 @@ namespace StarForce.Server
         public string Account, Telephone, Password;
         public JObject Service;                            // null: not a service provider
         public string FacilitatorId;                       // the provider's ID, once the platform made the user one
+        public string AppId, PublicKey, CallbackUrl = "";  // the provider's API settings
+        public int RefereeId;                              // who referred the user (0: nobody)
+        public string PromoteAccount;                      // the settlement account bound for referral income
+        public readonly HashSet<string> PromoteWithdrawn = new HashSet<string>();  // months (yyyy-MM) cashed out
+        public readonly List<Withdrawal> Withdrawals = new List<Withdrawal>();    // the provider's and the referral's
         public List<Merchant> Merchants = new List<Merchant>();
         public List<Account> Accounts = new List<Account>();
     }
@@ -56,6 +61,7 @@ namespace StarForce.Server
         public int State;                                // 0 支付成功
         public bool T0;
         public DateTime Time;
+        public readonly Dictionary<User, long> Commissions = new Dictionary<User, long>();  // the providers' cut, fen
         public long Net => Amount - Fee;
     }
 
@@ -66,14 +72,26 @@ namespace StarForce.Server
         public long Amount;
         public int State;                                // 0 提现成功
         public DateTime Time;
-        public bool T0;
+        public bool T0, Service;                         // Service: a provider's withdrawal (else the referral's)
     }
 
     // A service provider that a merchant added, and whether the merchant has it switched on.
     public sealed class Acquiring
     {
         public User Provider;
-        public bool Open = true;
+        public bool Open = true, ProviderOpen = true;  // the merchant's switch and the provider's
+    }
+
+    // Cloud speakers bought for a merchant: paid at the payment URL, then bound one by one.
+    public sealed class SoundOrder
+    {
+        public string OrderId;
+        public Merchant Merchant;
+        public int Num;
+        public string Product;
+        public bool Paid;
+        public readonly List<string> Clients = new List<string>();   // the bound speakers' IDs
+        public long Amount => Num * 10000L;                          // 100 yuan a speaker
     }
 
     // A settlement account: what the app submitted, and what the platform made of it.
@@ -105,6 +123,7 @@ namespace StarForce.Server
         public readonly HashSet<string> Files = new HashSet<string>();   // ids of the pictures uploaded to the bank
         public readonly Dictionary<string, Merchant> Applications = new Dictionary<string, Merchant>(); // out_trade_no → merchant
         public readonly Dictionary<string, Merchant> PayCodes = new Dictionary<string, Merchant>();     // bound pay code → merchant
+        public readonly Dictionary<string, SoundOrder> SoundOrders = new Dictionary<string, SoundOrder>(); // order id → order
         int m_NextUserId = 10001, m_Serial;
 
         // A number unique on this server: prefix, time, serial.

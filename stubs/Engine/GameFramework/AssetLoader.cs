@@ -12,6 +12,23 @@ namespace UnityGameFramework.Runtime
     internal static class AssetLoader
     {
         private static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
+        private static Texture2D s_BlankArt;
+
+        private static Texture2D BlankArt
+        {
+            get
+            {
+                if (s_BlankArt == null)
+                {
+                    s_BlankArt = new Texture2D(750, 1334);
+                    Color[] white = new Color[750 * 1334];
+                    Array.Fill(white, new Color(1, 1, 1, 1));
+                    s_BlankArt.SetPixels(white);
+                }
+
+                return s_BlankArt;
+            }
+        }
 
         // The non-abstract subclass of baseType named after the asset's file name, in any loaded assembly.
         internal static Type FindLogicType(string assetName, Type baseType)
@@ -90,6 +107,12 @@ namespace UnityGameFramework.Runtime
                     else
                     {
                         Component part = child.AddComponent(fieldType);
+                        if (part is RawImage picture)
+                        {
+                            // Missing art: a blank picture the size of the phone's screen.
+                            picture.texture = BlankArt;
+                        }
+
                         field.SetValue(owner, part);
                         FillSerializedFields(part);
                     }
