@@ -44,6 +44,8 @@ namespace StarForce.Tests
             imageCode.Model.Next();
             App.RunUntil(() => App.LastPrinted("SMS code for " + phone + ": (\\d+)") != null);
             ExpectTip("手机验证码发送成功");
+            // The loading overlay keeps a person from tapping on until the reply has closed the page.
+            App.RunUntil(() => App.Page<ImageCodePage>() == null && App.Page<LoadingPage>() == null);
         }
 
         public static RegisterPage FillRegister(LoginPage login, string phone, string password, string refereeId = null)
