@@ -11,24 +11,6 @@ namespace StarForce.Tests
     /// </summary>
     public class AccountTests
     {
-        private static JObject Reply(string action)
-        {
-            JObject reply = null;
-            EventHandler<GameEventArgs> handler = (sender, e) =>
-            {
-                WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
-                if (ne.UserData.ToString() == action)
-                {
-                    reply = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                }
-            };
-            GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, handler);
-            WebUtility.Post(null, action);
-            App.RunUntil(() => reply != null);
-            GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, handler);
-            return reply;
-        }
-
         [Fact]
         public void RegisterChecksEachFieldAndTheCodes()
         {
@@ -161,7 +143,7 @@ namespace StarForce.Tests
             App.Frames(0.1f);
             Assert.IsType<LoginPage>(Assert.Single(App.Pages));
             WebUtility.Sign = sign;
-            Assert.NotEqual(200, (int)Reply("canDeleteAccount")["code"]);
+            Assert.NotEqual(200, (int)Reply(() => WebUtility.Post(null, "canDeleteAccount"), "canDeleteAccount")["code"]);
         }
 
         [Fact]

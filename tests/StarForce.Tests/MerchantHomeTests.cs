@@ -551,26 +551,5 @@ namespace StarForce.Tests
             ZXing.Result result = new ZXing.BarcodeReaderGeneric().Decode(new ZXing.RGBLuminanceSource(rgb, picture.width, picture.height, ZXing.RGBLuminanceSource.BitmapFormat.RGB24));
             return result?.Text;
         }
-
-        /// <summary>
-        /// Does send and waits for the replies to all those actions; the first one's.
-        /// </summary>
-        private static JObject Reply(Action send, params string[] actions)
-        {
-            Dictionary<string, JObject> replies = new Dictionary<string, JObject>();
-            EventHandler<GameEventArgs> handler = (sender, e) =>
-            {
-                WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
-                if (Array.IndexOf(actions, ne.UserData.ToString()) >= 0)
-                {
-                    replies[ne.UserData.ToString()] = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                }
-            };
-            GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, handler);
-            send();
-            App.RunUntil(() => replies.Count == actions.Length);
-            GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, handler);
-            return replies[actions[0]];
-        }
     }
 }

@@ -33,13 +33,13 @@ namespace StarForce.Tests
             App.Page<SmallAccountPage>().Model.Return();
 
             choose.Enterprise();
-            Reply("selectMyOpenList", choose.Determine);
+            Reply(choose.Determine, "selectMyOpenList");
             SelectAccountPage select = App.Page<SelectAccountPage>();
             Assert.Empty(select.Model.AccountItem.Items);
             select.Model.OnTapClose();
 
             choose.Personal();
-            Reply("selectMyOpenList", choose.Determine);
+            Reply(choose.Determine, "selectMyOpenList");
             AccountItem row = Assert.Single(select.Model.AccountItem.Items);
             Assert.Equal(account, row.AccountNo);
             Assert.Equal(0, row.State);
@@ -303,11 +303,11 @@ namespace StarForce.Tests
                 choose.Enterprise();
             }
             SelectAccountPage select = null;
-            Reply("selectMyOpenList", () =>
+            Reply(() =>
             {
                 choose.Determine();
                 select = App.Page<SelectAccountPage>();
-            });
+            }, "selectMyOpenList");
             if (account == null)
             {
                 select.Model.Select();
@@ -386,7 +386,7 @@ namespace StarForce.Tests
             string pattern = "merchant application (SH\\d+) \\(" + Regex.Escape(name) + "\\) submitted " + (again ? "again" : "by");
             Photo(null);
             App.ClearPrinted();
-            Reply("findMerchantSigninList", send);
+            Reply(send, "findMerchantSigninList");
             ExpectTip("开通商户成功");
             return App.LastPrinted(pattern);
         }
@@ -418,7 +418,7 @@ namespace StarForce.Tests
         private static MerchantItem Row(string outTradeNo)
         {
             MerchantPage merchants = App.Page<MerchantPage>();
-            Reply("findMerchantSigninList", merchants.Model.Management);
+            Reply(merchants.Model.Management, "findMerchantSigninList");
             return merchants.Model.MerchantItem.Items.Single(item => item.OutTradeNo == outTradeNo);
         }
 
@@ -468,28 +468,7 @@ namespace StarForce.Tests
 
         private static JObject Post(string action, Dictionary<string, object> fields)
         {
-            return Reply(action, () => WebUtility.Post(fields, action, true));
-        }
-
-        /// <summary>
-        /// Does send and waits for the reply to that action.
-        /// </summary>
-        private static JObject Reply(string action, Action send)
-        {
-            JObject reply = null;
-            EventHandler<GameEventArgs> handler = (sender, e) =>
-            {
-                WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
-                if (ne.UserData.ToString() == action)
-                {
-                    reply = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                }
-            };
-            GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, handler);
-            send();
-            App.RunUntil(() => reply != null);
-            GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, handler);
-            return reply;
+            return Reply(() => WebUtility.Post(fields, action, true), action);
         }
     }
 }

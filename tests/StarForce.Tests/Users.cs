@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Net.Http;
+using GameFramework.Event;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace StarForce.Tests
@@ -121,6 +124,27 @@ namespace StarForce.Tests
             {
                 return ((int)response.StatusCode, response.Content.ReadAsStringAsync().GetAwaiter().GetResult().Trim());
             }
+        }
+
+        /// <summary>
+        /// Does send and waits for the replies to all those actions; the first one's.
+        /// </summary>
+        public static JObject Reply(Action send, params string[] actions)
+        {
+            Dictionary<string, JObject> replies = new Dictionary<string, JObject>();
+            EventHandler<GameEventArgs> handler = (sender, e) =>
+            {
+                WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
+                if (Array.IndexOf(actions, ne.UserData.ToString()) >= 0)
+                {
+                    replies[ne.UserData.ToString()] = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
+                }
+            };
+            GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, handler);
+            send();
+            App.RunUntil(() => replies.Count == actions.Length);
+            GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, handler);
+            return replies[actions[0]];
         }
     }
 }
