@@ -41,6 +41,8 @@ namespace StarForce
             using (ZipFile template = new ZipFile(Path.Combine(AppContext.BaseDirectory, Template)))
             using (ZipOutputStream output = new ZipOutputStream(File.Create(Path.Combine(Application.persistentDataPath, "data.docx"))))
             {
+                // Plain zip entries (no Zip64), which every word processor reads.
+                output.UseZip64 = UseZip64.Off;
                 foreach (ZipEntry entry in template)
                 {
                     byte[] bytes;
@@ -66,7 +68,7 @@ namespace StarForce
                     {
                         bytes = secondPng;
                     }
-                    output.PutNextEntry(new ZipEntry(entry.Name));
+                    output.PutNextEntry(new ZipEntry(entry.Name) { Size = bytes.Length });
                     output.Write(bytes, 0, bytes.Length);
                 }
             }
