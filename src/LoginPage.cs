@@ -110,6 +110,7 @@ namespace StarForce
 					GameEntry.UserInfoData.Telephone = jd["data"]["user"]["telephone"].ToString();
 					GameEntry.UserInfoData.UserId = (int)jd["data"]["user"]["user_id"];
 					JObject userserver = JObject.Parse(jd["data"].ToString());
+					GameEntry.UserInfoData.Facilitatorid = null;
 					if (jd["data"]["service"].ToString() != "")
 					{
 						GameEntry.UserInfoData.Facilitatorid = jd["data"]["service"]["facilitator_id"].ToString();

@@ -19,6 +19,8 @@ namespace StarForce
         public RawImage m_ShowCameraTexture;
 
         private readonly BarcodeReaderGeneric m_Reader = new BarcodeReaderGeneric { Options = new DecodingOptions { TryHarder = true, PossibleFormats = new[] { BarcodeFormat.QR_CODE } } };
+        // A code held straight before the camera, which the search for its corner marks sometimes misses.
+        private readonly BarcodeReaderGeneric m_StraightReader = new BarcodeReaderGeneric { Options = new DecodingOptions { PureBarcode = true, PossibleFormats = new[] { BarcodeFormat.QR_CODE } } };
         private bool m_Scanning;
         private float m_NextFrameTime;
 
@@ -68,7 +70,8 @@ namespace StarForce
                     rgb[i + 2] = (byte)(c.b * 255);
                 }
             }
-            Result result = m_Reader.Decode(new RGBLuminanceSource(rgb, frame.width, frame.height, RGBLuminanceSource.BitmapFormat.RGB24));
+            LuminanceSource picture = new RGBLuminanceSource(rgb, frame.width, frame.height, RGBLuminanceSource.BitmapFormat.RGB24);
+            Result result = m_Reader.Decode(picture) ?? m_StraightReader.Decode(picture);
             if (result != null)
             {
                 m_Result = result.Text;

@@ -24,10 +24,14 @@ namespace StarForce.Server
             {
                 var rgb = new byte[image.Width * image.Height * 3];
                 image.CopyPixelDataTo(rgb);
-                var reader = new BarcodeReaderGeneric { Options = new DecodingOptions { TryHarder = true, PossibleFormats = new[] { BarcodeFormat.QR_CODE } } };
-                return reader.Decode(new RGBLuminanceSource(rgb, image.Width, image.Height, RGBLuminanceSource.BitmapFormat.RGB24))?.Text;
+                var source = new RGBLuminanceSource(rgb, image.Width, image.Height, RGBLuminanceSource.BitmapFormat.RGB24);
+                // The search for the code's corner marks misses some codes; a straight-on picture is then read as it stands.
+                return (Reader(false).Decode(source) ?? Reader(true).Decode(source))?.Text;
             }
         }
+
+        static BarcodeReaderGeneric Reader(bool straight) =>
+            new BarcodeReaderGeneric { Options = new DecodingOptions { TryHarder = !straight, PureBarcode = straight, PossibleFormats = new[] { BarcodeFormat.QR_CODE } } };
 
         // x-oss-process such as "image/auto-orient,1/resize,m_lfit,w_1080/format,jpg": fit within the width, then JPEG.
         public static byte[] Process(byte[] picture, string process)

@@ -532,24 +532,5 @@ namespace StarForce.Tests
             return App.Page<OrderRecordPage>();
         }
 
-        /// <summary>
-        /// The text of the QR code in the picture, read as the app's scanner reads it.
-        /// </summary>
-        private static string Decode(Texture texture)
-        {
-            Texture2D picture = (Texture2D)texture;
-            byte[] rgb = new byte[picture.width * picture.height * 3];
-            for (int row = 0; row < picture.height; row++)
-            {
-                for (int x = 0; x < picture.width; x++)
-                {
-                    Color c = picture.GetPixel(x, picture.height - 1 - row);
-                    int i = (row * picture.width + x) * 3;
-                    (rgb[i], rgb[i + 1], rgb[i + 2]) = ((byte)(c.r * 255), (byte)(c.g * 255), (byte)(c.b * 255));
-                }
-            }
-            ZXing.Result result = new ZXing.BarcodeReaderGeneric().Decode(new ZXing.RGBLuminanceSource(rgb, picture.width, picture.height, ZXing.RGBLuminanceSource.BitmapFormat.RGB24));
-            return result?.Text;
-        }
     }
 }

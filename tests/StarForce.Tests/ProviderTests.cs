@@ -563,46 +563,5 @@ namespace StarForce.Tests
             }
             ExpectTip(tip);
         }
-
-        /// <summary>
-        /// The QR code's text, read as a picture of the code alone (the default search misses ~1 order code in 75).
-        /// </summary>
-        private static string Decode(Texture texture)
-        {
-            Texture2D picture = (Texture2D)texture;
-            byte[] rgb = new byte[picture.width * picture.height * 3];
-            for (int row = 0; row < picture.height; row++)
-            {
-                for (int x = 0; x < picture.width; x++)
-                {
-                    Color c = picture.GetPixel(x, picture.height - 1 - row);
-                    int i = (row * picture.width + x) * 3;
-                    (rgb[i], rgb[i + 1], rgb[i + 2]) = ((byte)(c.r * 255), (byte)(c.g * 255), (byte)(c.b * 255));
-                }
-            }
-            ZXing.Result result = new ZXing.BarcodeReaderGeneric { Options = { PureBarcode = true } }.Decode(new ZXing.RGBLuminanceSource(rgb, picture.width, picture.height, ZXing.RGBLuminanceSource.BitmapFormat.RGB24));
-            return result?.Text;
-        }
-
-        /// <summary>
-        /// Does send and waits for the replies to all those actions; the first one's.
-        /// </summary>
-        private static JObject Reply(Action send, params string[] actions)
-        {
-            Dictionary<string, JObject> replies = new Dictionary<string, JObject>();
-            EventHandler<GameEventArgs> handler = (sender, e) =>
-            {
-                WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
-                if (Array.IndexOf(actions, ne.UserData.ToString()) >= 0)
-                {
-                    replies[ne.UserData.ToString()] = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                }
-            };
-            GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, handler);
-            send();
-            App.RunUntil(() => replies.Count == actions.Length);
-            GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, handler);
-            return replies[actions[0]];
-        }
     }
 }

@@ -146,5 +146,26 @@ namespace StarForce.Tests
             GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, handler);
             return replies[actions[0]];
         }
+
+        /// <summary>
+        /// The text of the QR code in the picture, read as a phone's scanner reads it.
+        /// </summary>
+        public static string Decode(Texture texture)
+        {
+            Texture2D picture = (Texture2D)texture;
+            byte[] rgb = new byte[picture.width * picture.height * 3];
+            for (int row = 0; row < picture.height; row++)
+            {
+                for (int x = 0; x < picture.width; x++)
+                {
+                    Color c = picture.GetPixel(x, picture.height - 1 - row);
+                    int i = (row * picture.width + x) * 3;
+                    (rgb[i], rgb[i + 1], rgb[i + 2]) = ((byte)(c.r * 255), (byte)(c.g * 255), (byte)(c.b * 255));
+                }
+            }
+            ZXing.LuminanceSource source = new ZXing.RGBLuminanceSource(rgb, picture.width, picture.height, ZXing.RGBLuminanceSource.BitmapFormat.RGB24);
+            ZXing.Result result = new ZXing.BarcodeReaderGeneric().Decode(source) ?? new ZXing.BarcodeReaderGeneric { Options = { PureBarcode = true } }.Decode(source);
+            return result?.Text;
+        }
     }
 }
