@@ -19,11 +19,12 @@ namespace StarForce.Tests
     {
         private static StandInServer s_Server;
         private static readonly StringWriter s_Printed = new StringWriter();
+        // Writes from any thread lock this synchronized writer; reading what was printed locks it too.
+        private static readonly TextWriter s_Console = TextWriter.Synchronized(new Tee(Console.Out, s_Printed));
 
         static App()
         {
-            TextWriter console = Console.Out;
-            Console.SetOut(TextWriter.Synchronized(new Tee(console, s_Printed)));
+            Console.SetOut(s_Console);
         }
 
         private sealed class Tee : TextWriter
@@ -50,7 +51,10 @@ namespace StarForce.Tests
 
         public static void ClearPrinted()
         {
-            s_Printed.GetStringBuilder().Clear();
+            lock (s_Console)
+            {
+                s_Printed.GetStringBuilder().Clear();
+            }
         }
 
         /// <summary>
@@ -58,7 +62,12 @@ namespace StarForce.Tests
         /// </summary>
         public static string LastPrinted(string pattern)
         {
-            System.Text.RegularExpressions.MatchCollection matches = System.Text.RegularExpressions.Regex.Matches(s_Printed.ToString(), pattern);
+            string printed;
+            lock (s_Console)
+            {
+                printed = s_Printed.ToString();
+            }
+            System.Text.RegularExpressions.MatchCollection matches = System.Text.RegularExpressions.Regex.Matches(printed, pattern);
             return matches.Count == 0 ? null : matches[matches.Count - 1].Groups[1].Value;
         }
 

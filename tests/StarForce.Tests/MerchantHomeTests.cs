@@ -74,7 +74,7 @@ namespace StarForce.Tests
         {
             string other = SignedInBeside();
             string code = ApprovedMerchant();
-            Home(code).Setting();
+            Reply(Home(code).Setting, "findAdminList");
             SetManagerPageModel page = App.Page<SetManagerPage>().Model;
             page.AddManager();
             page.Tel = "13700000000";
