@@ -65,7 +65,7 @@ namespace StarForce.Tests
             App.RunUntil(() => form.BankName == "Z银行");
 
             UnityEngine.Phone.NextPhotoFile = null;
-            Check(form.Send, "获取签名失败");
+            Check("获取签名失败", form.Send);
             App.RunUntil(() => App.Page<LoadingPage>() == null);
             string no = Submit(form.Send, "长沙市岳麓区小李便利店");
             Assert.Equal(new[] { "MerchantPage", "MainPage" }, Array.ConvertAll(App.Pages, page => page.GetType().Name));
@@ -91,7 +91,7 @@ namespace StarForce.Tests
             FillDetails(form, "王建国", "http://gsxt.hnaic.example/licence/91430100MA4L1A2B3C", true, mobile);
             Assert.Equal("湖南省长沙市岳麓区麓谷大道100号", form.address);
             UploadPhotos(form);
-            Check(form.Send, "公章不能为空");
+            Check("公章不能为空", form.Send);
             Photo(null);
             form.OfficialSeal();
             App.Page<DialogPage>().Model.Canel();
@@ -173,27 +173,27 @@ namespace StarForce.Tests
         {
             SignedIn();
             PersonMerchantAccountPageModel form = Choose<PersonMerchantAccountPage>(1, null).Model;
-            Check(form.Send, "营业执照编号不能为空");
+            Check("营业执照编号不能为空", form.Send);
             string licence = "{\"socialCreditCode\":\"91430100MA4L1A2B3C\",\"fullName\":\"长沙星力商贸有限公司\",\"legalName\":\"王建国\"}";
             FillDetails(form, "王建国", licence, false, "13900001111", email: "bad-mail", category: false);
             Assert.Equal(("91430100MA4L1A2B3C", "长沙星力商贸有限公司"), (form.social_credit_code, form.full_name));
             form.address = "湖南省长沙市岳麓区麓谷大道100号";
             form.Next();
-            Check(form.Send, "联系人邮箱有误");
+            Check("联系人邮箱有误", form.Send);
             Assert.Equal(1, form.Type);
             form.contact_email = "shop@example.com";
-            Check(form.Send, "经营类目不能为空");
+            Check("经营类目不能为空", form.Send);
 
             form.SelectMerchantCategory();
             App.RunUntil(() => form.ManagementItem1.Count == 3);
             form.ManagementItem1.GetItem(1).Click();
             App.RunUntil(() => form.DownType == 2);
             Assert.Equal("零售百货", form.MerchantName);
-            Check(form.Send, "经营类目不能为空");
+            Check("经营类目不能为空", form.Send);
             form.ReturnFirst();
             Assert.Equal((1, "请选择一个类目"), (form.DownType, form.MerchantName));
             PickCategory(form);
-            Check(form.Send, "营业执照不能为空");
+            Check("营业执照不能为空", form.Send);
             Assert.Equal(3, form.Type);
         }
 
@@ -233,16 +233,6 @@ namespace StarForce.Tests
         private static string UniqueMobile()
         {
             return "139" + Random.Shared.Next(10000000, 100000000);
-        }
-
-        /// <summary>
-        /// Does act once no tip of that text shows any more, and waits for the tip.
-        /// </summary>
-        private static void Check(Action act, string tip)
-        {
-            App.RunUntil(() => Array.IndexOf(App.Tips, tip) < 0);
-            act();
-            ExpectTip(tip);
         }
 
         /// <summary>

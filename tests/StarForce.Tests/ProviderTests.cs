@@ -497,46 +497,6 @@ namespace StarForce.Tests
         }
 
         /// <summary>
-        /// The logged-in user's micro merchant, signed up and approved; its code.
-        /// </summary>
-        private static string ApprovedMerchant()
-        {
-            App.Page<MerchantPage>().Model.AddMerchant();
-            App.Page<SelectAddMerchantPage>().Model.Determine();
-            SmallAccountPageModel form = App.Page<SmallAccountPage>().Model;
-            Photo(IdCard);
-            form.GetImage();
-            App.Page<DialogPage>().Model.Canel();
-            App.RunUntil(() => form.ID == "430104199001011234" && App.Page<LoadingPage>() == null);
-            form.Phone = "139" + System.Random.Shared.Next(10000000, 100000000);
-            form.address = "湖南省长沙市雨花区韶山路18号";
-            form.SelectMerchantCategory();
-            App.RunUntil(() => form.ManagementItem1.Count == 3);
-            form.ManagementItem1.GetItem(1).Click();
-            App.RunUntil(() => form.DownType == 2 && form.ManagementItem2.Count == 2);
-            form.ManagementItem2.GetItem(1).Click();
-            form.BankCard = "6228480010001234567";
-            form.Bank = "农业银行";
-            form.Branch = "长沙";
-            App.RunUntil(() => form.BankNameItem.Count == 1);
-            form.BankNameItem.GetItem(0).Click();
-            foreach (Action button in new Action[] { form.IDPositive, form.IDBack, form.Indoor, form.BankCardPositive })
-            {
-                Photo(null);
-                App.RunUntil(() => Array.IndexOf(App.Tips, "上传成功") < 0);
-                button();
-                App.Page<DialogPage>().Model.Canel();
-                App.RunUntil(() => App.Page<LoadingPage>() == null && Array.IndexOf(App.Tips, "上传成功") >= 0);
-            }
-            Photo(null);
-            App.ClearPrinted();
-            Reply(form.Submission, "findMerchantSigninList");
-            ExpectTip("开通商户成功");
-            string application = App.LastPrinted("merchant application (SH\\d+) \\(张三\\) submitted by");
-            return Regex.Match(Control("/_review?merchant=" + application).Text, "approved: merchant (M\\d+)$").Groups[1].Value;
-        }
-
-        /// <summary>
         /// The merchant's home, opened from the merchant list.
         /// </summary>
         private static MerchantHomePageModel Home(string code)
@@ -547,21 +507,5 @@ namespace StarForce.Tests
             return App.Page<MerchantHomePage>().Model;
         }
 
-        /// <summary>
-        /// Does act (waiting for the replies to those actions) once no such tip shows, and waits for the tip.
-        /// </summary>
-        private static void Check(string tip, Action act, params string[] actions)
-        {
-            App.RunUntil(() => Array.IndexOf(App.Tips, tip) < 0);
-            if (actions.Length == 0)
-            {
-                act();
-            }
-            else
-            {
-                Reply(act, actions);
-            }
-            ExpectTip(tip);
-        }
     }
 }

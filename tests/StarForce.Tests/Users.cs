@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using GameFramework.Event;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -127,6 +128,23 @@ namespace StarForce.Tests
         }
 
         /// <summary>
+        /// Does act (waiting for the replies to those actions) once no tip of that text shows any more, and waits for the tip.
+        /// </summary>
+        public static void Check(string tip, Action act, params string[] actions)
+        {
+            App.RunUntil(() => Array.IndexOf(App.Tips, tip) < 0);
+            if (actions.Length == 0)
+            {
+                act();
+            }
+            else
+            {
+                Reply(act, actions);
+            }
+            ExpectTip(tip);
+        }
+
+        /// <summary>
         /// Does send and waits for the replies to all those actions; the first one's.
         /// </summary>
         public static JObject Reply(Action send, params string[] actions)
@@ -166,6 +184,53 @@ namespace StarForce.Tests
             ZXing.LuminanceSource source = new ZXing.RGBLuminanceSource(rgb, picture.width, picture.height, ZXing.RGBLuminanceSource.BitmapFormat.RGB24);
             ZXing.Result result = new ZXing.BarcodeReaderGeneric().Decode(source) ?? new ZXing.BarcodeReaderGeneric { Options = { PureBarcode = true } }.Decode(source);
             return result?.Text;
+        }
+
+        /// <summary>
+        /// Signs the logged-in user up as a micro merchant, which the platform approves; its merchant code.
+        /// </summary>
+        public static string ApprovedMerchant()
+        {
+            App.Page<MerchantPage>().Model.AddMerchant();
+            App.Page<SelectAddMerchantPage>().Model.Determine();
+            SmallAccountPageModel form = App.Page<SmallAccountPage>().Model;
+            Photo("{\"legalName\":\"张三\",\"legalCertificationNo\":\"430104199001011234\"}");
+            form.GetImage();
+            App.Page<DialogPage>().Model.Canel();
+            App.RunUntil(() => form.ID == "430104199001011234" && App.Page<LoadingPage>() == null);
+            form.Phone = "139" + Random.Shared.Next(10000000, 100000000);
+            form.address = "湖南省长沙市雨花区韶山路18号";
+            form.SelectMerchantCategory();
+            App.RunUntil(() => form.ManagementItem1.Count == 3);
+            form.ManagementItem1.GetItem(1).Click();
+            App.RunUntil(() => form.DownType == 2 && form.ManagementItem2.Count == 2);
+            form.ManagementItem2.GetItem(1).Click();
+            form.BankCard = "6228480010001234567";
+            form.Bank = "农业银行";
+            form.Branch = "长沙";
+            App.RunUntil(() => form.BankNameItem.Count == 1);
+            form.BankNameItem.GetItem(0).Click();
+            foreach (Action button in new Action[] { form.IDPositive, form.IDBack, form.Indoor, form.BankCardPositive })
+            {
+                Photo(null);
+                App.RunUntil(() => Array.IndexOf(App.Tips, "上传成功") < 0);
+                button();
+                App.Page<DialogPage>().Model.Canel();
+                App.RunUntil(() => App.Page<LoadingPage>() == null && Array.IndexOf(App.Tips, "上传成功") >= 0);
+            }
+            Photo(null);
+            App.ClearPrinted();
+            Reply(form.Submission, "findMerchantSigninList");
+            ExpectTip("开通商户成功");
+            return Approve(App.LastPrinted("merchant application (SH\\d+) \\(张三\\) submitted by"));
+        }
+
+        /// <summary>
+        /// The platform approves the merchant application; the merchant code it gets.
+        /// </summary>
+        public static string Approve(string application)
+        {
+            return Regex.Match(Control("/_review?merchant=" + application).Text, "approved: merchant (M\\d+)$").Groups[1].Value;
         }
     }
 }
