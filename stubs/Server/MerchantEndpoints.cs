@@ -49,9 +49,7 @@ namespace StarForce.Server
             return h;
         }
 
-        static IEnumerable<string[]> Categories() =>
-            File.ReadLines(Path.Combine(AppContext.BaseDirectory, "Data", "categories.txt"))
-                .Where(l => !l.StartsWith("#")).Select(l => l.Split('\t')).Where(c => c.Length == 3);
+        static IEnumerable<string[]> Categories() => DataRows("categories.txt").Where(c => c.Length == 3);
 
         // The platform's hand-signature picture for the user's document, put on the hand-images host.
         static JObject GetOssHand(Store s, Req r, User u)

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -166,8 +165,7 @@ namespace StarForce.Server
         public const decimal ProviderRate = 1m;          // ‰
 
         static List<(long Threshold, decimal Rate)> Tiers() =>
-            File.ReadLines(Path.Combine(AppContext.BaseDirectory, "Data", "rewards.txt")).Where(l => !l.StartsWith("#"))
-                .Select(l => l.Split('\t')).Where(c => c.Length == 2)
+            DataRows("rewards.txt").Where(c => c.Length == 2)
                 .Select(c => (long.Parse(c[0]), decimal.Parse(c[1], CultureInfo.InvariantCulture))).OrderBy(t => t.Item1).ToList();
 
         // The highest tier that a day's takings reach.

@@ -1,7 +1,6 @@
 // Stand-in for the business-licence registry that a licence's QR code points at
 // (http://gsxt.hnaic.example/licence/<统一社会信用代码>): a page of the licence's fields, from Data/licences.txt.
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
 
@@ -15,10 +14,9 @@ namespace StarForce.Server
         public static string Page(string path)
         {
             string code = path.TrimEnd('/').Split('/').Last();
-            foreach (string line in File.ReadLines(Path.Combine(AppContext.BaseDirectory, "Data", "licences.txt")))
+            foreach (string[] c in Endpoints.DataRows("licences.txt"))
             {
-                string[] c = line.Split('\t');
-                if (line.StartsWith("#") || c.Length < 5 || !string.Equals(c[0], code, StringComparison.OrdinalIgnoreCase)) continue;
+                if (c.Length < 5 || !string.Equals(c[0], code, StringComparison.OrdinalIgnoreCase)) continue;
                 bool company = c[2].Contains("公司");
                 string Row(string label, string value) => $"<tr><td>·&nbsp;{label}：<i>{WebUtility.HtmlEncode(value)}</i></td></tr>\n";
                 return "<html><head><meta charset=\"utf-8\"><title>国家企业信用信息公示系统</title></head><body>\n"

@@ -1,6 +1,7 @@
 // Stand-in for the backend's settlement-account actions, written from the app's calls: the upload credentials,
 // pictures for the bank, the branch list, recognition of an ID card or licence, the accounts and their records.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -81,9 +82,13 @@ namespace StarForce.Server
             return Ok(new JObject { ["data"] = new JObject { ["rows"] = rows } }.ToString(Formatting.None));
         }
 
-        static IEnumerable<string[]> Branches() =>
-            File.ReadLines(Path.Combine(AppContext.BaseDirectory, "Data", "branches.txt"))
-                .Where(l => !l.StartsWith("#")).Select(l => l.Split('\t')).Where(c => c.Length == 3);
+        static IEnumerable<string[]> Branches() => DataRows("branches.txt").Where(c => c.Length == 3);
+
+        static readonly ConcurrentDictionary<string, string[][]> s_DataFiles = new ConcurrentDictionary<string, string[][]>();
+
+        // The rows of a data file beside the server (Data/<name>), split at tabs, without its comment lines; read once.
+        public static string[][] DataRows(string name) => s_DataFiles.GetOrAdd(name, n =>
+            File.ReadLines(Path.Combine(AppContext.BaseDirectory, "Data", n)).Where(l => !l.StartsWith("#")).Select(l => l.Split('\t')).ToArray());
 
         // Reads an ID card ("certification") or a licence ("license") from the JSON text of the QR code in the picture.
         static JObject Recognise(Store s, Req r, User u)

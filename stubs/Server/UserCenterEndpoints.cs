@@ -2,7 +2,6 @@
 // paid, bound) and the referral (its income from the users it brought and their merchants, its cash-out).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -116,8 +115,7 @@ namespace StarForce.Server
 
         // rate, and "kind channel" → the reward for a referred merchant's first payment on that channel.
         static Dictionary<string, long> Referral() =>
-            File.ReadLines(Path.Combine(AppContext.BaseDirectory, "Data", "referral.txt")).Where(l => !l.StartsWith("#"))
-                .Select(l => l.Split('\t')).Where(c => c.Length >= 2).ToDictionary(c => c.Length == 2 ? c[0] : c[0] + " " + c[1], c => long.Parse(c[c.Length - 1]));
+            DataRows("referral.txt").Where(c => c.Length >= 2).ToDictionary(c => c.Length == 2 ? c[0] : c[0] + " " + c[1], c => long.Parse(c[c.Length - 1]));
 
         // The approved merchants of the users who registered with this user as referee.
         static IEnumerable<Merchant> ReferredMerchants(Store s, User u) =>
