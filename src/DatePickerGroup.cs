@@ -2,10 +2,10 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The date picker's wheels. The pages read the picked date from _selectTime; its default
-/// (year 0001) means that nothing was picked yet.
+/// The date picker's wheels. The pages read the picked date from _selectTime, which starts at
+/// today until the wheels are turned.
 /// </summary>
 public class DatePickerGroup : MonoBehaviour
 {
-    public static DateTime _selectTime;
+    public static DateTime _selectTime = DateTime.Today;
 }

@@ -48,7 +48,7 @@ namespace StarForce.Server
             });
             h["selectAcquiringList"] = OfMerchant((s, r, u, m) => Ok(new JArray(m.Providers.Select(a => new JObject
             {
-                ["name"] = a.Provider.Account, ["amount"] = m.Orders.Sum(o => o.Commissions.GetValueOrDefault(a.Provider)),
+                ["name"] = a.Provider.Account, ["amount"] = Yuan(m.Orders.Sum(o => o.Commissions.GetValueOrDefault(a.Provider))),
                 ["facilitator_id"] = a.Provider.FacilitatorId, ["facilitator_open"] = a.Open ? "1" : "0",
             }))));
             h["getMerchantPayCode"] = OfMerchant((s, r, u, m) => Ok(new JObject

@@ -201,9 +201,10 @@ namespace StarForce.Tests
             Assert.Equal(0, home.SerMerchantItem.Count);
             home.AddInput = provider;
             Reply(home.SureAdd, "insertAcquiringInfo");
+            Pay("T1" + code, "50.00");
             Reply(home.ServiceProvider, "selectAcquiringList");
             SerMerchantItem row = home.SerMerchantItem.Items.Single();
-            Assert.Equal(("shop", provider, true), (row.Name, row.Id, row.FlagActive));
+            Assert.Equal(("shop", provider, true, "0.05"), (row.Name, row.Id, row.FlagActive, row.Money));
             Reply(row.Click, "openAcquiring");
             Assert.False(row.FlagActive);
             home.CloseMerchant();

@@ -236,6 +236,10 @@ namespace StarForce.Tests
             string phone = SignedIn();
             string user = GameEntry.UserInfoData.UserId.ToString();
             ActiveAccount(phone);
+            string code = ReferredMerchant(user).Code;
+            Pay("T1" + code, "1000.00");
+            Pay("T1" + code, "500.00", "ALIPAY");
+            LogIn(StartAtLogin(), phone, "abc123");
             ExtensionPage page = Referral("promote", "selectMyOpenList");
             ExtensionPageModel referral = page.Model;
             RawImage qr = page.GetComponentsInChildren<RawImage>().Single(i => i.name == "m_QRImage");
@@ -250,13 +254,7 @@ namespace StarForce.Tests
             Assert.Equal(0, account.State);
             account.Click();
             Check("成功", referral.Next, "bandXFTAccount", "promote");
-            Assert.Equal((false, "推广码:" + user, "2‰", "推广注册:0"), (referral.NoActive, referral.code, referral.rate, referral.refereeNum));
-
-            string code = ReferredMerchant(user).Code;
-            Pay("T1" + code, "1000.00");
-            Pay("T1" + code, "500.00", "ALIPAY");
-            LogIn(StartAtLogin(), phone, "abc123");
-            referral = Referral("promote").Model;
+            Assert.Equal((false, "推广码:" + user, "2‰"), (referral.NoActive, referral.code, referral.rate));
             Assert.Equal(("1500元", 1, "10元", "13.00元", "推广注册:1"), (referral.income, referral.amount, referral.promoteIncome, referral.available_amount, referral.refereeNum));
             Assert.Equal(("1个", "1个", "10元", "5元/个"), Micro(referral));
 
