@@ -367,23 +367,12 @@ namespace StarForce.Tests
         // --- what the person does, step by step ---
 
         /// <summary>
-        /// A customer's payment at that pay code; the platform's answer.
-        /// </summary>
-        private static string Pay(string payCode, string amount, string product = null)
-        {
-            (int status, string text) = Control("/_pay?code=" + Uri.EscapeDataString(payCode) + "&amount=" + amount + (product == null ? "" : "&product=" + product));
-            Assert.True(status == 200, text);
-            return text;
-        }
-
-        /// <summary>
         /// Registers another user first, on the app started once for that (the user's phone), then a user who is
         /// left logged in on the app started again.
         /// </summary>
         private static string SignedInBeside()
         {
-            string other = NewPhone();
-            Register(StartAtLogin(), other, "abc123");
+            string other = Registered();
             SignedIn();
             return other;
         }
@@ -413,7 +402,7 @@ namespace StarForce.Tests
             string document = Path.GetDirectoryName(Newest("imageAuth", "*.docx")).Replace('\\', '/');
             Dictionary<string, object> fields = new Dictionary<string, object>
             {
-                ["contact_name"] = "李四", ["contact_certification_no"] = "430104199001011234", ["contact_mobile"] = "139" + Random.Shared.Next(10000000, 100000000),
+                ["contact_name"] = "李四", ["contact_certification_no"] = IdNo, ["contact_mobile"] = UniqueMobile(),
                 ["address"] = "湖南省长沙市雨花区韶山路18号", ["mcc"] = "5499", ["bank_account_no"] = "6228480010007654321", ["bank_code"] = "103551000017",
                 ["bank_name"] = "李四", ["merchant_types"] = "5", ["legal_certification_front_photo_oss"] = photo, ["legal_certification_back_photo_oss"] = photo,
                 ["bank_card_front_photo_oss"] = photo, ["door_head_photo_oss"] = photo,
@@ -422,18 +411,6 @@ namespace StarForce.Tests
             App.ClearPrinted();
             Assert.Equal(200, (int)Reply(() => WebUtility.Post(fields, "MerchantSignin", true), "MerchantSignin")["code"]);
             return Approve(App.LastPrinted("merchant application (SH\\d+) \\(李四\\) submitted by"));
-        }
-
-        /// <summary>
-        /// The merchant's home, opened afresh from the merchant list once its info and totals came.
-        /// </summary>
-        private static MerchantHomePageModel Home(string code)
-        {
-            App.Page<MerchantHomePage>()?.Model.Swich();
-            MerchantPage merchants = App.Page<MerchantPage>();
-            Reply(merchants.Model.Management, "findMerchantSigninList");
-            Reply(merchants.Model.MerchantItem.Items.Single(item => item.MerchantCode == code).Click, "selectMerchantInfo", "selectMerchantTotalInfo");
-            return App.Page<MerchantHomePage>().Model;
         }
 
         private static PaymentCodePageModel PayCodes()

@@ -18,8 +18,6 @@ namespace StarForce.Tests
     /// </summary>
     public class MerchantSignupTests
     {
-        private const string IdNo = "430104199001011234";
-
         [Fact]
         public void ChooseOpensTheFormOfTheKindWithTheChosenAccount()
         {
@@ -225,58 +223,6 @@ namespace StarForce.Tests
 
         // --- what the person does, step by step ---
 
-        private static string IdCard(string name)
-        {
-            return "{\"legalName\":\"" + name + "\",\"legalCertificationNo\":\"" + IdNo + "\"}";
-        }
-
-        private static string UniqueMobile()
-        {
-            return "139" + Random.Shared.Next(10000000, 100000000);
-        }
-
-        /// <summary>
-        /// A plain photo taken for that button, waited for until it is uploaded.
-        /// </summary>
-        private static void Upload(Action button)
-        {
-            Photo(null);
-            App.RunUntil(() => Array.IndexOf(App.Tips, "上传成功") < 0);
-            button();
-            App.Page<DialogPage>().Model.Canel();
-            App.RunUntil(() => App.Page<LoadingPage>() == null && Array.IndexOf(App.Tips, "上传成功") >= 0);
-        }
-
-        /// <summary>
-        /// Adds a personal settlement account in that name, which the platform then makes active; its number.
-        /// </summary>
-        private static string ActivePersonalAccount(string phone, string name)
-        {
-            App.Page<MerchantPage>().Model.AddSettlement();
-            PersonalAccountPageModel page = App.Page<PersonalAccountPage>().Model;
-            Photo(IdCard(name));
-            page.GetImage();
-            App.Page<DialogPage>().Model.Canel();
-            App.RunUntil(() => page.ID == IdNo && App.Page<LoadingPage>() == null);
-            Upload(page.IDPositive);
-            Upload(page.IDBack);
-            page.BankCard = "6216610010001234567";
-            page.Bank = "中国银行";
-            page.Branch = "长沙";
-            App.RunUntil(() => page.BankNameItem.Count > 0);
-            page.BankNameItem.GetItem(0).Click();
-            page.Phone = phone;
-            App.ClearPrinted();
-            page.GetCode();
-            App.RunUntil(() => App.LastPrinted("SMS code for " + phone + ": (\\d+)") != null);
-            page.Verification = App.LastPrinted("SMS code for " + phone + ": (\\d+)");
-            page.Submission();
-            ExpectTip("添加账户成功");
-            string account = App.LastPrinted("settlement account (\\d+) \\(" + name + "\\) submitted");
-            Assert.Equal(200, Control("/_review?account=" + account).Status);
-            return account;
-        }
-
         /// <summary>
         /// Adds a merchant of that kind (1 personal, 2 enterprise) on that account, or on a new one when null; the form.
         /// </summary>
@@ -341,65 +287,12 @@ namespace StarForce.Tests
             }
         }
 
-        private static void PickCategory(dynamic form)
-        {
-            form.SelectMerchantCategory();
-            App.RunUntil(() => (int)form.ManagementItem1.Count == 3);
-            form.ManagementItem1.GetItem(1).Click();
-            App.RunUntil(() => (int)form.DownType == 2 && (int)form.ManagementItem2.Count == 2);
-            form.ManagementItem2.GetItem(1).Click();
-            App.RunUntil(() => (string)form.MerchantCategory == "零售百货/便利店");
-        }
-
         private static void UploadPhotos(dynamic form)
         {
             foreach (Action button in new Action[] { () => form.Image1(), () => form.Image2(), () => form.Image3(), () => form.Image4(), () => form.Image5(), () => form.Image6(), () => form.Image7() })
             {
                 Upload(button);
             }
-        }
-
-        private static void PickMicroBranch(SmallAccountPageModel form)
-        {
-            form.Bank = "农业银行";
-            form.Branch = "长沙";
-            App.RunUntil(() => form.BankNameItem.Count == 1 && form.BankNameItem.GetItem(0).Text == "中国农业银行长沙雨花支行");
-            form.BankNameItem.GetItem(0).Click();
-        }
-
-        /// <summary>
-        /// Signs (the pad gives a plain picture) and sends, until the merchant list has reloaded; the number of
-        /// the application that the server took, or took again.
-        /// </summary>
-        private static string Submit(Action send, string name, bool again = false)
-        {
-            string pattern = "merchant application (SH\\d+) \\(" + Regex.Escape(name) + "\\) submitted " + (again ? "again" : "by");
-            Photo(null);
-            App.ClearPrinted();
-            Reply(send, "findMerchantSigninList");
-            ExpectTip("开通商户成功");
-            return App.LastPrinted(pattern);
-        }
-
-        private static string SignUpMicro(string mobile)
-        {
-            App.Page<MerchantPage>().Model.AddMerchant();
-            App.Page<SelectAddMerchantPage>().Model.Determine();
-            SmallAccountPageModel form = App.Page<SmallAccountPage>().Model;
-            Photo(IdCard("张三"));
-            form.GetImage();
-            App.Page<DialogPage>().Model.Canel();
-            App.RunUntil(() => form.ID == IdNo && App.Page<LoadingPage>() == null);
-            form.Phone = mobile;
-            form.address = "湖南省长沙市雨花区韶山路18号";
-            PickCategory(form);
-            form.BankCard = "6228480010001234567";
-            PickMicroBranch(form);
-            Upload(form.IDPositive);
-            Upload(form.IDBack);
-            Upload(form.Indoor);
-            Upload(form.BankCardPositive);
-            return Submit(form.Submission, "张三");
         }
 
         /// <summary>

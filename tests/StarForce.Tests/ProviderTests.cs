@@ -19,7 +19,6 @@ namespace StarForce.Tests
     public class ProviderTests
     {
         private const string PayUrl = "https://pay.shop.example/pay?code=";
-        private const string IdCard = "{\"legalName\":\"张三\",\"legalCertificationNo\":\"430104199001011234\"}";
 
         private static MainPageModel Main
         {
@@ -310,26 +309,6 @@ namespace StarForce.Tests
         // --- what the person does, step by step ---
 
         /// <summary>
-        /// A customer's payment at that pay code or URL; the platform's answer.
-        /// </summary>
-        private static string Pay(string payCode, string amount, string product = null)
-        {
-            (int status, string text) = Control("/_pay?code=" + Uri.EscapeDataString(payCode) + (amount == "" ? "" : "&amount=" + amount) + (product == null ? "" : "&product=" + product));
-            Assert.True(status == 200, text);
-            return text;
-        }
-
-        /// <summary>
-        /// A new user registered on an app started for that; the user's phone.
-        /// </summary>
-        private static string Registered()
-        {
-            string phone = NewPhone();
-            Register(StartAtLogin(), phone, "abc123");
-            return phone;
-        }
-
-        /// <summary>
         /// The platform makes the user a service provider; its ID.
         /// </summary>
         private static string MakeProvider(string phone)
@@ -389,33 +368,7 @@ namespace StarForce.Tests
         private static void ActiveAccount(string phone)
         {
             Main.Merchant();
-            App.Page<MerchantPage>().Model.AddSettlement();
-            PersonalAccountPageModel form = App.Page<PersonalAccountPage>().Model;
-            Camera(IdCard, form.GetImage);
-            Camera(null, form.IDPositive);
-            Camera(null, form.IDBack);
-            form.BankCard = "6217000012345678";
-            form.Bank = "中国银行";
-            form.Branch = "长沙";
-            App.RunUntil(() => form.BankNameItem.Count > 0);
-            form.BankNameItem.GetItem(0).Click();
-            form.Phone = phone;
-            App.ClearPrinted();
-            Check("发送成功", form.GetCode);
-            form.Verification = App.LastPrinted("SMS code for " + phone + ": (\\d+)");
-            Check("添加账户成功", form.Submission);
-            App.RunUntil(() => App.Page<AddSettlementAccountPage>() == null && App.Page<LoadingPage>() == null);
-            Assert.Equal(200, Control("/_review?account=" + App.LastPrinted("settlement account (\\d+) \\([^)]*\\) submitted")).Status);
-        }
-
-        /// <summary>
-        /// Takes a photo (the dialog's left button) of a QR code of text, or of none; waits for the upload.
-        /// </summary>
-        private static void Camera(string text, Action open)
-        {
-            Photo(text);
-            Check("上传成功", () => { open(); App.Page<DialogPage>().Model.Canel(); });
-            App.RunUntil(() => App.Page<LoadingPage>() == null);
+            ActivePersonalAccount(phone, "张三");
         }
 
         /// <summary>
@@ -493,17 +446,5 @@ namespace StarForce.Tests
             App.RunUntil(() => App.Page<ShowQRCodePage>() == null && bind.IEMECode != "");
             return bind;
         }
-
-        /// <summary>
-        /// The merchant's home, opened from the merchant list.
-        /// </summary>
-        private static MerchantHomePageModel Home(string code)
-        {
-            MerchantPage merchants = App.Page<MerchantPage>();
-            Reply(merchants.Model.Management, "findMerchantSigninList");
-            Reply(merchants.Model.MerchantItem.Items.Single(item => item.MerchantCode == code).Click, "selectMerchantInfo", "selectMerchantTotalInfo");
-            return App.Page<MerchantHomePage>().Model;
-        }
-
     }
 }

@@ -12,7 +12,6 @@ namespace StarForce.Tests
     /// </summary>
     public class SettlementTests
     {
-        private const string IdCard = "{\"legalName\":\"张三\",\"legalCertificationNo\":\"430104199001011234\"}";
         private const string Licence = "http://gsxt.hnaic.example/licence/91430100MA4L1A2B3C";
         private const string Company = "长沙星力商贸有限公司";
 
@@ -71,9 +70,9 @@ namespace StarForce.Tests
                 Merchant.AddSettlement();
             }
             PersonalAccountPageModel form = App.Page<PersonalAccountPage>().Model;
-            Camera(IdCard, form.GetImage, "上传成功");
+            Camera(IdCard("张三"), form.GetImage, "上传成功");
             Assert.Equal("张三", form.Name);
-            Assert.Equal("430104199001011234", form.ID);
+            Assert.Equal(IdNo, form.ID);
             Camera(null, form.IDPositive, "上传成功");
             Camera(null, form.IDBack, "上传成功");
             form.BankCard = "6217000012345678";
@@ -134,11 +133,11 @@ namespace StarForce.Tests
             RoomStyleAndType.Instance.Choose("湖南省", "长沙市");
             App.RunUntil(() => form.Province == "湖南省 长沙市");
             form.TransactorName = null;
-            Photo(IdCard);
+            Photo(IdCard("张三"));
             form.Operator();
             App.Page<DialogPage>().Model.Canel();
             App.RunUntil(() => form.TransactorName == "张三" && App.Page<LoadingPage>() == null);
-            Assert.Equal("430104199001011234", form.TransactorID);
+            Assert.Equal(IdNo, form.TransactorID);
             form.TransactorTel = "13900000000";
             form.TransactorEmail = "zhangsan@example.com";
             foreach (Action image in new Action[] { form.Image1, form.Image2, form.Image3, form.Image4, form.Image5, form.Image6 })
@@ -369,7 +368,7 @@ namespace StarForce.Tests
             App.Page<AddSettlementAccountPage>().Model.Enterprise();
             EnterpriseAccountPageModel company = App.Page<EnterpriseAccountPage>().Model;
             Camera(null, company.BusinessLicenseId, "未能识别营业执照，请重新拍摄");
-            Camera(IdCard, company.BusinessLicenseId, "未能识别营业执照，请重新拍摄");
+            Camera(IdCard("张三"), company.BusinessLicenseId, "未能识别营业执照，请重新拍摄");
             Photo("http://shop.example/licence/91430100MA4L1A2B3C");
             Step(() => { company.BusinessLicenseId(); App.Page<DialogPage>().Model.Sure(); }, "上传的不是可识别的营业执照二维码");
             Assert.True(string.IsNullOrEmpty(company.EnterpriseName));

@@ -1,11 +1,13 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using GameFramework.Event;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using Xunit;
 
 namespace StarForce.Tests
 {
@@ -15,6 +17,8 @@ namespace StarForce.Tests
     /// </summary>
     public static class Users
     {
+        public const string IdNo = "430104199001011234";
+
         public static int s_Phone;
 
         public static string NewPhone()
@@ -191,38 +195,7 @@ namespace StarForce.Tests
         /// </summary>
         public static string ApprovedMerchant()
         {
-            App.Page<MerchantPage>().Model.AddMerchant();
-            App.Page<SelectAddMerchantPage>().Model.Determine();
-            SmallAccountPageModel form = App.Page<SmallAccountPage>().Model;
-            Photo("{\"legalName\":\"张三\",\"legalCertificationNo\":\"430104199001011234\"}");
-            form.GetImage();
-            App.Page<DialogPage>().Model.Canel();
-            App.RunUntil(() => form.ID == "430104199001011234" && App.Page<LoadingPage>() == null);
-            form.Phone = "139" + Random.Shared.Next(10000000, 100000000);
-            form.address = "湖南省长沙市雨花区韶山路18号";
-            form.SelectMerchantCategory();
-            App.RunUntil(() => form.ManagementItem1.Count == 3);
-            form.ManagementItem1.GetItem(1).Click();
-            App.RunUntil(() => form.DownType == 2 && form.ManagementItem2.Count == 2);
-            form.ManagementItem2.GetItem(1).Click();
-            form.BankCard = "6228480010001234567";
-            form.Bank = "农业银行";
-            form.Branch = "长沙";
-            App.RunUntil(() => form.BankNameItem.Count == 1);
-            form.BankNameItem.GetItem(0).Click();
-            foreach (Action button in new Action[] { form.IDPositive, form.IDBack, form.Indoor, form.BankCardPositive })
-            {
-                Photo(null);
-                App.RunUntil(() => Array.IndexOf(App.Tips, "上传成功") < 0);
-                button();
-                App.Page<DialogPage>().Model.Canel();
-                App.RunUntil(() => App.Page<LoadingPage>() == null && Array.IndexOf(App.Tips, "上传成功") >= 0);
-            }
-            Photo(null);
-            App.ClearPrinted();
-            Reply(form.Submission, "findMerchantSigninList");
-            ExpectTip("开通商户成功");
-            return Approve(App.LastPrinted("merchant application (SH\\d+) \\(张三\\) submitted by"));
+            return Approve(SignUpMicro(UniqueMobile()));
         }
 
         /// <summary>
@@ -231,6 +204,147 @@ namespace StarForce.Tests
         public static string Approve(string application)
         {
             return Regex.Match(Control("/_review?merchant=" + application).Text, "approved: merchant (M\\d+)$").Groups[1].Value;
+        }
+
+        public static string IdCard(string name)
+        {
+            return "{\"legalName\":\"" + name + "\",\"legalCertificationNo\":\"" + IdNo + "\"}";
+        }
+
+        public static string UniqueMobile()
+        {
+            return "139" + Random.Shared.Next(10000000, 100000000);
+        }
+
+        /// <summary>
+        /// A plain photo taken for that button, waited for until it is uploaded.
+        /// </summary>
+        public static void Upload(Action button)
+        {
+            Photo(null);
+            App.RunUntil(() => Array.IndexOf(App.Tips, "上传成功") < 0);
+            button();
+            App.Page<DialogPage>().Model.Canel();
+            App.RunUntil(() => App.Page<LoadingPage>() == null && Array.IndexOf(App.Tips, "上传成功") >= 0);
+        }
+
+        /// <summary>
+        /// Adds a personal settlement account in that name, which the platform then makes active; its number.
+        /// </summary>
+        public static string ActivePersonalAccount(string phone, string name)
+        {
+            App.Page<MerchantPage>().Model.AddSettlement();
+            PersonalAccountPageModel page = App.Page<PersonalAccountPage>().Model;
+            Photo(IdCard(name));
+            page.GetImage();
+            App.Page<DialogPage>().Model.Canel();
+            App.RunUntil(() => page.ID == IdNo && App.Page<LoadingPage>() == null);
+            Upload(page.IDPositive);
+            Upload(page.IDBack);
+            page.BankCard = "6217000012345678";
+            page.Bank = "中国银行";
+            page.Branch = "长沙";
+            App.RunUntil(() => page.BankNameItem.Count > 0);
+            page.BankNameItem.GetItem(0).Click();
+            page.Phone = phone;
+            App.ClearPrinted();
+            page.GetCode();
+            App.RunUntil(() => App.LastPrinted("SMS code for " + phone + ": (\\d+)") != null);
+            page.Verification = App.LastPrinted("SMS code for " + phone + ": (\\d+)");
+            page.Submission();
+            ExpectTip("添加账户成功");
+            App.RunUntil(() => App.Page<AddSettlementAccountPage>() == null && App.Page<LoadingPage>() == null);
+            string account = App.LastPrinted("settlement account (\\d+) \\(" + name + "\\) submitted");
+            Assert.Equal(200, Control("/_review?account=" + account).Status);
+            return account;
+        }
+
+        public static void PickCategory(dynamic form)
+        {
+            form.SelectMerchantCategory();
+            App.RunUntil(() => (int)form.ManagementItem1.Count == 3);
+            form.ManagementItem1.GetItem(1).Click();
+            App.RunUntil(() => (int)form.DownType == 2 && (int)form.ManagementItem2.Count == 2);
+            form.ManagementItem2.GetItem(1).Click();
+            App.RunUntil(() => (string)form.MerchantCategory == "零售百货/便利店");
+        }
+
+        public static void PickMicroBranch(SmallAccountPageModel form)
+        {
+            form.Bank = "农业银行";
+            form.Branch = "长沙";
+            App.RunUntil(() => form.BankNameItem.Count == 1 && form.BankNameItem.GetItem(0).Text == "中国农业银行长沙雨花支行");
+            form.BankNameItem.GetItem(0).Click();
+        }
+
+        /// <summary>
+        /// Signs (the pad gives a plain picture) and sends, until the merchant list has reloaded; the number of
+        /// the application that the server took, or took again.
+        /// </summary>
+        public static string Submit(Action send, string name, bool again = false)
+        {
+            string pattern = "merchant application (SH\\d+) \\(" + Regex.Escape(name) + "\\) submitted " + (again ? "again" : "by");
+            Photo(null);
+            App.ClearPrinted();
+            Reply(send, "findMerchantSigninList");
+            ExpectTip("开通商户成功");
+            return App.LastPrinted(pattern);
+        }
+
+        /// <summary>
+        /// Signs the logged-in user up as a micro merchant with that mobile; the number of its application.
+        /// </summary>
+        public static string SignUpMicro(string mobile)
+        {
+            App.Page<MerchantPage>().Model.AddMerchant();
+            App.Page<SelectAddMerchantPage>().Model.Determine();
+            SmallAccountPageModel form = App.Page<SmallAccountPage>().Model;
+            Photo(IdCard("张三"));
+            form.GetImage();
+            App.Page<DialogPage>().Model.Canel();
+            App.RunUntil(() => form.ID == IdNo && App.Page<LoadingPage>() == null);
+            form.Phone = mobile;
+            form.address = "湖南省长沙市雨花区韶山路18号";
+            PickCategory(form);
+            form.BankCard = "6228480010001234567";
+            PickMicroBranch(form);
+            Upload(form.IDPositive);
+            Upload(form.IDBack);
+            Upload(form.Indoor);
+            Upload(form.BankCardPositive);
+            return Submit(form.Submission, "张三");
+        }
+
+        /// <summary>
+        /// A customer's payment at that pay code or URL; the platform's answer.
+        /// </summary>
+        public static string Pay(string payCode, string amount, string product = null)
+        {
+            (int status, string text) = Control("/_pay?code=" + Uri.EscapeDataString(payCode) + (amount == "" ? "" : "&amount=" + amount) + (product == null ? "" : "&product=" + product));
+            Assert.True(status == 200, text);
+            return text;
+        }
+
+        /// <summary>
+        /// A new user registered on an app started for that; the user's phone.
+        /// </summary>
+        public static string Registered()
+        {
+            string phone = NewPhone();
+            Register(StartAtLogin(), phone, "abc123");
+            return phone;
+        }
+
+        /// <summary>
+        /// The merchant's home, opened afresh from the merchant list once its info and totals came.
+        /// </summary>
+        public static MerchantHomePageModel Home(string code)
+        {
+            App.Page<MerchantHomePage>()?.Model.Swich();
+            MerchantPage merchants = App.Page<MerchantPage>();
+            Reply(merchants.Model.Management, "findMerchantSigninList");
+            Reply(merchants.Model.MerchantItem.Items.Single(item => item.MerchantCode == code).Click, "selectMerchantInfo", "selectMerchantTotalInfo");
+            return App.Page<MerchantHomePage>().Model;
         }
     }
 }
