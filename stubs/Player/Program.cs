@@ -194,7 +194,7 @@ namespace StarForce.Player
             }
             foreach (Tips tips in VisibleTips())
             {
-                Console.WriteLine("tip: " + TipText(tips));
+                Console.WriteLine("tip: " + TipText(tips) + TipColour(tips));
             }
         }
 
@@ -209,6 +209,15 @@ namespace StarForce.Player
         public static string TipText(Tips tips)
         {
             return tips.GetComponentInChildren<Text>().text;
+        }
+
+        /// <summary>
+        /// The colour a person sees behind the tip: green for success, red for failure, amber for a warning.
+        /// </summary>
+        public static string TipColour(Tips tips)
+        {
+            Color colour = tips.GetComponentInChildren<Image>().color;
+            return colour.g > 0.7f ? " (green)" : colour.g > 0.6f ? " (amber)" : colour.r > 0.9f ? " (red)" : "";
         }
 
         private static void PrintContext(Context context, string indent)
@@ -242,7 +251,7 @@ namespace StarForce.Player
             {
                 if (s_ShownTips.Add(tips.GetInstanceID()))
                 {
-                    Console.WriteLine("tip: " + TipText(tips));
+                    Console.WriteLine("tip: " + TipText(tips) + TipColour(tips));
                 }
             }
             s_ShownTips.RemoveWhere(id => !visible.Any(tips => tips.GetInstanceID() == id));
