@@ -66,11 +66,12 @@ namespace StarForce
         }
         /// <summary>
         /// Shows the second step and asks the server about eligibility at the same time. The flags
-        /// are refreshed only once the reply arrives.
+        /// block deletion until a reply clears them.
         /// </summary>
         public void ApplyBtn()
         {
             Model.SecondActive = true;
+            Model.isXftAccount = Model.isMerchant = Model.isService = true;
             WebUtility.Post(null, "canDeleteAccount");
         }
         public void ApplyBtnSecond()

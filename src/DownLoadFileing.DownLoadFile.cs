@@ -12,7 +12,7 @@ namespace StarForce
 
         /// <summary>
         /// Downloads the URL fully into memory, then writes it to desFileName, replacing any
-        /// existing file; on a network error nothing is written.
+        /// existing file; on a network or HTTP error nothing is written.
         /// </summary>
         public static IEnumerator DownLoad(string downloadfileName, string desFileName)
         { 
@@ -20,7 +20,7 @@ namespace StarForce
             using (UnityWebRequest unityWebRequest = UnityWebRequest.Get(downloadfileName))
             {
                 yield return unityWebRequest.SendWebRequest();
-                if (unityWebRequest.isNetworkError)
+                if (unityWebRequest.isNetworkError || unityWebRequest.isHttpError)
                 {
                     Debug.Log(unityWebRequest.error);
                 }

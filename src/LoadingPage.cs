@@ -21,7 +21,7 @@ namespace StarForce
             m_LoadingData = (LoadingData)userData;
 
             // 创建一个会自动播放的旋转动画
-            m_Loading.DOLocalRotate(new Vector3(0, 0, -1080), 4, RotateMode.Fast).SetLoops(-1).SetEase(Ease.Flash);
+            m_Loading.DOLocalRotate(new Vector3(0, 0, -1080), 4, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Flash);
         }
 
         protected override void OnUpdate(float elapseSeconds, float realElapseSeconds)

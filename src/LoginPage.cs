@@ -72,7 +72,7 @@ namespace StarForce
 			Model.UserName = ne.UserName;
 			Model.Password = ne.Password;
 			GameEntry.Setting.SetString("NameID", ne.UserName);
-			GameEntry.Setting.SetString("PassWord", ne.Password);
+			GameEntry.Setting.RemoveSetting("PassWord");
 		}
 
 		public void Login()
@@ -104,7 +104,7 @@ namespace StarForce
 				if ((int)jd["code"] == 200)
 				{
 					GameEntry.Setting.SetString("NameID", Model.UserName);
-					GameEntry.Setting.SetString("PassWord", Model.Password);
+					GameEntry.Setting.RemoveSetting("PassWord");
 					WebUtility.Sign = jd["data"]["sign"].ToString();
 					GameEntry.UserInfoData.Account= jd["data"]["user"]["account"].ToString();
 					GameEntry.UserInfoData.Telephone = jd["data"]["user"]["telephone"].ToString();

@@ -364,8 +364,12 @@ namespace StarForce
                 return; 
             }
 
-            // An empty referee id sends 0; a non-numeric one makes int.Parse throw and nothing is
-            // posted.
+            // An empty referee id sends 0; a non-numeric one is refused here.
+            if (!string.IsNullOrEmpty(Model.RefereeId) && !int.TryParse(Model.RefereeId, out _))
+            {
+                UIExtension.OpenTipPage(GameEntry.UI, "推荐人ID有误", TipType.Warning);
+                return;
+            }
             Dictionary<string, object> _formData = new Dictionary<string, object> { { "account", Model.UserName }, { "password", Model.Password }, { "telephone", Model.Tel }, { "yzm", Model.CodeNum }, { "referee_id", string.IsNullOrEmpty(Model.RefereeId) ? 0 : int.Parse(Model.RefereeId)}
                 , {"deviceUniqueIdentifier",SystemInfo.deviceUniqueIdentifier },
                 { "operatingSystem",SystemInfo.operatingSystem },

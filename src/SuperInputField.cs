@@ -41,6 +41,7 @@ public class SuperInputField : InputField
     public override void OnPointerDown(PointerEventData eventData)
     {
         // Focusing waits 0.1 s so a drag that starts in that window can cancel it.
+        isOnDrag = false;
         Invoke(nameof(onPointerDown), 0.1f);
     }
 

@@ -68,7 +68,7 @@ namespace StarForce
             // Unscaled time, so Time.timeScale does not change the lifetime.
             m_CalTime += realElapseSeconds;
  
-            if (m_CalTime >= m_EndTime)
+            if (m_CalTime >= m_EndTime && m_CalTime - realElapseSeconds < m_EndTime)
             {
                 CachedTransform.DOLocalMoveY(CachedTransform.localPosition.y + 60f, 0.4f).SetEase(Ease.Linear).
                     OnComplete(() => { GameEntry.Entity.HideEntity(this); });        

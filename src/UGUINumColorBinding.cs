@@ -7,7 +7,7 @@ namespace StarForce
 	/// The value picks a colour by index, truncated toward zero by the int cast (2.7 uses entry 2);
 	/// an index below 0 or past the array end throws.
 	/// </summary>
-	[RequireComponent(typeof(Color))]
+	[RequireComponent(typeof(Graphic))]
     [DisallowMultipleComponent]
     public class UGUINumColorBinding : NumericBinding
     {

@@ -54,7 +54,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Failure);
                 }
             }
         }

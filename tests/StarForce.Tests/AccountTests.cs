@@ -56,6 +56,7 @@ namespace StarForce.Tests
             Assert.Null(App.Page<RegisterPage>());
             Assert.Equal(phone, login.Model.UserName);
             Assert.Equal("abc123", login.Model.Password);
+            Assert.False(GameEntry.Setting.HasSetting("PassWord"));
         }
 
         [Fact]
@@ -74,6 +75,7 @@ namespace StarForce.Tests
             Assert.Equal(new[] { "MerchantPage", "MainPage" }, Array.ConvertAll(App.Pages, page => page.GetType().Name));
             Assert.True(App.Page<MerchantPage>().Model.MerchantEmpty);
             Assert.Equal(phone, GameEntry.Setting.GetString("NameID"));
+            Assert.False(GameEntry.Setting.HasSetting("PassWord"));
             App.RunUntil(() => App.LastPrinted("(MQTT connected, topic user/" + GameEntry.UserInfoData.UserId + ")") != null);
             App.Server.PublishAsync(GameEntry.UserInfoData.UserId.ToString(), "新订单").GetAwaiter().GetResult();
             App.RunUntil(() => received != null);
@@ -160,6 +162,9 @@ namespace StarForce.Tests
             App.Page<SettingPage>().Model.OpenCancelAccount();
             AccountOutPage accountOut = App.Page<AccountOutPage>();
             accountOut.Model.ApplyBtn();
+            accountOut.Model.ApplyBtnSecond();
+            Assert.Equal("尚有账户信息未处理请联系客服0000-12345678", App.Page<DialogPage>().Model.Content);
+            App.Page<DialogPage>().Model.Canel();
             App.Wait(0.5f);
             accountOut.Model.ApplyBtnSecond();
             Assert.Equal("是否注销账号", App.Page<DialogPage>().Model.Content);

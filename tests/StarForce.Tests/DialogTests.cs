@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using GameFramework;
+using UnityEngine;
 using Xunit;
 
 namespace StarForce.Tests
@@ -25,15 +28,35 @@ namespace StarForce.Tests
         }
 
         [Fact]
-        public void LoadingClosesOnTheFrameAfterCloseLoading()
+        public void LoadingSpinsAndClosesOnTheFrameAfterCloseLoading()
         {
             App.Launch();
             GameEntry.UI.OpenLoading();
             Assert.IsType<LoadingPage>(App.Pages[0]);
+            App.Frames(1);
+            Assert.Contains(App.Page<LoadingPage>().GetComponentsInChildren<RectTransform>(), spinner => Math.Abs(spinner.localEulerAngles.z - 90) < 10);
             GameEntry.UI.CloseLoading(this);
             Assert.NotNull(App.Page<LoadingPage>());
             App.Frames(Player.Launcher.FrameSeconds);
             Assert.Null(App.Page<LoadingPage>());
+        }
+
+        [Fact]
+        public void DownloadKeepsTheFileWhenTheServerAnswersWithAnError()
+        {
+            App.Launch();
+            string file = Path.Combine(Application.persistentDataPath, "download.png");
+            File.WriteAllText(file, "kept");
+            bool done = false;
+            GameEntry.UI.StartCoroutine(Download(() => done = true));
+            App.RunUntil(() => done);
+            Assert.Equal("kept", File.ReadAllText(file));
+
+            System.Collections.IEnumerator Download(Action then)
+            {
+                yield return DownLoadFileing.DownLoad("http://images.example/none/download.png", file);
+                then();
+            }
         }
     }
 }

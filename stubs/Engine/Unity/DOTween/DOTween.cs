@@ -10,7 +10,7 @@ namespace DG.Tweening
     public delegate void TweenCallback();
 
     public enum Ease { Unset, Linear, InSine, InQuad, OutQuad, InQuart, Flash }
-    public enum RotateMode { Fast }
+    public enum RotateMode { Fast, FastBeyond360 }
 
     public class Tween
     {
@@ -73,15 +73,23 @@ namespace DG.Tweening
     {
         readonly DOGetter<Vector3> m_Getter;
         readonly DOSetter<Vector3> m_Setter;
-        readonly Vector3 m_End;
+        readonly bool m_Shortest;
+        Vector3 m_End;
         Vector3 m_Start;
 
-        internal Vector3Tweener(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 end, float duration, object target)
+        internal Vector3Tweener(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 end, float duration, object target, bool shortest = false)
         {
-            m_Getter = getter; m_Setter = setter; m_End = end; m_Duration = duration; m_Target = target;
+            m_Getter = getter; m_Setter = setter; m_End = end; m_Duration = duration; m_Target = target; m_Shortest = shortest;
         }
 
-        internal override void Begin() { m_Start = m_Getter(); }
+        // Angles that take the shortest way end less than half a turn from the start on each axis.
+        internal override void Begin()
+        {
+            m_Start = m_Getter();
+            if (m_Shortest) m_End = new Vector3(m_Start.x + Shortest(m_End.x - m_Start.x), m_Start.y + Shortest(m_End.y - m_Start.y), m_Start.z + Shortest(m_End.z - m_Start.z));
+        }
+
+        static float Shortest(float degrees) { return degrees - 360f * (float)Math.Round(degrees / 360f); }
         internal override void Apply(float t) { m_Setter(Vector3.Lerp(m_Start, m_End, t)); }
         internal override void ApplyEnd() { m_Setter(m_End); }
     }
@@ -142,11 +150,12 @@ namespace DG.Tweening
                 new Vector3(0, endValue, 0), duration, target));
         }
 
-        // Tweens the Euler angles from their value at start to endValue.
+        // Tweens the Euler angles from their value at start to endValue: Fast takes the shortest way, so whole
+        // turns count for nothing; FastBeyond360 turns all the way.
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return DOTween.Add(new Vector3Tweener(() => target.localEulerAngles, v => target.localEulerAngles = v,
-                endValue, duration, target));
+                endValue, duration, target, mode == RotateMode.Fast));
         }
 
         // Kills the target's tweens; OnComplete runs only when complete is true.

@@ -18,6 +18,7 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
+        public bool isHttpError { get; private set; }
 
         UnityWebRequest(string url) { m_Url = url; }
 
@@ -35,7 +36,8 @@ namespace UnityEngine.Networking
                     using (HttpResponseMessage resp = await client.GetAsync(m_Url))
                     {
                         downloadHandler.data = await resp.Content.ReadAsByteArrayAsync();
-                        if (!resp.IsSuccessStatusCode) error = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
+                        isHttpError = !resp.IsSuccessStatusCode;
+                        if (isHttpError) error = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
                     }
                 }
                 catch (Exception e)
