@@ -153,6 +153,8 @@ namespace StarForce
             // Pairs with the Subscribe in OnOpen. Without it, a closed page would go on reacting
             // to replies.
             GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
+            // Pairs with the handler that each withdrawal open adds.
+            Model.InputAmountProperty.OnValueChange -= OnInput;
 
         }
         private void OnInput()
@@ -191,7 +193,7 @@ namespace StarForce
                 }
                 else if ((int)json_data1["code"] == 400)
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -252,7 +254,7 @@ namespace StarForce
                 else
                 {
                     Model.InputAmount = null;
-                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Failure);
                 }
             }
             if (ne.UserData.ToString() == "accountNoWithdraw")
@@ -274,7 +276,7 @@ namespace StarForce
                 {
                     Model.InputAmount = null;
 
-                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -284,20 +286,21 @@ namespace StarForce
             // Empty or null input is rejected before any request is built.
             if (string.IsNullOrEmpty(Model.InputAmount))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入金额", TipType.Success);
+                UIExtension.OpenTipPage(GameEntry.UI, "请输入金额", TipType.Failure);
                 return;
             }
             Dictionary<string, object> dic = new Dictionary<string, object>();
             // Only whole yuan are accepted, and they are converted to cents: "12" is sent as 1200.
-            // Input such as "12.5" fails int.TryParse and clears the field.
-            if (int.TryParse(Model.InputAmount, out int result))
+            // Input such as "12.5", zero, a negative amount or one whose cents overflow an int
+            // clears the field.
+            if (int.TryParse(Model.InputAmount, out int result) && result > 0 && result <= int.MaxValue / 100)
             {
                 result *= 100;
                 dic.Add("amount", result);
             }
             else
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入正确金额", TipType.Success);
+                UIExtension.OpenTipPage(GameEntry.UI, "请输入正确金额", TipType.Failure);
                 Model.InputAmount = null;
                 return;
             }

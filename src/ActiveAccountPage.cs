@@ -68,16 +68,16 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Failure);
                 }
             }
         }
         public void Send()
         {
             Dictionary<string, object> dic = new Dictionary<string, object>();
-            // Sends the amount in cents as a double, so "12.5" is sent as 1250. double.Parse
-            // throws on empty or non-numeric input.
-            dic.Add("amount", double.Parse(Model.Amount)*100);
+            // Sends the amount in whole cents, rounded, so "12.5" is sent as 1250 and "0.57" as 57
+            // (not 56.99999999999999). double.Parse throws on empty or non-numeric input.
+            dic.Add("amount", (long)Math.Round(double.Parse(Model.Amount)*100));
             dic.Add("out_trade_no", out_trade_no);
             WebUtility.Post(dic, "entAuth");
         }

@@ -10,8 +10,8 @@ namespace StarForce
     public class AddSettlementAccountPage : UGuiFormPage<AddSettlementAccountPage, AddSettlementAccountPageModel>
     {
         /// <summary>
-        /// Null while no sub-form is open; also cleared when this page closes itself so OnTapClose
-        /// does not target a stale id.
+        /// Null until a sub-form opens; also cleared when this page closes itself. A sub-form
+        /// that closes itself leaves its id here, so ChangeValue and OnTapClose check HasUIForm.
         /// </summary>
         private int? m_PageId;
         public int? PageId
@@ -118,11 +118,11 @@ namespace StarForce
         }
         /// <summary>
         /// When a sub-form is open it is closed with this page as user data, and OnCloseUI then
-        /// closes this page too.
+        /// closes this page too; when it already closed itself, this page closes at once.
         /// </summary>
         public void OnTapClose()
         {
-            if(m_PageId.HasValue)
+            if(m_PageId.HasValue && GameEntry.UI.HasUIForm((int)m_PageId))
                 GameEntry.UI.CloseUIForm((int)m_PageId, this);
             else GameEntry.UI.CloseUIForm(this);
         }

@@ -251,7 +251,7 @@ namespace StarForce
 
             if (ne.Result.Length < 17 || ne.Result.Substring(7, 10) != "gsxt.hnaic")
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "上传的不是可识别的营业执照二维码", TipType.Success);
+                UIExtension.OpenTipPage(GameEntry.UI, "上传的不是可识别的营业执照二维码", TipType.Failure);
                 return;
             }
 
@@ -260,11 +260,16 @@ namespace StarForce
         }
 
         /// <summary>
-        /// Runs on every change to the branch name. A non-empty name opens the dropdown and
-        /// searches branches. An empty name closes it and clears the chosen branch.
+        /// Runs on every change to the branch name. A name other than the chosen branch's clears
+        /// that branch. A non-empty name opens the dropdown and searches branches. An empty name
+        /// closes it and clears the chosen branch.
         /// </summary>
         private void Branch()
         {
+            if (Model.SubbranchName != m_Subbranch.Name)
+            {
+                m_Subbranch = default;
+            }
             if (Model.SubbranchName.Length > 0)
             {
                 Model.Down = true;
@@ -322,7 +327,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, data["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, data["message"].ToString(), TipType.Failure);
                 }
                 
             }
@@ -350,7 +355,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Failure);
 
                 }
             }
@@ -359,16 +364,17 @@ namespace StarForce
             {
                 JObject m_Test = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 UIExtension.CloseLoading(GameEntry.UI,null);
-                // The success tip is shown before "result" is checked. The file_id is stored only
-                // when "result" is true.
-                UIExtension.OpenTipPage(GameEntry.UI,"上传成功",TipType.Success);
-                
-
+                // The file_id is stored and the success tip shown only when "result" is true;
+                // otherwise the reply's message is shown.
                 if ((bool)m_Test["result"])
                 {
-                   
+                    UIExtension.OpenTipPage(GameEntry.UI,"上传成功",TipType.Success);
                     string m_fileId = m_Test["data"]["file_id"].ToString();
                     SetImageUrl(m_fileId);
+                }
+                else
+                {
+                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Failure);
                 }
             }
             
@@ -468,7 +474,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Failure);
                 }
                 // Hooked here whether or not the lookup succeeded, so a failed lookup still leaves
                 // branch search working.
@@ -553,7 +559,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -570,7 +576,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -859,6 +865,13 @@ namespace StarForce
             if (string.IsNullOrEmpty(Model.SubbranchName))
             {
                 UIExtension.OpenTipPage(GameEntry.UI, "开户行支行名称不能为空", TipType.Failure);
+                Model.Type = 1;
+                return;
+            }
+            // A typed branch name that was never picked from the search has no codes to send.
+            if (string.IsNullOrEmpty(m_Subbranch.ID))
+            {
+                UIExtension.OpenTipPage(GameEntry.UI, "请选择开户行支行", TipType.Failure);
                 Model.Type = 1;
                 return;
             }

@@ -71,6 +71,8 @@ namespace StarForce
         /// </summary>
         private void Change()
         {
+            // A branch picked for the previous bank is dropped; Submission asks for a new pick.
+            m_BranchBank = default;
             // Throws if Bank is null, so Bank must hold a string, possibly empty, before a change
             // fires.
             Model.BranchActive = Model.Bank.Length > 0;
@@ -163,6 +165,11 @@ namespace StarForce
         /// </summary>
         private void Branch()
         {
+            // Text other than the picked branch's name (typed, edited or cleared) drops the pick.
+            if (Model.Branch != m_BranchBank.Name)
+            {
+                m_BranchBank = default;
+            }
             // An empty branch text hides the dropdown and skips the lookup.
             if (Model.Branch == null || Model.Branch.Length <= 0)
             {
@@ -256,7 +263,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -275,7 +282,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -289,7 +296,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Failure);
                     // A failed SMS send ends the 60 second cooldown at once so the user can retry.
                     m_Time = 0;
                 }
@@ -300,10 +307,10 @@ namespace StarForce
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
 
                 GameEntry.UI.CloseLoading(null);
-                GameEntry.UI.OpenTipPage("上传成功", TipType.Success);
-                // Checks "result" rather than "code"; the success tip is shown before this check.
+                // Checks "result" rather than "code"; a false result shows the reply's message.
                 if ((bool)jsonData["result"] == true)
                 {
+                    GameEntry.UI.OpenTipPage("上传成功", TipType.Success);
                     // The returned file id is stored for the side given by m_Type at the time the
                     // response arrives.
                     string url = jsonData["data"]["file_id"].ToString();
@@ -318,6 +325,10 @@ namespace StarForce
                             break;
 
                     }
+                }
+                else
+                {
+                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Failure);
                 }
             }
             if (ne.UserData.ToString() == "oss")
@@ -345,7 +356,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Failure);
                 }
             }
         }
@@ -418,6 +429,13 @@ namespace StarForce
                 Model.Type = 0;
                 return;
             }
+            // A typed branch that was never picked from the list has no ID or No to send.
+            if (string.IsNullOrEmpty(m_BranchBank.ID))
+            {
+                GameEntry.UI.OpenTipPage("请选择分行", TipType.Failure);
+                Model.Type = 0;
+                return;
+            }
             if (string.IsNullOrEmpty(Model.Phone))
             {
                 GameEntry.UI.OpenTipPage("电话号码不能为空", TipType.Failure);
@@ -447,8 +465,8 @@ namespace StarForce
             m_Test.Add("name", Model.Name);
             m_Test.Add("bank_acct_no", Model.BankCard);
             m_Test.Add("bank_name", Model.Bank);
-            // m_BranchBank is only set by picking a list item; a typed branch without a pick
-            // leaves its fields null.
+            // m_BranchBank is only set by picking a list item, and the check above refuses a
+            // branch that was not picked.
             m_Test.Add("bank_id", m_BranchBank.ID);
             m_Test.Add("bank_no", m_BranchBank.No);
             m_Test.Add("sms_code", Model.Verification);
@@ -504,27 +522,27 @@ namespace StarForce
             // Checked in this order: ID, phone, name, card, bank; the first empty one is reported.
             if (string.IsNullOrEmpty(Model.ID))
             {
-                GameEntry.UI.OpenTipPage("身份证号不能为空", TipType.Success);
+                GameEntry.UI.OpenTipPage("身份证号不能为空", TipType.Failure);
                 return;
             }
             if (string.IsNullOrEmpty(Model.Phone))
             {
-                GameEntry.UI.OpenTipPage("手机号不能为空", TipType.Success);
+                GameEntry.UI.OpenTipPage("手机号不能为空", TipType.Failure);
                 return;
             }
             if (string.IsNullOrEmpty(Model.Name))
             {
-                GameEntry.UI.OpenTipPage("姓名不能为空", TipType.Success);
+                GameEntry.UI.OpenTipPage("姓名不能为空", TipType.Failure);
                 return;
             }
             if (string.IsNullOrEmpty(Model.BankCard))
             {
-                GameEntry.UI.OpenTipPage("银行卡号不能为空", TipType.Success);
+                GameEntry.UI.OpenTipPage("银行卡号不能为空", TipType.Failure);
                 return;
             }
             if (string.IsNullOrEmpty(Model.Bank))
             {
-                GameEntry.UI.OpenTipPage("银行不能为空", TipType.Success);
+                GameEntry.UI.OpenTipPage("银行不能为空", TipType.Failure);
                 return;
             }
 

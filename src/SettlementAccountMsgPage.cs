@@ -146,7 +146,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
                 }
             }
         }
@@ -161,18 +161,20 @@ namespace StarForce
         private void Select(ItemContext obj)
         {
             BankNameItem sign = obj as BankNameItem;
-            // m_BranchBank is set only here; PopupDetermine reads it and assumes a branch has been
-            // picked first.
+            // m_BranchBank is set only here, and Change and Branch clear it; PopupDetermine refuses
+            // it until a branch has been picked.
             m_BranchBank = sign.BranchBank;
             Model.Branch = sign.Text;
             Model.BankNameDown = false;
         }
         /// <summary>
-        /// Runs when the bank name changes. Clearing the bank hides and clears the branch field; a
-        /// non-empty branch with the new bank triggers a new lookup.
+        /// Runs when the bank name changes. It drops the branch picked for the previous bank.
+        /// Clearing the bank hides and clears the branch field; a non-empty branch with the new
+        /// bank triggers a new lookup.
         /// </summary>
         private void Change()
         {
+            m_BranchBank = default;
             Model.BranchActive = Model.Bank.Length > 0;
             if (!Model.BranchActive)
             {
@@ -185,11 +187,16 @@ namespace StarForce
             }
         }
         /// <summary>
-        /// Runs on each branch text change. Empty text closes the dropdown; any other text opens it
-        /// and queries branches for "bank branch".
+        /// Runs on each branch text change. Text other than the picked branch's name drops the
+        /// pick. Empty text closes the dropdown; any other text opens it and queries branches for
+        /// "bank branch".
         /// </summary>
         private void Branch()
         {
+            if (Model.Branch != m_BranchBank.Name)
+            {
+                m_BranchBank = default;
+            }
             if (Model.Branch == null || Model.Branch.Length <= 0)
             {
                 Model.BankNameDown = false;
@@ -208,17 +215,17 @@ namespace StarForce
         public void PopupDetermine()
         {
             if (string.IsNullOrEmpty(Model.BankCard)) {
-                GameEntry.UI.OpenTipPage("银行卡号不能为空", TipType.Success);
+                GameEntry.UI.OpenTipPage("银行卡号不能为空", TipType.Failure);
                 return;
             }
             if (string.IsNullOrEmpty(m_BranchBank.ID))
             {
-                GameEntry.UI.OpenTipPage("请选择分行", TipType.Success);
+                GameEntry.UI.OpenTipPage("请选择分行", TipType.Failure);
                 return;
             }
             if (string.IsNullOrEmpty(Model.Phone))
             {
-                GameEntry.UI.OpenTipPage("电话号码不能为空", TipType.Success);
+                GameEntry.UI.OpenTipPage("电话号码不能为空", TipType.Failure);
                 return;
             }
             WebUtility.Post(new Dictionary<string, object> { { "account_no", account_no }, { "bank_acct_no", Model.BankCard }, { "bank_id", m_BranchBank.ID }, { "bank_no", m_BranchBank.No }, { "mobile", Model.Phone },{ "merchant_types", Model.merchant_types } }, "updateNo",true);

@@ -156,8 +156,8 @@ namespace StarForce.Server
             Account a = u.Accounts.Find(x => x.OutTradeNo == r["out_trade_no"]);
             if (a == null) return Fail(400, "账户不存在");
             if (a.State != Account.AwaitingDeposit) return Fail(400, "该账户无需打款验证");
-            // The app sends yuan × 100 as a double (0.37 gives 37.00000000000001): the deposit to the fen, nothing between.
-            if (!double.TryParse(r["amount"], out double amount) || Math.Abs(amount - a.Deposit) > 1e-6) return Fail(400, "打款金额不正确");
+            // The deposit in whole fen, as the withdrawal takes its amount.
+            if (!long.TryParse(r["amount"], out long amount) || amount != a.Deposit) return Fail(400, "打款金额不正确");
             a.State = Account.Active;
             Console.WriteLine($"[server] settlement account {a.AccountNo} activated");
             return Ok(null, "验证成功");

@@ -100,9 +100,10 @@ namespace StarForce.Tests
         }
 
         /// <summary>
-        /// An enterprise account submitted for review, its licence scanned from the QR code; its number.
+        /// An enterprise account submitted for review, its licence scanned from the QR code; its number. filled, when
+        /// given, acts on the form once it is filled, before it is sent.
         /// </summary>
-        private static string AddEnterprise()
+        private static string AddEnterprise(Action<EnterpriseAccountPageModel> filled = null)
         {
             if (App.Page<EnterpriseAccountPage>() == null)
             {
@@ -144,6 +145,7 @@ namespace StarForce.Tests
             {
                 Camera(null, image, "上传成功");
             }
+            filled?.Invoke(form);
             App.ClearPrinted();
             Step(form.Send, "添加账户成功");
             App.RunUntil(() => App.Page<AddSettlementAccountPage>() == null);
@@ -198,6 +200,11 @@ namespace StarForce.Tests
         {
             string phone = SignedIn();
             Merchant.AddSettlement();
+            // The form closes on its own, then the page that holds it.
+            App.Page<PersonalAccountPage>().Model.OnTapClose();
+            App.Page<AddSettlementAccountPage>().Model.OnTapClose();
+            App.RunUntil(() => App.Page<AddSettlementAccountPage>() == null);
+            Merchant.AddSettlement();
             Step(App.Page<PersonalAccountPage>().Model.Submission, "姓名不能为空");
             string first = AddPersonal(phone);
             SettlementItem row = Row(first);
@@ -219,7 +226,14 @@ namespace StarForce.Tests
             App.Page<AddSettlementAccountPage>().Model.Enterprise();
             Assert.Null(App.Page<PersonalAccountPage>());
             Step(App.Page<EnterpriseAccountPage>().Model.Send, "企业名称不能为空");
-            string account = AddEnterprise();
+            string account = AddEnterprise(form =>
+            {
+                // The branch name edited after the pick: the search's branch is to be picked again.
+                form.SubbranchName = "工商银行 长沙";
+                App.RunUntil(() => form.BankNameItem.Count == 1 && form.BankNameItem.GetItem(0).Text == "中国工商银行长沙五一路支行");
+                Step(form.Send, "请选择开户行支行");
+                form.BankNameItem.GetItem(0).Click();
+            });
             SettlementItem row = Row(account);
             Assert.Equal(0, row.Type);
             Assert.Equal(2, row.MerchantType);
@@ -352,6 +366,25 @@ namespace StarForce.Tests
             Assert.NotNull(App.Page<PersonalAccountPage>());
 
             form.Phone = phone;
+            Step(form.Submission, "添加账户成功");
+            Assert.NotNull(Submitted());
+        }
+
+        [Fact]
+        public void PersonalSubmissionNeedsABranchPickedForItsBank()
+        {
+            string phone = SignedIn();
+            PersonalAccountPageModel form = FillPersonal(phone);
+            form.Verification = SmsCode(phone);
+            // The branch search for the new bank answers before the next one is asked.
+            Reply(() => form.Bank = "建设银行", "getBankNo");
+            Step(form.Submission, "请选择分行");
+            form.Branch = "长沙";
+            App.RunUntil(() => form.BankNameItem.Count == 1 && form.BankNameItem.GetItem(0).Text == "中国建设银行长沙芙蓉支行");
+            Step(form.Submission, "请选择分行");
+            Assert.Null(Submitted());
+
+            form.BankNameItem.GetItem(0).Click();
             Step(form.Submission, "添加账户成功");
             Assert.NotNull(Submitted());
         }
