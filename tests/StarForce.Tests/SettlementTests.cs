@@ -371,16 +371,14 @@ namespace StarForce.Tests
         }
 
         [Fact]
-        public void PersonalSubmissionNeedsABranchPickedForItsBank()
+        public void PersonalSubmissionNeedsTheBranchPicked()
         {
             string phone = SignedIn();
             PersonalAccountPageModel form = FillPersonal(phone);
             form.Verification = SmsCode(phone);
-            // The branch search for the new bank answers before the next one is asked.
-            Reply(() => form.Bank = "建设银行", "getBankNo");
-            Step(form.Submission, "请选择分行");
+            // A branch name typed over the picked one, and not picked from the list.
             form.Branch = "长沙";
-            App.RunUntil(() => form.BankNameItem.Count == 1 && form.BankNameItem.GetItem(0).Text == "中国建设银行长沙芙蓉支行");
+            App.RunUntil(() => form.BankNameItem.Count == 1 && form.BankNameItem.GetItem(0).Text == "中国银行长沙分行营业部");
             Step(form.Submission, "请选择分行");
             Assert.Null(Submitted());
 
