@@ -98,8 +98,9 @@ namespace StarForce
                     (JObject) JsonConvert.DeserializeObject(Converter.GetString(ne.GetWebResponseBytes()));
                 if ((int) jsonObj["code"] == 200)
                 {
-                    // An empty data array marks the page as empty and also ends paging.
-                    Model.IsHasNall = !jsonObj["data"].Any();
+                    // An empty data array ends paging; it marks the page as empty only when no
+                    // rows are listed yet.
+                    Model.IsHasNall = !jsonObj["data"].Any() && Model.CashOutRecordItem.Count == 0;
                     if (!Model.IsHasNall)
                     {
                         for (int j = 0; j < jsonObj["data"].Count(); j++)
@@ -135,22 +136,15 @@ namespace StarForce
                     {
                         Model.End = true;
                     }
-
-                    // Cleared so OnValueChange can request the next page again.
-                    Model.Refresh = false;
                 }
                 else if ((int) jsonObj["code"] == 400)
                 {
-                    GameEntry.UI.OpenTipPage(jsonObj["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonObj["message"].ToString(), TipType.Failure);
                 }
                 
-                // Filters are reset after any reply, so later pages are requested without the
-                // search that produced the first page.
-                Model.SerachOrderID = null;
-                Model.StartTimeUnix = 0;
-                Model.EndTimeUnix = 0;
-                Model.StartTimeValue = string.Empty;
-                Model.EndTimeValue = string.Empty;
+                // Cleared after any reply so OnValueChange can request the next page again. The
+                // filters stay, so later pages keep the search that produced the first page.
+                Model.Refresh = false;
             }
         }
 
@@ -166,8 +160,10 @@ namespace StarForce
         public void SureChoice()
         {
             // Sends the filtered query before clearing the list; the clear runs synchronously
-            // here, so it takes effect before the reply arrives on the event.
+            // here, so it takes effect before the reply arrives on the event. End is reset so the
+            // new result set pages on.
             m_Page = 1;
+            Model.End = false;
             SendMessage();
             Model.ChoicePanelActive = false;
             Model.CashOutRecordItem.Clear();

@@ -326,7 +326,8 @@ namespace StarForce
             OnTapClose();
         }
         /// <summary>
-        /// Cancelling the picker clears only the date that was being chosen.
+        /// Cancelling the picker clears only the date that was being chosen, both the shown one
+        /// and the one that is sent.
         /// </summary>
         public void CloseChoiceTime()
         {
@@ -334,10 +335,12 @@ namespace StarForce
             if (choiceIndex)
             {
                 StartTimeValue = string.Empty;
+                StartTimeUnix = 0;
             }
             else
             {
                 EndTimeValue = string.Empty;
+                EndTimeUnix = 0;
             }
         }
         public void SureChoiceTime()
@@ -404,12 +407,14 @@ namespace StarForce
             Page.SureChoice();
         }
         /// <summary>
-        /// Restores the default status 0; the Unix bounds are not cleared here.
+        /// Clears the dates, shown and sent, and the order number, and restores the default status 0.
         /// </summary>
         public void ReastChioce()
         {
             EndTimeValue = string.Empty;
             StartTimeValue = string.Empty;
+            EndTimeUnix = 0;
+            StartTimeUnix = 0;
             TransactionState = 0;
             SerachOrderID = null;
         }

@@ -33,8 +33,9 @@ namespace StarForce
                     Model.PayStyle = "支付宝扫码支付";
                 }
 
-                // Codes 2, 7 and 8 and unknown codes set no text, so NowState keeps whatever it
-                // held before.
+                // Codes 2, 7 and 8 and unknown codes have no text, so NowState is blanked first
+                // rather than keep the previous record's.
+                Model.NowState = string.Empty;
                 switch (m_GetLiRecordItem.StateId)
                 {
                     case 0:

@@ -126,7 +126,7 @@ namespace StarForce
         }
 
         /// <summary>
-        /// Text for the payment state; left unchanged for state codes with no label.
+        /// Text for the payment state; empty for state codes with no label.
         /// </summary>
         private readonly Property<string> _privateNowStateProperty = new Property<string>();
         public Property<string> NowStateProperty

@@ -327,8 +327,8 @@ namespace StarForce
         private bool choiceIndex;
 
         /// <summary>
-        /// Cancelling the picker blanks the shown value but leaves the matching Unix stamp
-        /// unchanged, so the previous bound still filters the next request.
+        /// Cancelling the picker blanks the shown value and its Unix stamp, so the cancelled bound
+        /// no longer filters the next request.
         /// </summary>
         public void CloseChoiceTime()
         {
@@ -336,10 +336,12 @@ namespace StarForce
             if (choiceIndex)
             {
                 StartTimeValue = String.Empty;
+                StartTimeUnix = 0;
             }
             else
             {
                 EndTimeValue = String.Empty;
+                EndTimeUnix = 0;
             }
         }
         
@@ -396,13 +398,15 @@ namespace StarForce
         }
 
         /// <summary>
-        /// Reset clears the shown dates, state and order number but not StartTimeUnix or
-        /// EndTimeUnix, which SendMessage still sends when they are non-zero.
+        /// Reset clears the dates, shown and sent (a zero stamp is left out by SendMessage), the
+        /// state and the order number.
         /// </summary>
         public void ReastChioce()
         {
             EndTimeValue = String.Empty;
             StartTimeValue = String.Empty;
+            EndTimeUnix = 0;
+            StartTimeUnix = 0;
             TransactionState = 0;
             // Null, not empty, is what makes SendMessage leave out out_trade_no.
             SerachOrderID = null;
@@ -507,8 +511,7 @@ namespace StarForce
 
         /// <summary>
         /// Model.Refresh blocks a new page request while one is in flight, and End stops paging
-        /// after a short or empty page. Refresh is cleared only by a code-200 reply, so a failed
-        /// reply leaves paging blocked until Refresh is called.
+        /// after a short or empty page. Refresh is cleared by any reply, failed or not.
         /// </summary>
         private void OnValueChange(Vector2 arg0)
         {
@@ -579,8 +582,8 @@ namespace StarForce
                 if ((int) jsonObj["code"] == 200)
                 {
                     // An empty list ends paging without adding rows; IsHasNall drives the
-                    // empty-state display.
-                    Model.IsHasNall = !jsonObj["data"]["list"].Any();
+                    // empty-state display, so it is set only when no rows are listed yet.
+                    Model.IsHasNall = !jsonObj["data"]["list"].Any() && Model.GetLiRecordItem.Count == 0;
                     if (!Model.IsHasNall)
                     {
                         for (int i = 0; i < jsonObj["data"]["list"].Count(); i++)
@@ -678,9 +681,9 @@ namespace StarForce
                     {
                         Model.End = true;
                     }
-
-                    Model.Refresh = false;
                 }
+
+                Model.Refresh = false;
             }
 
             if (resultData.UserData.ToString()== "selectMerchantInfo2")
@@ -690,7 +693,7 @@ namespace StarForce
                 Model.ChoicePanelActive = false;
                 if ((int) jsonObj["code"] == 200)
                 {
-                    Model.IsHasNall = !jsonObj["data"]["list"].Any();
+                    Model.IsHasNall = !jsonObj["data"]["list"].Any() && Model.GetLiRecordItem.Count == 0;
                     if (!Model.IsHasNall)
                     {
                         for (int i = 0; i < jsonObj["data"]["list"].Count(); i++)
@@ -775,9 +778,9 @@ namespace StarForce
                     {
                         Model.End = true;
                     }
-
-                    Model.Refresh = false;
                 }
+
+                Model.Refresh = false;
             }
         }
 

@@ -283,6 +283,7 @@ namespace StarForce.Tests
             Assert.Equal(first, page.CashOutRecordItem.Items.Single().OutTradeNo);
 
             page.OpenChoicePanel();
+            page.ReastChioce();
             foreach (int day in new[] { -1, 1 })
             {
                 PickDates(page.StartTime, page.EndTime, page.SureChoiceTime, DateTime.Today.AddDays(day));
@@ -292,6 +293,48 @@ namespace StarForce.Tests
             PickDates(page.StartTime, page.EndTime, page.SureChoiceTime, DateTime.Today);
             Reply(page.SureChoice, "findMerchantWithdrawInfo");
             Assert.Equal(2, page.CashOutRecordItem.Count);
+            // A date cancelled on the picker, or cleared by the reset, no longer filters.
+            PickDates(page.StartTime, page.EndTime, page.SureChoiceTime, DateTime.Today.AddDays(1));
+            page.StartTime();
+            page.CloseChoiceTime();
+            page.EndTime();
+            page.CloseChoiceTime();
+            Reply(page.SureChoice, "findMerchantWithdrawInfo");
+            Assert.Equal(2, page.CashOutRecordItem.Count);
+            PickDates(page.StartTime, page.EndTime, page.SureChoiceTime, DateTime.Today.AddDays(1));
+            page.ReastChioce();
+            Reply(page.SureChoice, "findMerchantWithdrawInfo");
+            Assert.Equal(2, page.CashOutRecordItem.Count);
+        }
+
+        [Fact]
+        public void RecordListsPageOnUnderTheirFilterAndEndOnAFullPage()
+        {
+            SignedIn();
+            string code = ApprovedMerchant();
+            for (int i = 1; i <= 7; i++)
+            {
+                Pay("T1" + code, i + ".00");
+            }
+            MerchantHomePageModel home = Home(code);
+            OrderRecordPage records = Records(home);
+            Scroll(records, "selectMerchantInfo2");
+            Assert.Equal((7, false, true), (records.Model.GetLiRecordItem.Count, records.Model.IsHasNall, records.Model.End));
+            records.Model.GetBack();
+
+            SplitIncomePageModel income = Income(home);
+            CashOutOrderPageModel page = Withdrawals(income, 8);
+            Assert.Equal((8, false, true), (page.CashOutRecordItem.Count, page.IsHasNall, page.End));
+            page.getBack();
+            page = Withdrawals(income, 1);
+            Assert.Equal((9, false, true), (page.CashOutRecordItem.Count, page.IsHasNall, page.End));
+            // A filter chosen at the end of the list still pages on, and its later pages keep it.
+            page.OpenChoicePanel();
+            PickDates(page.StartTime, page.EndTime, page.SureChoiceTime, DateTime.Today);
+            Reply(page.SureChoice, "findMerchantWithdrawInfo");
+            Assert.Equal((8, DateTime.Today.ToString("yyyy-MM-dd")), (page.CashOutRecordItem.Count, page.StartTimeValue));
+            Scroll(App.Page<CashOutOrderPage>(), "findMerchantWithdrawInfo");
+            Assert.Equal((9, DateTime.Today.ToString("yyyy-MM-dd")), (page.CashOutRecordItem.Count, page.StartTimeValue));
         }
 
         [Fact]
@@ -303,8 +346,7 @@ namespace StarForce.Tests
             OrderRecordPage page = Records(Home(code));
             OrderRecordPageModel model = page.Model;
             Assert.Equal(("￥9.00", 7, false), (model.GetLiRecordItem.GetItem(0).TotalMoney, model.GetLiRecordItem.Count, model.End));
-            ScrollRect scroll = page.GetComponentInChildren<ScrollRect>();
-            Reply(() => scroll.onValueChanged.Invoke(new Vector2(0, -0.01f)), "selectMerchantInfo2");
+            Scroll(page, "selectMerchantInfo2");
             Assert.Equal(("￥1.00", 9, true), (model.GetLiRecordItem.GetItem(8).TotalMoney, model.GetLiRecordItem.Count, model.End));
 
             model.OpenChoicePanel();
@@ -325,6 +367,19 @@ namespace StarForce.Tests
             Reply(model.SearchOrderNumber, "selectMerchantInfo2");
             GetLiRecordItem found = model.GetLiRecordItem.Items.Single();
             Assert.Equal(("￥5.00", orders[4]), (found.TotalMoney, found.outTradeNo));
+
+            // A date cleared by the reset, or cancelled on the picker, no longer filters.
+            PickDates(model.StartTime, model.EndTime, model.SureChoiceTime, DateTime.Today.AddDays(1));
+            model.ReastChioce();
+            Reply(model.Sure, "selectMerchantInfo2");
+            Assert.Equal(7, model.GetLiRecordItem.Count);
+            PickDates(model.StartTime, model.EndTime, model.SureChoiceTime, DateTime.Today.AddDays(1));
+            model.StartTime();
+            model.CloseChoiceTime();
+            model.EndTime();
+            model.CloseChoiceTime();
+            Reply(model.Sure, "selectMerchantInfo2");
+            Assert.Equal(7, model.GetLiRecordItem.Count);
         }
 
         [Fact]
@@ -449,5 +504,30 @@ namespace StarForce.Tests
             return App.Page<OrderRecordPage>();
         }
 
+        /// <summary>
+        /// Withdraws 1.00 that many times, opens the withdrawal list and drags it to its next page.
+        /// </summary>
+        private static CashOutOrderPageModel Withdrawals(SplitIncomePageModel income, int times)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                income.InputAmount = "1";
+                Reply(income.GetWithdraw, "merchantWithdraw", "balance");
+            }
+            income.CashOutOrder();
+            CashOutOrderPage page = App.Page<CashOutOrderPage>();
+            App.RunUntil(() => page.Model.CashOutRecordItem.Count == 8);
+            Scroll(page, "findMerchantWithdrawInfo");
+            return page.Model;
+        }
+
+        /// <summary>
+        /// Drags the page's list past its end and waits for the next page.
+        /// </summary>
+        private static void Scroll(UGuiFormPage page, string action)
+        {
+            ScrollRect scroll = page.GetComponentInChildren<ScrollRect>();
+            Reply(() => scroll.onValueChanged.Invoke(new Vector2(0, -0.01f)), action);
+        }
     }
 }
