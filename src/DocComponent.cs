@@ -30,6 +30,13 @@ namespace StarForce
             WebRequestSuccessEventArgs ne = e as WebRequestSuccessEventArgs;
             if (ne == null)
             {
+                // A failed request of either step ends the download as well.
+                WebRequestFailureEventArgs nf = e as WebRequestFailureEventArgs;
+                if (nf != null && (nf.UserData.ToString() == "GetOssHand" || nf.UserData.ToString() == "OssHandImg"))
+                {
+                    GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequest);
+                    GameEntry.Event.Unsubscribe(WebRequestFailureEventArgs.EventId, OnWebRequest);
+                }
                 return;
             }
 
@@ -39,6 +46,7 @@ namespace StarForce
                 // Unsubscribes after the image arrives, so each ReadDoc call without Rootdle
                 // handles exactly one signature download.
                 GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequest);
+                GameEntry.Event.Unsubscribe(WebRequestFailureEventArgs.EventId, OnWebRequest);
             }
 
             if (ne.UserData.ToString() == "GetOssHand")
@@ -48,6 +56,11 @@ namespace StarForce
                 {
 
                     GameEntry.WebRequest.AddWebRequest("http://hand-images.example/image/img/img/" + json["data"]["code"].ToString() + ".png", "OssHandImg");
+                }
+                else
+                {
+                    GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequest);
+                    GameEntry.Event.Unsubscribe(WebRequestFailureEventArgs.EventId, OnWebRequest);
                 }
             }
 
@@ -64,6 +77,7 @@ namespace StarForce
             if (Rootdle == null)
             {
                 GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, OnWebRequest);
+                GameEntry.Event.Subscribe(WebRequestFailureEventArgs.EventId, OnWebRequest);
                 WebUtility.Post(null, "GetOssHand", false);
             }
             else

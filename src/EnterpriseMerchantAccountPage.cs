@@ -136,6 +136,7 @@ namespace StarForce
         protected override void OnClose(bool isShutdown, object userData)
         {
             base.OnClose(isShutdown, userData);
+            Model.BranchNameProperty.OnValueChange -= Branch;
             GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
             GameEntry.Event.Unsubscribe(GetTexture2D.EventId, OnGetTexture);
             GameEntry.Event.Unsubscribe(FileDoneStateEventArgs.EventId, FileDone);
@@ -185,7 +186,7 @@ namespace StarForce
             // shows a tip and stops here.
             if (ss.Result == null || ss.Result.Length < 17 || ss.Result.Substring(7, 10) != "gsxt.hnaic")
             {
-                GameEntry.UI.OpenTipPage("上传的不是可识别的营业执照二维码", TipType.Success);
+                GameEntry.UI.OpenTipPage("上传的不是可识别的营业执照二维码", TipType.Failure);
                 return;
             }
 
@@ -352,7 +353,7 @@ namespace StarForce
             if (ss.Texture2D == null)
             {
                 GameEntry.UI.CloseLoading(this);
-                GameEntry.UI.OpenTipPage("获取签名失败", TipType.Success);
+                GameEntry.UI.OpenTipPage("获取签名失败", TipType.Failure);
                 return;
             }
 
@@ -439,7 +440,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -448,12 +449,16 @@ namespace StarForce
                 var jsonResult = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ss.GetWebResponseBytes()));
 
                 GameEntry.UI.CloseLoading();
-                GameEntry.UI.OpenTipPage("上传成功", TipType.Success);
-                // The tip is shown before the result is checked, so it appears even when "result"
-                // is false. In that case no display URL is stored for the slot.
+                // A false "result" shows the server's message, and no display URL is stored for
+                // the slot.
                 if ((bool)jsonResult["result"])
                 {
+                    GameEntry.UI.OpenTipPage("上传成功", TipType.Success);
                     SetImageUrl(jsonResult["data"]["pic"].ToString());
+                }
+                else
+                {
+                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -480,7 +485,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -502,7 +507,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -517,7 +522,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -532,7 +537,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -566,7 +571,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -682,7 +687,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jsonResult["message"].ToString(), TipType.Failure);
                 }
             }
 

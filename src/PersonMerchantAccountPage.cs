@@ -106,6 +106,7 @@ namespace StarForce
         protected override void OnClose(bool isShutdown, object userData)
         {
             base.OnClose(isShutdown, userData);
+            Model.BranchNameProperty.OnValueChange -= Branch;
             //取消注册合作上传Event
             GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
             GameEntry.Event.Unsubscribe(GetTexture2D.EventId, OnGetTexture);
@@ -155,7 +156,7 @@ namespace StarForce
             }
             if (ee.Result == null || ee.Result.Length < 17 || ee.Result.Substring(7, 10) != "gsxt.hnaic")
             {
-                GameEntry.UI.OpenTipPage("上传的不是可识别的营业执照二维码", TipType.Success);
+                GameEntry.UI.OpenTipPage("上传的不是可识别的营业执照二维码", TipType.Failure);
                 return;
             }
             
@@ -315,7 +316,7 @@ namespace StarForce
             if (ee.Texture2D == null)
             {
                 GameEntry.UI.CloseLoading(this);
-                GameEntry.UI.OpenTipPage("获取签名失败", TipType.Success);
+                GameEntry.UI.OpenTipPage("获取签名失败", TipType.Failure);
                 return;
             }
 
@@ -404,7 +405,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -412,10 +413,14 @@ namespace StarForce
             {
                 JObject jObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ee.GetWebResponseBytes()));
                 GameEntry.UI.CloseLoading();//加载结束
-                GameEntry.UI.OpenTipPage("上传成功", TipType.Success);
                 if ((bool)jObject["result"])
                 {
+                    GameEntry.UI.OpenTipPage("上传成功", TipType.Success);
                     SetImageUrl(jObject["data"]["pic"].ToString());
+                }
+                else
+                {
+                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -439,7 +444,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -457,7 +462,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -473,7 +478,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -489,7 +494,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -524,7 +529,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -610,7 +615,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jObject["message"].ToString(), TipType.Failure);
                 }
             }
 

@@ -114,10 +114,13 @@ namespace StarForce
                     }
                 }
                 // A string argument means the reason must be fetched from the server by license
-                // number.
+                // number. It is always a rejection (Type 0), with no reason until the reply,
+                // whatever an earlier opening of the reused page showed.
                 if (userData is string)
                 {
                     License_No = userData as string;
+                    Model.Type = 0;
+                    Model.Msg = "";
                     Model.DateTime = "";
                     Dictionary<string, object> _formData = new Dictionary<string, object>();
                     _formData.Add("license_no", License_No);
@@ -155,7 +158,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, ResultJson["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, ResultJson["message"].ToString(), TipType.Failure);
 
                 }
             }

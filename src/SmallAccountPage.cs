@@ -265,7 +265,7 @@ namespace StarForce
             if (ne.Texture2D==null)
             {
                 GameEntry.UI.CloseLoading(this);
-                GameEntry.UI.OpenTipPage("获取签名失败",TipType.Success);
+                GameEntry.UI.OpenTipPage("获取签名失败",TipType.Failure);
                 return;
             }
 
@@ -323,7 +323,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Failure);
                 }
             }
             
@@ -360,7 +360,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -406,11 +406,15 @@ namespace StarForce
             {
                 JObject jb = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 GameEntry.UI.CloseLoading();
-                GameEntry.UI.OpenTipPage("上传成功", TipType.Success);
                 if ((bool)jb["result"])
                 {
+                    GameEntry.UI.OpenTipPage("上传成功", TipType.Success);
                     SetImageUrl(jb["data"]["pic"].ToString());
 
+                }
+                else
+                {
+                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Failure);
                 }
             }
             
@@ -460,7 +464,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Failure);
                 }
             }
             
@@ -478,7 +482,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Failure);
                 }
             }
                 
@@ -493,7 +497,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Failure);
                 }
             }  
             
@@ -508,7 +512,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(jb["message"].ToString(), TipType.Failure);
                 }
             }
 

@@ -64,6 +64,7 @@ namespace StarForce.Tests
 
             UnityEngine.Phone.NextPhotoFile = null;
             Check("获取签名失败", form.Send);
+            Assert.Equal(" (red)", Colour("获取签名失败"));
             App.RunUntil(() => App.Page<LoadingPage>() == null);
             string no = Submit(form.Send, "长沙市岳麓区小李便利店");
             Assert.Equal(new[] { "MerchantPage", "MainPage" }, Array.ConvertAll(App.Pages, page => page.GetType().Name));
@@ -347,6 +348,14 @@ namespace StarForce.Tests
                 ["legal_certification_front_photo_oss"] = url, ["legal_certification_back_photo_oss"] = url, ["bank_card_front_photo_oss"] = url, ["door_head_photo_oss"] = url,
                 ["additional_photo"] = Enumerable.Range(1, 5).Select(i => new { name = "第" + i + "页", url = "http://images.example/" + documentFolder + "/" + i + ".jpg", oss = "" }).ToArray(),
             };
+        }
+
+        /// <summary>
+        /// The colour behind the tip of that text on screen.
+        /// </summary>
+        private static string Colour(string tip)
+        {
+            return Player.Program.TipColour(Player.Program.VisibleTips().First(tips => Player.Program.TipText(tips) == tip));
         }
 
         private static JObject Post(string action, Dictionary<string, object> fields)
