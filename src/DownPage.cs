@@ -37,13 +37,14 @@ namespace StarForce
     {
         /// <summary>
         /// This holds the id of an entry with a negative Id, which is used as a menu tag and not as
-        /// a row. If there are several, the last one wins; if none, it stays 0.
+        /// a row. If there are several, the last one wins; if none, it is 0 for that open.
         /// </summary>
         int m_Id = 0;
 
         protected override void OnOpen(object userData)
         {
             base.OnOpen(userData);
+            m_Id = 0;
 
             // userData must be a List<DownMessage>. Anything else closes the menu without adding
             // rows.

@@ -443,7 +443,7 @@ namespace StarForce
             {
                 return i.ToString();
             }
-            return (i / 100f).ToString("f2");
+            return (i / 100m).ToString("f2");
         }
         /// <summary>
         /// 手动添加service
@@ -466,10 +466,10 @@ namespace StarForce
         /// </summary>
         public void SureAdd()
         {
-            // Only a null input is rejected; an empty string still passes through to the request.
-            if (Model.AddInput==null)
+            // A null or empty input is rejected before any request.
+            if (string.IsNullOrEmpty(Model.AddInput))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "ID不能为空", TipType.Success);
+                UIExtension.OpenTipPage(GameEntry.UI, "ID不能为空", TipType.Failure);
                 return;
             }
             // The add panel closes before the request is sent, whatever the result.

@@ -25,8 +25,10 @@ namespace StarForce
         protected override void OnOpen(object userData)
         {
             base.OnOpen(userData);
-            // Textures are cleared on every open so a reused form never shows the previous
-            // merchant's codes.
+            // Textures are destroyed and cleared on every open so a reused form never shows the
+            // previous merchant's codes.
+            Destroy(m_ShareTexture2DT1);
+            Destroy(m_ShareTexture2DT0);
             m_ShareTexture2DT1 = null;
             m_ShareTexture2DT0 = null;
             if (userData != null)
@@ -61,6 +63,7 @@ namespace StarForce
                     {
                         if (jo.TryGetValue(key, out var token))
                         {
+                            Destroy(m_ShareTexture2DT0);
                             m_ShareTexture2DT0 =QRCodeUtility.GenerateQRImageConstantSize(json["data"]["codeT+0"].ToString());
                             Model.Tactive = true;
                         }
@@ -71,6 +74,7 @@ namespace StarForce
                     }
                     // The T+1 code is read without a check, so a response missing codeT+1 throws
                     // here.
+                    Destroy(m_ShareTexture2DT1);
                     m_ShareTexture2DT1 = QRCodeUtility.GenerateQRImageConstantSize(json["data"]["codeT+1"].ToString());
                     m_Image1.texture = m_ShareTexture2DT1;
                 }

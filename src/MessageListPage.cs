@@ -22,6 +22,8 @@ namespace StarForce
         [SerializeField]
         private RectTransform m_RectTransform;
         private int m_Page;
+        // The serial id of the last page-1 request; replies to requests sent before it are stale.
+        private int m_RefreshSerialId;
         private string merchant_code;
         protected override void OnInit(object userData)
         {
@@ -65,15 +67,16 @@ namespace StarForce
 
         private void Refresh()
         {
-            // Clears the items and resets paging; Model.Refresh is not set here, so a scroll
-            // during this request can also ask for page 2.
+            // Clears the items and resets paging; Model.Refresh is set here too, so a scroll
+            // during this request cannot ask for page 2 before page 1 has come.
             Model.MessageItem.Clear();
             m_Page = 1;
             Model.End = false;
             var dict1 = new Dictionary<string, object>();
             dict1.Add("page", m_Page);
             dict1.Add("merchant_code", merchant_code);
-            WebUtility.Post(dict1, "selectMerchantFreesInfoList", false);
+            m_RefreshSerialId = WebUtility.Post(dict1, "selectMerchantFreesInfoList", false);
+            Model.Refresh = true;
         }
 
         protected override void OnClose(bool isShutdown, object userData)
@@ -85,7 +88,7 @@ namespace StarForce
         private void OnWebRequestSuccess(object sender, GameEventArgs e)
         {
             var args = e as WebRequestSuccessEventArgs;
-            if (args.UserData.ToString() == "selectMerchantFreesInfoList")
+            if (args.UserData.ToString() == "selectMerchantFreesInfoList" && args.SerialId >= m_RefreshSerialId)
             {
                 string json = GameFramework.Utility.Converter.GetString(args.GetWebResponseBytes());
                 var jresult = (JObject)JsonConvert.DeserializeObject(json);
@@ -120,8 +123,8 @@ namespace StarForce
                     {
                         Model.End = true;
                     }
-                    Model.Refresh = false;
                 }
+                Model.Refresh = false;
             }
         }
     }

@@ -19,8 +19,8 @@ namespace StarForce
         }
 
         /// <summary>
-        /// True while a follow-up page request is in flight; it blocks a second request from the
-        /// scroll handler.
+        /// True while a page request is in flight; it blocks a second request from the scroll
+        /// handler.
         /// </summary>
         private readonly Property<bool> _privateRefreshProperty = new Property<bool>();
         public Property<bool> RefreshProperty

@@ -132,7 +132,7 @@ namespace StarForce
             else
             {
                 // Cents to yuan with two decimals: 12345 becomes "123.45", 5 becomes "0.05".
-                return (x / 100f).ToString("f2");
+                return (x / 100m).ToString("f2");
             }
         }
 

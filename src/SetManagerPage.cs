@@ -102,7 +102,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(upObject["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(upObject["message"].ToString(), TipType.Failure);
                 }
             }
         }

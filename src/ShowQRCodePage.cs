@@ -65,8 +65,8 @@ namespace StarForce
         }
         public void ChangeRotation()
         {
-            // Builds a quaternion from raw components, adding 30 to z.
-            m_Test.rotation = new Quaternion(0, 0, m_Test.rotation.z + 30, 0);
+            // Turns it a further 30 degrees about z.
+            m_Test.rotation = Quaternion.Euler(0, 0, m_Test.rotation.eulerAngles.z + 30);
         }
         protected override void OnClose(bool isShutdown, object userData)
         {
@@ -98,8 +98,9 @@ namespace StarForce
                 }
 
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                Debug.LogException(exception);
                 Close();
             }
         }

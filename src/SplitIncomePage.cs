@@ -26,6 +26,11 @@ namespace StarForce
         /// singleWithdraw reset it to 1, and scrolling past the end moves it forward by 1.
         /// </summary>
         private int m_Page;
+        /// <summary>
+        /// The serial id of the last page-1 request for single records; replies to requests sent
+        /// before it are stale.
+        /// </summary>
+        private int m_RefreshSerialId;
         [SerializeField] private SuperScrollRect m_ScrollRect;
         [SerializeField] private RectTransform m_RectTransform;
 
@@ -123,7 +128,7 @@ namespace StarForce
                 if ((int)recData["code"] == 200)
                 {
                     // Amounts arrive in cents. For example, 12345 is shown as "123.45".
-                    Model.availableAmount = (((float)((float)recData["data"]["available_amount"]) / 100).ToString("f2"));
+                    Model.availableAmount = (((decimal)recData["data"]["available_amount"]) / 100).ToString("f2");
                 }
             }
             if (ne.UserData.ToString() == "merchantSettlementInfo")
@@ -152,7 +157,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, recData["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, recData["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -171,17 +176,17 @@ namespace StarForce
                 else
                 {
                     Model.InputAmount = null;
-                    UIExtension.OpenTipPage(GameEntry.UI, recData["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, recData["message"].ToString(), TipType.Failure);
                 }
             }
-            if (ne.UserData.ToString() == "singleBalance")
+            if (ne.UserData.ToString() == "singleBalance" && ne.SerialId >= m_RefreshSerialId)
             {
                 var recData =
                     (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 UIExtension.CloseLoading(GameEntry.UI);
                 if ((int)recData["code"] == 200)
                 {
-                    Model.availableAmount = ((float)((float)recData["data"]["available_amount"]) / 100).ToString("f2");
+                    Model.availableAmount = (((decimal)recData["data"]["available_amount"]) / 100).ToString("f2");
                     if (recData["data"]["list"].Any())
                     {
                         // The list is walked from the last item to the first, so each page is
@@ -289,7 +294,8 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, recData["message"].ToString(), TipType.Success);
+                    Model.Refresh = false;
+                    UIExtension.OpenTipPage(GameEntry.UI, recData["message"].ToString(), TipType.Failure);
                 }
             }
             if (ne.UserData.ToString() == "singleWithdraw")
@@ -299,18 +305,20 @@ namespace StarForce
                 if ((int)recData["code"] == 200)
                 {
                     UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
-                    // After a withdrawal, paging restarts at page 1. The existing items are not
-                    // cleared, so page 1 is appended to them.
+                    // After a withdrawal, the list is cleared and paging restarts at page 1.
+                    Model.T1singleSettlementItem.Clear();
                     m_Page = 1;
+                    Model.End = false;
                     var ds = new Dictionary<string, object>();
                     ds.Add("merchant_code", merchant_code);
                     ds.Add("page", m_Page);
-                    WebUtility.Post(ds, "singleBalance");
+                    m_RefreshSerialId = WebUtility.Post(ds, "singleBalance");
+                    Model.Refresh = true;
                 }
                 else
                 {
                     Model.InputAmount = null;
-                    UIExtension.OpenTipPage(GameEntry.UI, recData["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, recData["message"].ToString(), TipType.Failure);
                 }
             }
         }
@@ -319,22 +327,21 @@ namespace StarForce
         {
             if (string.IsNullOrEmpty(Model.InputAmount))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入金额", TipType.Success);
+                UIExtension.OpenTipPage(GameEntry.UI, "请输入金额", TipType.Failure);
                 return;
             }
             var ds = new Dictionary<string, object>();
             ds.Add("merchant_code", merchant_code);
             // Only whole currency units are accepted, converted to cents. For example, "50" is
-            // sent as 5000, while "50.5" is rejected. Input above about 21,474,836 overflows when
-            // multiplied by 100.
-            if (int.TryParse(Model.InputAmount, out int Amount))
+            // sent as 5000, while "50.5" is rejected.
+            if (long.TryParse(Model.InputAmount, out long Amount))
             {
                 Amount *= 100;
                 ds.Add("amount", Amount);
             }
             else
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入正确金额", TipType.Success);
+                UIExtension.OpenTipPage(GameEntry.UI, "请输入正确金额", TipType.Failure);
                 Model.InputAmount = null;
                 return;
             }
@@ -351,19 +358,19 @@ namespace StarForce
         {
             if (string.IsNullOrEmpty(Model.InputAmount))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入金额", TipType.Success);
+                UIExtension.OpenTipPage(GameEntry.UI, "请输入金额", TipType.Failure);
                 return;
             }
             var ds = new Dictionary<string, object>();
             ds.Add("merchant_code", merchant_code);
-            if (int.TryParse(Model.InputAmount, out int Amount))
+            if (long.TryParse(Model.InputAmount, out long Amount))
             {
                 Amount *= 100;
                 ds.Add("amount", Amount);
             }
             else
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入正确金额", TipType.Success);
+                UIExtension.OpenTipPage(GameEntry.UI, "请输入正确金额", TipType.Failure);
                 Model.InputAmount = null;
                 return;
             }
@@ -391,7 +398,8 @@ namespace StarForce
 
         /// <summary>
         /// Clears the list and paging state before requesting page 1, so the response starts a
-        /// fresh list.
+        /// fresh list; replies to earlier requests are dropped, and no next page is asked for
+        /// until it has come.
         /// </summary>
         private void RefreshSingle()
         {
@@ -401,7 +409,8 @@ namespace StarForce
             var ds = new Dictionary<string, object>();
             ds.Add("page", m_Page);
             ds.Add("merchant_code", merchant_code);
-            WebUtility.Post(ds, "singleBalance");
+            m_RefreshSerialId = WebUtility.Post(ds, "singleBalance");
+            Model.Refresh = true;
         }
         /// <summary>
         /// Each filter bound is sent only when it is set. Both are sent as midnight, so the end

@@ -11,7 +11,7 @@ namespace StarForce
 {
     /// <summary>
     /// Posts requests to the platform's API. Each reply arrives as a WebRequestSuccessEventArgs whose
-    /// UserData is the request's name.
+    /// UserData is the request's name and whose SerialId is the one that Post returned.
     /// </summary>
     public static class WebUtility
     {
@@ -22,20 +22,20 @@ namespace StarForce
         /// </summary>
         public static string Sign { get; set; } = "";
 
-        public static void Post(Dictionary<string, object> form, string action)
+        public static int Post(Dictionary<string, object> form, string action)
         {
-            Post(form, action, false);
+            return Post(form, action, false);
         }
 
         /// <summary>
         /// json: the fields go as one JSON body, which keeps nested values such as lists;
         /// otherwise as a url-encoded form.
         /// </summary>
-        public static void Post(Dictionary<string, object> form, string action, bool json)
+        public static int Post(Dictionary<string, object> form, string action, bool json)
         {
             Dictionary<string, object> fields = WithSign(form);
             string body = json ? JsonConvert.SerializeObject(fields) : UrlEncode(fields);
-            GameEntry.WebRequest.AddWebRequest(ApiBase + action, Encoding.UTF8.GetBytes(body), action);
+            return GameEntry.WebRequest.AddWebRequest(ApiBase + action, Encoding.UTF8.GetBytes(body), action);
         }
 
         public static void Post(Dictionary<string, object> form, byte[] jpg, string action)

@@ -59,6 +59,13 @@ namespace StarForce.Tests
             PaymentCodePageModel page = PayCodes();
             CodeItem row = page.CodeItemList.Items.Single();
             Assert.Equal(("张三", code, false), (row.ShopName, row.merchant_code, row.BindActive));
+            Photo(null);
+            row.Click();
+            ShowQRCodePage scanner = App.Page<ShowQRCodePage>();
+            scanner.Model.ChangeRotation();
+            scanner.Model.ChangeRotation();
+            Assert.Equal(60f, scanner.GetComponentsInChildren<RectTransform>().Single(t => t.name == "m_Test").rotation.eulerAngles.z, 2);
+            scanner.Model.ClosePage();
             string payCode = "PC" + Guid.NewGuid().ToString("N").Substring(0, 8);
             Photo(PayUrl + payCode);
             Scan(row).Canel();
@@ -130,6 +137,10 @@ namespace StarForce.Tests
             Reply(page.Model.Message, "selectMerchantFreesInfoList");
             MessageItem message = App.Page<MessageListPage>().Model.MessageItem.Items.Single();
             Assert.Equal(("获得当日流水150.00*0.1%的奖励¥", "0.15", false), (message.amount, message.frees, message.is_read));
+            SuperScrollRect list = App.Page<MessageListPage>().GetComponentInChildren<SuperScrollRect>();
+            list.content.anchoredPosition = new Vector2(0, -10);
+            Replies(() => { list.OnEndDrag(null); list.OnEndDrag(null); }, "selectMerchantFreesInfoList", 2);
+            Assert.Equal("0.15", App.Page<MessageListPage>().Model.MessageItem.Items.Single().frees);
             App.Page<MessageListPage>().Model.OnTapClose();
             page.Model.OnTapClose();
             Assert.False(Commission(home).Model.redPoint);
@@ -145,6 +156,7 @@ namespace StarForce.Tests
             MerchantHomePageModel home = Home(code);
             Reply(home.Profit1, "balance");
             Assert.Equal(("99.62", "0.15"), (App.Page<ProfitPage>().Model.available_amount, App.Page<ProfitPage>().Model.task_amount));
+            Assert.Equal(("170583.89", "170583.89"), (App.Page<ProfitPage>().Money("17058389"), App.Page<MerchantHomePage>().Money("17058389")));
             App.Page<ProfitPage>().Model.OnTapClose();
             SplitIncomePageModel income = Income(home);
             Assert.Equal(("99.62", 2), (income.availableAmount, income.Type));
@@ -245,7 +257,7 @@ namespace StarForce.Tests
             Check("可用余额不足", income.SingleGetWithdraw, "singleWithdraw");
             income.InputAmount = "49";
             Check("提现成功", income.SingleGetWithdraw, "singleWithdraw", "singleBalance");
-            Assert.Equal("0.70", income.availableAmount);
+            Assert.Equal(("0.70", 1), (income.availableAmount, income.T1singleSettlementItem.Count));
             Reply(income.T0, "balance");
             Assert.Equal("99.62", income.availableAmount);
 
@@ -484,6 +496,19 @@ namespace StarForce.Tests
             App.RunUntil(() => App.Page<DialogPage>() != null && App.Page<ShowQRCodePage>() == null);
             Assert.Equal(("提示", "确认绑定该收款码?"), (App.Page<DialogPage>().Model.Title, App.Page<DialogPage>().Model.Content));
             return App.Page<DialogPage>().Model;
+        }
+
+        /// <summary>
+        /// Does act and waits for that many replies to the action.
+        /// </summary>
+        private static void Replies(Action act, string action, int count)
+        {
+            int replies = 0;
+            EventHandler<GameEventArgs> handler = (sender, e) => replies += ((WebRequestSuccessEventArgs)e).UserData.ToString() == action ? 1 : 0;
+            GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, handler);
+            act();
+            App.RunUntil(() => replies == count);
+            GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, handler);
         }
 
         private static CommissionActivitiesPage Commission(MerchantHomePageModel home)
