@@ -460,6 +460,8 @@ namespace StarForce
         /// </summary>
         private string merchant_code;
         private int m_Page;
+        // The serial id of the last page-1 request; replies to requests sent before it are stale.
+        private int m_RefreshSerialId;
         [SerializeField] private SuperScrollRect m_ScrollRect;
         [SerializeField] private RectTransform m_RectTransform;
 
@@ -525,7 +527,7 @@ namespace StarForce
 
         /// <summary>
         /// Refresh does not touch Model.Refresh, so a pull or filter can request page 1 even while
-        /// a page request is still pending.
+        /// a page request is still pending; that request's late reply is then dropped.
         /// </summary>
         public void Refresh()
         {
@@ -556,15 +558,20 @@ namespace StarForce
 
             // State is always sent, so 0 filters for successful payments.
             dic.Add("state", Model.TransactionState);
+            int serialId;
             if (merchant_code!=null)
             {
                 dic.Add("merchant_code",merchant_code);
-                WebUtility.Post(dic, "selectMerchantInfo2", false);
+                serialId = WebUtility.Post(dic, "selectMerchantInfo2", false);
             }
             else
             {
                 dic.Add("facilitator_id", GameEntry.UserInfoData.Facilitatorid);
-                WebUtility.Post(dic, "selectServiceInfo2", false);
+                serialId = WebUtility.Post(dic, "selectServiceInfo2", false);
+            }
+            if (m_Page == 1)
+            {
+                m_RefreshSerialId = serialId;
             }
             
         }
@@ -574,7 +581,7 @@ namespace StarForce
             WebRequestSuccessEventArgs resultData = (WebRequestSuccessEventArgs)e;
             // Both endpoint branches parse the same list shape. Only the merchant branch also
             // reads id.
-            if (resultData.UserData.ToString() == "selectServiceInfo2")
+            if (resultData.UserData.ToString() == "selectServiceInfo2" && resultData.SerialId >= m_RefreshSerialId)
             {
                 JObject jsonObj =
                     (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(resultData.GetWebResponseBytes()));
@@ -686,7 +693,7 @@ namespace StarForce
                 Model.Refresh = false;
             }
 
-            if (resultData.UserData.ToString()== "selectMerchantInfo2")
+            if (resultData.UserData.ToString()== "selectMerchantInfo2" && resultData.SerialId >= m_RefreshSerialId)
             {
                 JObject jsonObj =
                     (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(resultData.GetWebResponseBytes()));
