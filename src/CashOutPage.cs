@@ -128,6 +128,7 @@ namespace StarForce
             m_Acount.localPosition = new Vector3(0, -520.25f);
             Model.InputAmount = string.Empty;
             Model.SettlementAccount = string.Empty;
+            AcctNo = null;
             // Subscribed for the whole open period, unlike the order page, so replies are handled
             // even while covered.
             GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
@@ -164,9 +165,19 @@ namespace StarForce
 
         public void GetWithdraw()
         {
-            // InputAmount must be an integer string; Convert.ToInt32 throws on empty or decimal
-            // text such as "1.5". AcctNo stays null until an account is picked.
-            serviceWithdraw(AcctNo, System.Convert.ToInt32(Model.InputAmount), "");
+            // An account must be picked and InputAmount must be whole yuan; empty or decimal text
+            // such as "1.5" is refused before anything is sent.
+            if (string.IsNullOrEmpty(AcctNo))
+            {
+                GameEntry.UI.OpenTipPage("请选择结算账户", TipType.Failure);
+                return;
+            }
+            if (!int.TryParse(Model.InputAmount, out int amount))
+            {
+                GameEntry.UI.OpenTipPage("请输入正确金额", TipType.Failure);
+                return;
+            }
+            serviceWithdraw(AcctNo, amount, "");
         }
 
         private void OnWebRequestSuccess(object sender, GameEventArgs e)
@@ -220,9 +231,7 @@ namespace StarForce
             {
                 JObject jsonObj =
                     (JObject) JsonConvert.DeserializeObject(Converter.GetString(ne.GetWebResponseBytes()));
-                // The server message is shown with the success style whether or not the withdrawal
-                // succeeded.
-                GameEntry.UI.OpenTipPage(jsonObj["message"].ToString(), TipType.Success);
+                GameEntry.UI.OpenTipPage(jsonObj["message"].ToString(), (int)jsonObj["code"] == 200 ? TipType.Success : TipType.Failure);
                 if ((int)jsonObj["code"] == 200)
                 {
                     // Available balance is lowered locally by the entered amount instead of being

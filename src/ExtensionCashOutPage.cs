@@ -67,7 +67,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, bytes["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, bytes["message"].ToString(), TipType.Failure);
                 }
             }
             if (ne.UserData.ToString() == "userWithdraw")
@@ -90,7 +90,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, bytes["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, bytes["message"].ToString(), TipType.Failure);
                 }
             }
         }

@@ -78,7 +78,7 @@ namespace StarForce
                 {
                     // A null data field means no promote record, so the account list is fetched in
                     // its place.
-                    if (SpriteReponseResult["data"].ToString() == "null")
+                    if (SpriteReponseResult["data"].Type == JTokenType.Null)
                     {
                         Model.NoActive = true;
                         Dictionary<string, object> param = new Dictionary<string, object>();
@@ -177,7 +177,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, SpriteReponseResult["message"].ToString(), TipType.Success);
+                    UIExtension.OpenTipPage(GameEntry.UI, SpriteReponseResult["message"].ToString(), TipType.Failure);
                 }
             }
         }
@@ -197,8 +197,9 @@ namespace StarForce
 
         public void OpenCaseOutPage()
         {
-            // The cash-out page later appends "000" again for its balance request.
-            string now = Utility.Text.Format("{0}000", DateUtility.GetDateStamp(System.DateTime.Now));
+            // A stamp in seconds, as the order page passes its months; the cash-out page appends
+            // "000" for its balance request.
+            string now = DateUtility.GetDateStamp(System.DateTime.Now);
             UIExtension.OpenUIForm(GameEntry.UI, UIFormId.ExtensionCashOutPage, now);
         }
 

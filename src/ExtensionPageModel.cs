@@ -368,6 +368,8 @@ namespace StarForce
         /// </summary>
         public void Open()
         {
+            // A shrink still running would hide the panel when it ends.
+            m_Close?.Kill();
             Tips = true;
             Scale = Vector3.zero;
             m_Open = DOTween.To(() => Scale, x => Scale = x, Vector3.one, 1);

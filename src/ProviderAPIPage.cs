@@ -54,7 +54,7 @@ namespace StarForce
                     // If the settings cannot be loaded the page closes and shows the server
                     // message.
                     Close();
-                    GameEntry.UI.OpenTipPage((string)jsonData[Constant.json_message], TipType.Success);
+                    GameEntry.UI.OpenTipPage((string)jsonData[Constant.json_message], TipType.Failure);
                 }
             }
 
@@ -73,7 +73,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage((string)jsonData[Constant.json_message], TipType.Success);
+                    GameEntry.UI.OpenTipPage((string)jsonData[Constant.json_message], TipType.Failure);
                 }
             }
         }

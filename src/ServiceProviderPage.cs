@@ -35,19 +35,25 @@ namespace StarForce
         string facilitator_id = string.Empty;
         [SerializeField] UnityEngine.RectTransform m_List;
         [SerializeField] UnityEngine.RectTransform m_Mask;
+        /// <summary>
+        /// The list's resting place, where OpenList brings it back to.
+        /// </summary>
+        float m_ListY;
         #endregion Field
         #region Method
         #region Base
         protected override void OnInit(object userData)
         {
             base.OnInit(userData);
+            m_ListY = m_List.localPosition.y;
         }
         protected override void OnOpen(object userData)
         {
             base.OnOpen(userData);
-            // Pushes the list one height below its resting place each open; OpenList and CloseList
-            // move it by the same height, so they must stay paired or the panel drifts.
-            m_List.localPosition = new Vector3(0, m_List.localPosition.y - m_List.sizeDelta.y);
+            // Puts the list one height below its resting place on each open; OpenList and CloseList
+            // move it by the same height.
+            m_List.localPosition = new Vector3(0, m_ListY - m_List.sizeDelta.y);
+            m_CurMarItem.Clear();
 
             // Subscribed before the request goes out so the reply cannot arrive unheard; OnClose
             // must unsubscribe or a reopened page handles each reply twice.
@@ -147,7 +153,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(upObject["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(upObject["message"].ToString(), TipType.Failure);
                 }
             }
             //收入信息
@@ -165,7 +171,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(upObject["message"].ToString(), TipType.Success);
+                    GameEntry.UI.OpenTipPage(upObject["message"].ToString(), TipType.Failure);
                 }
             }
             //商户列表
@@ -204,26 +210,26 @@ namespace StarForce
             if (ne.UserData.ToString() == "serviceOpenMerchant")
             {
                 JObject upObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)upObject["code"] == 200)
+                // Each reply, whatever its code, answers the oldest toggle still waiting since the
+                // page opened.
+                if (m_CurMarItem.TryDequeue(out int index) && (int)upObject["code"] == 200)
                 {
-                    // Flips the stored flag rather than reading the new state from the reply, so
-                    // it relies on m_CurMarItem still pointing at the clicked item.
-                    bool Item = Model.SerMerchantItem.GetItem(m_CurMarItem).FlagActive;
-                    Model.SerMerchantItem.GetItem(m_CurMarItem).FlagActive = !Item;
+                    // Flips the stored flag rather than reading the new state from the reply.
+                    bool Item = Model.SerMerchantItem.GetItem(index).FlagActive;
+                    Model.SerMerchantItem.GetItem(index).FlagActive = !Item;
                     GameEntry.UI.OpenTipPage("操作成功", TipType.Success);
                 }
             }
         }
 
         /// <summary>
-        /// Index of the item last toggled; a second click before the first reply arrives moves it,
-        /// and the first reply then flips the wrong item.
+        /// Indexes of the items toggled whose replies have not come yet, oldest first.
         /// </summary>
-        private int m_CurMarItem = 0;
+        private Queue<int> m_CurMarItem = new Queue<int>();
         private void serMerchantClick(ItemContext ItemObject)
         {
             SerMerchantItem item = (SerMerchantItem)ItemObject;
-            m_CurMarItem = item.Index;
+            m_CurMarItem.Enqueue(item.Index);
 
             Dictionary<string, object> field = new Dictionary<string, object>();
             field.Add("sign", WebUtility.Sign);

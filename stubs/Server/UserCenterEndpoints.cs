@@ -44,8 +44,8 @@ namespace StarForce.Server
             });
             h["promote"] = Signed((s, r, u) =>
             {
-                // No account bound for the income yet: data is the text "null", which ExtensionPage tests for.
-                if (u.PromoteAccount == null) return Ok("null");
+                // No account bound for the income yet: data is null.
+                if (u.PromoteAccount == null) return Ok(null);
                 string month = Month(r["date"]);
                 var orders = ReferredMerchants(s, u).SelectMany(m => m.Orders).Where(o => o.Time.ToString("yyyy-MM") == month);
                 return Ok(new JObject

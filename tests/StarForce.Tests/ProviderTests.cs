@@ -133,8 +133,17 @@ namespace StarForce.Tests
             cash.InputAmount = "3";
             Check("可用余额不足", cash.GetWithdraw, "serviceWithdraw");
             cash.GetBack();
-            Assert.Equal("2.00", CashOut(page).availableAmount);
-            App.Page<CashOutPage>().Model.GetBack();
+            cash = CashOut(page);
+            Assert.Equal(("2.00", ""), (cash.availableAmount, cash.SettlementAccount));
+            cash.InputAmount = "1";
+            Check("请选择结算账户", cash.GetWithdraw);
+            cash.ChooseAcountItem.GetItem(0).Click();
+            foreach (string amount in new[] { "", "1.5" })
+            {
+                cash.InputAmount = amount;
+                Check("请输入正确金额", cash.GetWithdraw);
+            }
+            cash.GetBack();
 
             Reply(page.OpenList, "selectMyMerchantList");
             Reply(page.SerMerchantItem.GetItem(0).Click, "serviceOpenMerchant");
@@ -151,6 +160,29 @@ namespace StarForce.Tests
             Check("提现成功", cash.GetWithdraw, "serviceWithdraw");
             cash.GetBack();
             Assert.Equal("0.00", CashOut(page).availableAmount);
+        }
+
+        [Fact]
+        public void ProviderTogglesTwoMerchantsAtOnceAndItsListComesBackToItsPlace()
+        {
+            string phone = Registered();
+            string id = MakeProvider(phone);
+            MerchantWithProvider(id);
+            MerchantWithProvider(id);
+            LogIn(StartAtLogin(), phone, "abc123");
+            ServiceProviderPageModel page = ProviderHome();
+            // The list's height, as the page's layout gives it; then the page is left twice without opening the list.
+            RectTransform list = App.Page<ServiceProviderPage>().GetComponentsInChildren<RectTransform>().Single(t => t.name == "m_List");
+            list.sizeDelta = new Vector2(750, 900);
+            ProviderHome();
+            page = ProviderHome();
+            Reply(page.OpenList, "selectMyMerchantList");
+            App.Frames(0.5f);
+            Assert.Equal(0, list.localPosition.y);
+
+            SerMerchantItem[] rows = page.SerMerchantItem.Items.ToArray();
+            Reply(() => { rows[0].Click(); rows[1].Click(); }, "serviceOpenMerchant");
+            App.RunUntil(() => !rows[0].FlagActive && !rows[1].FlagActive);
         }
 
         [Fact]

@@ -172,5 +172,7 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         public static bool IsPlaying(this Tween t) { return t.m_Active; }
+        // Kills the tween; OnComplete runs only when complete is true.
+        public static void Kill(this Tween t, bool complete = false) { if (complete) t.Complete(); else t.m_Active = false; }
     }
 }
