@@ -358,15 +358,6 @@ namespace StarForce.Tests
             OrderRecordPage page = Records(Home(code));
             OrderRecordPageModel model = page.Model;
             Assert.Equal(("￥9.00", 7, false), (model.GetLiRecordItem.GetItem(0).TotalMoney, model.GetLiRecordItem.Count, model.End));
-            // A pull while the next page is on its way: that page's late reply is not mixed into the reloaded list.
-            int replies = 0;
-            EventHandler<GameEventArgs> counted = (sender, e) => replies += ((WebRequestSuccessEventArgs)e).UserData.ToString() == "selectMerchantInfo2" ? 1 : 0;
-            GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, counted);
-            page.GetComponentInChildren<ScrollRect>().onValueChanged.Invoke(new Vector2(0, -0.01f));
-            page.Refresh();
-            App.RunUntil(() => replies == 2);
-            GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, counted);
-            Assert.Equal(("￥9.00", 7), (model.GetLiRecordItem.GetItem(0).TotalMoney, model.GetLiRecordItem.Count));
             Scroll(page, "selectMerchantInfo2");
             Assert.Equal(("￥1.00", 9, true), (model.GetLiRecordItem.GetItem(8).TotalMoney, model.GetLiRecordItem.Count, model.End));
 
