@@ -34,8 +34,7 @@ namespace StarForce
                 WebRequestFailureEventArgs nf = e as WebRequestFailureEventArgs;
                 if (nf != null && (nf.UserData.ToString() == "GetOssHand" || nf.UserData.ToString() == "OssHandImg"))
                 {
-                    GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequest);
-                    GameEntry.Event.Unsubscribe(WebRequestFailureEventArgs.EventId, OnWebRequest);
+                    StopListening();
                 }
                 return;
             }
@@ -45,8 +44,7 @@ namespace StarForce
                 DocUtility.ReadDoc(m_Txtdata, m_SignName, ne.GetWebResponseBytes());
                 // Unsubscribes after the image arrives, so each ReadDoc call without Rootdle
                 // handles exactly one signature download.
-                GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequest);
-                GameEntry.Event.Unsubscribe(WebRequestFailureEventArgs.EventId, OnWebRequest);
+                StopListening();
             }
 
             if (ne.UserData.ToString() == "GetOssHand")
@@ -59,11 +57,16 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequest);
-                    GameEntry.Event.Unsubscribe(WebRequestFailureEventArgs.EventId, OnWebRequest);
+                    StopListening();
                 }
             }
 
+        }
+
+        private void StopListening()
+        {
+            GameEntry.Event.Unsubscribe(WebRequestSuccessEventArgs.EventId, OnWebRequest);
+            GameEntry.Event.Unsubscribe(WebRequestFailureEventArgs.EventId, OnWebRequest);
         }
 
 

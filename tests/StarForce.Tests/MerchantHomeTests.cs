@@ -305,18 +305,7 @@ namespace StarForce.Tests
             PickDates(page.StartTime, page.EndTime, page.SureChoiceTime, DateTime.Today);
             Reply(page.SureChoice, "findMerchantWithdrawInfo");
             Assert.Equal(2, page.CashOutRecordItem.Count);
-            // A date cancelled on the picker, or cleared by the reset, no longer filters.
-            PickDates(page.StartTime, page.EndTime, page.SureChoiceTime, DateTime.Today.AddDays(1));
-            page.StartTime();
-            page.CloseChoiceTime();
-            page.EndTime();
-            page.CloseChoiceTime();
-            Reply(page.SureChoice, "findMerchantWithdrawInfo");
-            Assert.Equal(2, page.CashOutRecordItem.Count);
-            PickDates(page.StartTime, page.EndTime, page.SureChoiceTime, DateTime.Today.AddDays(1));
-            page.ReastChioce();
-            Reply(page.SureChoice, "findMerchantWithdrawInfo");
-            Assert.Equal(2, page.CashOutRecordItem.Count);
+            DroppedDatesNoLongerFilter(page, page.SureChoice, "findMerchantWithdrawInfo", () => page.CashOutRecordItem.Count, 2);
         }
 
         [Fact]
@@ -380,18 +369,7 @@ namespace StarForce.Tests
             GetLiRecordItem found = model.GetLiRecordItem.Items.Single();
             Assert.Equal(("￥5.00", orders[4]), (found.TotalMoney, found.outTradeNo));
 
-            // A date cleared by the reset, or cancelled on the picker, no longer filters.
-            PickDates(model.StartTime, model.EndTime, model.SureChoiceTime, DateTime.Today.AddDays(1));
-            model.ReastChioce();
-            Reply(model.Sure, "selectMerchantInfo2");
-            Assert.Equal(7, model.GetLiRecordItem.Count);
-            PickDates(model.StartTime, model.EndTime, model.SureChoiceTime, DateTime.Today.AddDays(1));
-            model.StartTime();
-            model.CloseChoiceTime();
-            model.EndTime();
-            model.CloseChoiceTime();
-            Reply(model.Sure, "selectMerchantInfo2");
-            Assert.Equal(7, model.GetLiRecordItem.Count);
+            DroppedDatesNoLongerFilter(model, model.Sure, "selectMerchantInfo2", () => model.GetLiRecordItem.Count, 7);
         }
 
         [Fact]
@@ -455,6 +433,26 @@ namespace StarForce.Tests
                 DatePickerGroup._selectTime = day;
                 sure();
             }
+        }
+
+        /// <summary>
+        /// On a record list's filter (the withdrawal or the transaction records): a date cleared by the reset (with any order
+        /// number), or cancelled on the picker, no longer filters, so search lists all the rows again.
+        /// </summary>
+        private static void DroppedDatesNoLongerFilter(dynamic filter, Action search, string action, Func<int> rows, int all)
+        {
+            Action start = () => filter.StartTime(), end = () => filter.EndTime(), sure = () => filter.SureChoiceTime();
+            PickDates(start, end, sure, DateTime.Today.AddDays(1));
+            filter.ReastChioce();
+            Reply(search, action);
+            Assert.Equal(all, rows());
+            PickDates(start, end, sure, DateTime.Today.AddDays(1));
+            start();
+            filter.CloseChoiceTime();
+            end();
+            filter.CloseChoiceTime();
+            Reply(search, action);
+            Assert.Equal(all, rows());
         }
 
         /// <summary>

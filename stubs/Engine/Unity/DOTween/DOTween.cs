@@ -129,7 +129,7 @@ namespace DG.Tweening
                 if (!t.m_Active || !ReferenceEquals(t.m_Target, target)) continue;
                 n++;
                 s_Tweens.Remove(t);
-                if (complete) t.Complete(); else t.m_Active = false;
+                t.Kill(complete);
             }
             return n;
         }
