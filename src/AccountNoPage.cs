@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityGameFramework.Extension;
 using UnityEngine.Scripting;
 using UnityGameFramework.Runtime;
 using GameFramework.Event;

@@ -5,7 +5,6 @@ using System;
 using UnityEngine;
 using GameFramework;
 using UnityGameFramework.Runtime;
-using GameFramework.Celemony.Collections;
 using GameFramework.Resource;
 
 namespace StarForce

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityGameFramework.Extension;
 using UnityEngine.Scripting;
 using UnityGameFramework.Runtime;
 using GameFramework.Event;

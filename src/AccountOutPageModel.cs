@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using UnityEngine;
 using GameFramework;
 using UnityGameFramework.Runtime;
-using GameFramework.Celemony.Collections;
 using GameFramework.Resource;
 
 namespace StarForce

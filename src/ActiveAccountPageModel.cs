@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using GameFramework;
 using UnityGameFramework.Runtime;
-using GameFramework.Celemony.Collections;
 
 namespace StarForce
 {

@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityGameFramework.Extension;
 using UnityGameFramework.Runtime;
 
 //独立查询订单和连同商家终端一起查询同意一个页面，type=0是连同，type=1是独立

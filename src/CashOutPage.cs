@@ -7,7 +7,6 @@ using static GameFramework.Utility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityGameFramework.Extension;
 using UnityGameFramework.Runtime;
 
 namespace StarForce

@@ -1,7 +1,6 @@
 using GameFramework.Event;
 using GameFramework.Resource;
 using GameFramework.WebRequest;
-using UnityGameFramework.Extension;
 using UnityGameFramework.Runtime;
 
 namespace StarForce

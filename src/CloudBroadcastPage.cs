@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityGameFramework.Extension;
 using UnityGameFramework.Runtime;
 
 namespace StarForce

@@ -1,5 +1,4 @@
 using GameFramework;
-using GameFramework.DataBind;
 
 namespace StarForce
 {

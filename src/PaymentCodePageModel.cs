@@ -1,6 +1,5 @@
 using DG.Tweening;
 using GameFramework;
-using GameFramework.DataBind;
 using UnityEngine;
 
 namespace StarForce

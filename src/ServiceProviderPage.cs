@@ -9,7 +9,6 @@ using UnityEngine.UI;
 using GameFramework.Network;
 using ICSharpCode.SharpZipLib.Zip;
 using Aliyun.OSS;
-using GameFramework.Cryptography;
 using UnityEngine.Networking;
 using LitJson;
 using DG.Tweening;

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using GameFramework.Network;
 using ICSharpCode.SharpZipLib.Zip;
 using Aliyun.OSS;
-using GameFramework.Cryptography;
 using UnityEngine.Networking;
 using LitJson;
 using DG.Tweening;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
-using GameFramework.Http;
 using UnityGameFramework.Runtime;
 namespace StarForce
 {
