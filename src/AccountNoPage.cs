@@ -212,7 +212,7 @@ namespace StarForce
                             var item = new CollectionItem();
                             item.NowState = "提现成功";
                             item.ColorSize = 0;
-                            var d = DateUtility.StampToDateTime2(json_data1["data"][i]["createdAt"].ToString());
+                            var d = DateUtility.StampToLocalDateTime(json_data1["data"][i]["createdAt"].ToString());
                             // Shows the date unpadded as year-month-day, followed by the 24-hour
                             // time and an AM/PM designator.
                             item.Time = GameFramework.Utility.Text.Format("{0} {1}", d.ToString("yyyy-M-d"), d.ToString("HH:mm:ss tt"));

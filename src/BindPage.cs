@@ -154,11 +154,11 @@ namespace StarForce
         }
 
         /// <summary>
-        /// The scanner opens only when CheckQRPression returns true.
+        /// The scanner opens only when CheckQRPermission returns true.
         /// </summary>
         public void SweepQRCode()
         {
-            if (GameEntry.SweepQrCodeComponent.CheckQRPression())
+            if (GameEntry.SweepQrCodeComponent.CheckQRPermission())
             {
                 GameEntry.UI.OpenQRCode();
             }

@@ -30,7 +30,7 @@ namespace StarForce
             dateTimeStart = dateTimeStart.AddSeconds(timeStamp);
             return dateTimeStart;
         }
-        public static DateTime StampToDateTime2(string time)
+        public static DateTime StampToLocalDateTime(string time)
         {
             time = time.Substring(0, 10);
             double timeStamp = Convert.ToInt64(time);

@@ -88,13 +88,13 @@ namespace StarForce
                 return;
             }
 
-            ParseDiaLogParams(dialogParams);
+            ParseDialogParams(dialogParams);
             // The params go back to the pool right after they are copied. The callbacks are held
             // here, so nothing may read dialogParams after this point.
             ReferencePool.Release(dialogParams);
         }
 
-        private void ParseDiaLogParams(DialogParams dialogParams)
+        private void ParseDialogParams(DialogParams dialogParams)
         {
             Model.Title = dialogParams.Title;
             Model.Content = dialogParams.Message;

@@ -222,7 +222,7 @@ namespace StarForce
         {
             // Draws the QR onto the background image with the two numeric arguments 50 and 1000,
             // then saves the result as a photo.
-            m_ResultImage.texture = QRCodeUtility.MixImagAndQRCode(QRCodeUtility.TextureToTexture2D(m_BgImage.texture), m_ShareTexture2D, 50, 1000);
+            m_ResultImage.texture = QRCodeUtility.MixImageAndQRCode(QRCodeUtility.TextureToTexture2D(m_BgImage.texture), m_ShareTexture2D, 50, 1000);
             NativeCall.SavePhoto(m_ResultImage.texture as Texture2D, null);
         }
 

@@ -86,14 +86,14 @@ namespace StarForce
                     GameEntry.UI.OpenUIForm(UIFormId.RecordExaminePage, new RecordExamineMessage
                     {
                         Type = msg.Type,
-                        DateTime = DateUtility.StampToDateTime2(msg.CreateTime),
+                        DateTime = DateUtility.StampToLocalDateTime(msg.CreateTime),
                         out_trade_no = msg.OutTradeNo,
                         Msg = msg.Msg,
                         merchant_types = msg.MerchantTypes,
                     });
                     break;
                 case 1:
-                    GameEntry.UI.OpenUIForm(UIFormId.RecordExaminePage, new RecordExamineMessage { Type = msg.Type, DateTime = DateUtility.StampToDateTime2(msg.CreateTime) });
+                    GameEntry.UI.OpenUIForm(UIFormId.RecordExaminePage, new RecordExamineMessage { Type = msg.Type, DateTime = DateUtility.StampToLocalDateTime(msg.CreateTime) });
                     break;
                 case 2:
                     // The returned form id is stored so this page can close the home page when it

@@ -173,7 +173,7 @@ namespace StarForce
                         var item = Model.OrderItemList.GetOrAddItem(i);
                         allincome += ((float) json["data"][i]["amount"] / 100);
                         item.Money = Utility.Text.Format("￥{0}", (float) json["data"][i]["amount"] / 100);
-                        DateTime dateTime = DateUtility.StampToDateTime2(json["data"][i]["date"].ToString());
+                        DateTime dateTime = DateUtility.StampToLocalDateTime(json["data"][i]["date"].ToString());
                         item.Time = Utility.Text.Format("{0}年{1}月", dateTime.Year, dateTime.Month);
                         // The raw date string is kept because it is what the cash-out form
                         // receives when the item is clicked.

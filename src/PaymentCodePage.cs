@@ -139,7 +139,7 @@ namespace StarForce
         {
             CodeItem item = (CodeItem)obj;
             m_merchant_code = item.merchant_code;
-            if (GameEntry.SweepQrCodeComponent.CheckQRPression())
+            if (GameEntry.SweepQrCodeComponent.CheckQRPermission())
             {
                 GameEntry.UI.OpenQRCode();
             }

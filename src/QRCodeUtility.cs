@@ -49,7 +49,7 @@ namespace StarForce
         /// <summary>
         /// The background with the QR code drawn on it, its lower-left corner at (x, y).
         /// </summary>
-        public static Texture2D MixImagAndQRCode(Texture2D background, Texture2D qrCode, int x, int y)
+        public static Texture2D MixImageAndQRCode(Texture2D background, Texture2D qrCode, int x, int y)
         {
             Texture2D result = TextureToTexture2D(background);
             for (int j = 0; j < qrCode.height; j++)
@@ -70,7 +70,7 @@ namespace StarForce
         {
             Texture2D canvas = new Texture2D(width, height);
             canvas.SetPixels(new Color[width * height]);
-            return MixImagAndQRCode(canvas, image, (width - image.width) / 2, (height - image.height) / 2);
+            return MixImageAndQRCode(canvas, image, (width - image.width) / 2, (height - image.height) / 2);
         }
     }
 }

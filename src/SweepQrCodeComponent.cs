@@ -27,7 +27,7 @@ namespace StarForce
         /// <summary>
         /// The camera permission, which the phone grants.
         /// </summary>
-        public bool CheckQRPression()
+        public bool CheckQRPermission()
         {
             return true;
         }

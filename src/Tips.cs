@@ -21,7 +21,7 @@ namespace StarForce
         private Image m_Image = null;
 
         private float m_EndTime = 1.3f;
-        private float m_CalTime = 0f;
+        private float m_ElapsedTime = 0f;
 
         protected override void OnInit(object userData)
         {
@@ -40,10 +40,10 @@ namespace StarForce
             }
 
             CachedTransform.DOLocalMoveY(CachedTransform.localPosition.y + 40f, 0.8f).SetEase(Ease.Linear);
-            RanderUI();
+            RenderUI();
         }
 
-        private void RanderUI()
+        private void RenderUI()
         {
             m_Text.text = m_TipsData.TipsMsgData.TipMsg;
             switch (m_TipsData.TipsMsgData.TipType)
@@ -66,9 +66,9 @@ namespace StarForce
         {
             base.OnUpdate(elapseSeconds, realElapseSeconds);
             // Unscaled time, so Time.timeScale does not change the lifetime.
-            m_CalTime += realElapseSeconds;
+            m_ElapsedTime += realElapseSeconds;
  
-            if (m_CalTime >= m_EndTime && m_CalTime - realElapseSeconds < m_EndTime)
+            if (m_ElapsedTime >= m_EndTime && m_ElapsedTime - realElapseSeconds < m_EndTime)
             {
                 CachedTransform.DOLocalMoveY(CachedTransform.localPosition.y + 60f, 0.4f).SetEase(Ease.Linear).
                     OnComplete(() => { GameEntry.Entity.HideEntity(this); });        
@@ -81,7 +81,7 @@ namespace StarForce
             // Kills running tweens and resets the timer because the same entity instance may be
             // shown again.
             CachedTransform.DOKill();
-            m_CalTime = 0;
+            m_ElapsedTime = 0;
 
             // The TipsMsgData goes back to the reference pool here, so callers must not keep using
             // it after the tip hides.

@@ -111,7 +111,7 @@ namespace StarForce.Tests
             picture.SetPixels(paper);
             if (text != null)
             {
-                picture = QRCodeUtility.MixImagAndQRCode(picture, QRCodeUtility.GenerateQRImageConstantSize(text), 72, 22);
+                picture = QRCodeUtility.MixImageAndQRCode(picture, QRCodeUtility.GenerateQRImageConstantSize(text), 72, 22);
             }
             string file = Path.Combine(Path.GetTempPath(), "starforce-tests", Guid.NewGuid().ToString("N") + ".png");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
