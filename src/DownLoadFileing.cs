@@ -16,7 +16,7 @@ namespace StarForce
         /// </summary>
         public static IEnumerator DownLoad(string downloadfileName, string desFileName)
         { 
-            FileStream streamReaderFromMemoryByJava;
+            FileStream fileStream;
             using (UnityWebRequest unityWebRequest = UnityWebRequest.Get(downloadfileName))
             {
                 yield return unityWebRequest.SendWebRequest();
@@ -33,7 +33,7 @@ namespace StarForce
                     {
                         File.Delete(desFileName);
                     }
-                    streamReaderFromMemoryByJava = File.Create(desFileName);
+                    fileStream = File.Create(desFileName);
                     using (Stream downHandlerStream = new MemoryStream(unityWebRequest.downloadHandler.data))
                     {
                         // Copies in 1 MB chunks, so a 2.5 MB download takes three reads: 1 MB, 1
@@ -47,16 +47,16 @@ namespace StarForce
                         while (tempLength < length)
                         {
                             int readLength = downHandlerStream.Read(bytes, 0, size);
-                            streamReaderFromMemoryByJava.Write(bytes, 0, readLength);
+                            fileStream.Write(bytes, 0, readLength);
 
                             tempLength += readLength;
                         }
                     }
 
-                    streamReaderFromMemoryByJava.Close();
-                    streamReaderFromMemoryByJava.Dispose();
+                    fileStream.Close();
+                    fileStream.Dispose();
 
-                    streamReaderFromMemoryByJava = null;
+                    fileStream = null;
                 }
             }
 
