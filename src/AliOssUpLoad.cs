@@ -55,23 +55,22 @@ namespace StarForce
                 // callers waiting on one get nothing.
                 if ((int)json["code"] == 200)
                 {
-                    string id = m_Id;
-                    string AccessKeyId = json["data"]["AccessKeyId"].ToString();
-                    string AccessKeySecret = json["data"]["AccessKeySecret"].ToString();
+                    string accessKeyId = json["data"]["AccessKeyId"].ToString();
+                    string accessKeySecret = json["data"]["AccessKeySecret"].ToString();
                     string token = json["data"]["SecurityToken"].ToString();
                     switch (m_OssType)
                     {
                         case OSSType.Doc:
-                            UseAliOssUpLoad(id, AccessKeyId, AccessKeySecret, token, false);
+                            UseAliOssUpLoad(m_Id, accessKeyId, accessKeySecret, token, false);
                             break;
                         case OSSType.Picture:
                             // The Picture upload reads a fixed local file, not m_Byte, so the
                             // caller must have written persistentDataPath/1.png before calling
                             // GetKey.
-                            UseAliOss(m_Byte, AccessKeyId, AccessKeySecret, token);
+                            UseAliOss(m_Byte, accessKeyId, accessKeySecret, token);
                             break;
                         case OSSType.DocSmall:
-                            UseAliOssUpLoad(id, AccessKeyId, AccessKeySecret, token, true);
+                            UseAliOssUpLoad(m_Id, accessKeyId, accessKeySecret, token, true);
                             break;
                         default:
                             break;
@@ -80,11 +79,9 @@ namespace StarForce
             }
         }
 
-        public static void UseAliOss(byte[] bytes, string AccessKeyId, string AccessKeySecret, string token)
+        public static void UseAliOss(byte[] bytes, string accessKeyId, string accessKeySecret, string token)
         {
             string endpoint = "https://oss-cn-beijing.aliyuncs.com";
-            var accessKeyId = AccessKeyId;
-            var accessKeySecret = AccessKeySecret;
             string bucketName = "your-bucket-name";
 
             // A "N"-format GUID is 32 hex digits with no dashes, giving an object key like
@@ -97,7 +94,7 @@ namespace StarForce
             try
             {
                 // 上传文件
-                var result = aliClient.PutObject(bucketName, key, filePath);
+                aliClient.PutObject(bucketName, key, filePath);
                 GameEntry.Event.Fire(null, ReferencePool.Acquire<SendOssSuccessEvent>().Fill(true, fileName));
                 Debug.Log("Put object succeeded");
             }
@@ -113,11 +110,9 @@ namespace StarForce
             System.GC.Collect();
         }
 
-        public static void UseAliOssUpLoad(string id, string AccessKeyId, string AccessKeySecret, string token, bool isSmall)
+        public static void UseAliOssUpLoad(string id, string accessKeyId, string accessKeySecret, string token, bool isSmall)
         {
             string endpoint = "https://oss-cn-beijing.aliyuncs.com";
-            var accessKeyId = AccessKeyId;
-            var accessKeySecret = AccessKeySecret;
             string bucketName = "your-bucket-name";
 
             string key = "";
@@ -140,7 +135,7 @@ namespace StarForce
             try
             {
                 // 上传文件
-                var result = aliClient.PutObject(bucketName, key, filePath);
+                aliClient.PutObject(bucketName, key, filePath);
                 Debug.Log("Put object succeeded");
                 GameEntry.Event.Fire(null, ReferencePool.Acquire<FileUploadToPngEventArgs>().Fill(fileName));
             }
