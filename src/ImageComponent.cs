@@ -77,7 +77,7 @@ namespace StarForce
         private string m_bankname2;
         private string m_bankcont2;
         private string m_name2;
-        #region GetmSet
+        #region Properties
         public string Address
         {
             get { return m_address; }

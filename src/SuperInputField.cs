@@ -32,7 +32,7 @@ public class SuperInputField : InputField
     void Update()
     {
         // Raises onTabDone every frame while the field is focused and the keyboard stays done.
-        if (isFocused && m_Keyboard!=null && m_Keyboard.done==true)
+        if (isFocused && m_Keyboard != null && m_Keyboard.done)
         {
             m_TabDone.Invoke();
         }
@@ -42,10 +42,10 @@ public class SuperInputField : InputField
     {
         // Focusing waits 0.1 s so a drag that starts in that window can cancel it.
         isOnDrag = false;
-        Invoke(nameof(onPointerDown), 0.1f);
+        Invoke(nameof(DelayedPointerDown), 0.1f);
     }
 
-    private void onPointerDown()
+    private void DelayedPointerDown()
     {
         // A drag since the press clears the flag and skips focusing.
         if(isOnDrag)

@@ -7,8 +7,6 @@ namespace StarForce
     {
         public static readonly int EventId = typeof(SweepQrCodeEvent).GetHashCode();
 
-        private string m_Result = string.Empty;
-
         public override void Clear()
         {
 

@@ -15,14 +15,14 @@ namespace StarForce
         /// </summary>
         protected override void ApplyNewValue(Vector3 newValue)
         {
-            this.m_RectTransform.localScale = newValue;
+            m_RectTransform.localScale = newValue;
         }
 
         protected override void OnEditorValue()
         {
-            if (this.m_RectTransform == null)
+            if (m_RectTransform == null)
             {
-                this.m_RectTransform = base.GetComponent<RectTransform>();
+                m_RectTransform = GetComponent<RectTransform>();
             }
         }
     }

@@ -14,14 +14,14 @@ namespace StarForce
         {
             // Only x is used, as the width; height is kept and z ignored. sizeDelta equals the
             // width only when the horizontal anchors coincide.
-            this.m_RectTransform.sizeDelta = new Vector2(newValue.x, this.m_RectTransform.sizeDelta.y);
+            m_RectTransform.sizeDelta = new Vector2(newValue.x, m_RectTransform.sizeDelta.y);
         }
 
         protected override void OnEditorValue()
         {
-            if (this.m_RectTransform == null)
+            if (m_RectTransform == null)
             {
-                this.m_RectTransform = base.GetComponent<RectTransform>();
+                m_RectTransform = GetComponent<RectTransform>();
             }
         }
     }

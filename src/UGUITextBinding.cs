@@ -32,7 +32,7 @@ namespace StarForce
             {
                 m_Text.text = string.Empty;
             }
-            return this.PropertyFound;
+            return PropertyFound;
         }
 
         protected override void ApplyNewValue(string newValue)

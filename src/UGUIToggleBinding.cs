@@ -25,7 +25,7 @@ namespace StarForce
         {
             // The listener must be added before base.Bind runs. User changes to the toggle go back
             // through ApplyInputValue. Unbind removes the same method.
-            this.m_Toggle.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<bool>(this.ApplyInputValue));
+            m_Toggle.onValueChanged.AddListener(ApplyInputValue);
             return base.Bind();
         }
 
@@ -33,19 +33,19 @@ namespace StarForce
         {
             // The listener stays attached until after base.Unbind runs.
             base.Unbind();
-            this.m_Toggle.onValueChanged.RemoveListener(new UnityEngine.Events.UnityAction<bool>(this.ApplyInputValue));
+            m_Toggle.onValueChanged.RemoveListener(ApplyInputValue);
         }
 
         protected override void ApplyNewValue(bool newValue)
         {
-            this.m_Toggle.isOn = newValue;
+            m_Toggle.isOn = newValue;
         }
 
         protected override void OnEditorValue()
         {
-            if (this.m_Toggle == null)
+            if (m_Toggle == null)
             {
-                this.m_Toggle = base.GetComponent<Toggle>();
+                m_Toggle = GetComponent<Toggle>();
             }
         }
     }
