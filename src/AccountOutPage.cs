@@ -34,22 +34,22 @@ namespace StarForce
             WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
             if (ne.UserData.ToString() == "canDeleteAccount")
             {
-                JObject json_data1 = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                if ((int)json_data1["code"] == 200)
+                JObject json = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
+                if ((int)json["code"] == 200)
                 {
-                    Model.isXftAccount = (bool)json_data1["data"]["isXftAccount"];
-                    Model.isMerchant = (bool)json_data1["data"]["isMerchant"];
-                    Model.isService = (bool)json_data1["data"]["isService"];
+                    Model.isXftAccount = (bool)json["data"]["isXftAccount"];
+                    Model.isMerchant = (bool)json["data"]["isMerchant"];
+                    Model.isService = (bool)json["data"]["isService"];
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
                 }
             }
             if (ne.UserData.ToString() == "deleteAccount")
             {
-                JObject json_data1 = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                if ((int)json_data1["code"] == 200)
+                JObject json = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
+                if ((int)json["code"] == 200)
                 {
                     UIExtension.OpenTipPage(GameEntry.UI, "账号注销成功", TipType.Success);
                     // Closes this page before opening the login page, so no account screen is left
@@ -59,7 +59,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
                 }
             }
         }

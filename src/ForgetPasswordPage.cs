@@ -51,8 +51,8 @@ namespace StarForce
             UIExtension.CloseLoading(GameEntry.UI,this);
             if (ne.UserData.ToString() == "updatePassword")
             {
-                var SpriteReponseResult = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                if ((int)SpriteReponseResult["code"] == 200)
+                var json = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
+                if ((int)json["code"] == 200)
                 {
                     UIExtension.OpenTipPage(GameEntry.UI, "修改密码成功", TipType.Success);
                     Close();
@@ -62,7 +62,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, SpriteReponseResult["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
                 }
             }
         }
