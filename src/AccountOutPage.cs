@@ -80,12 +80,12 @@ namespace StarForce
             if (Model.isXftAccount || Model.isMerchant || Model.isService)
             {
                 UIExtension.OpenDialog(GameEntry.UI, ReferencePool.Acquire<DialogParams>().Fill("提示", "尚有账户信息未处理请联系客服0000-12345678",
-                            new GameFramework.GameFrameworkAction(CanelNo), new GameFramework.GameFrameworkAction(SureNo)));
+                            CanelNo, SureNo));
             }
             else
             {
                 UIExtension.OpenDialog(GameEntry.UI, ReferencePool.Acquire<DialogParams>().Fill("注销账号", "是否注销账号",
-                            new GameFramework.GameFrameworkAction(Canel), new GameFramework.GameFrameworkAction(Sure)));
+                            Canel, Sure));
             }
         }
         private void SureNo()
