@@ -80,19 +80,19 @@ namespace StarForce
             if (Model.isXftAccount || Model.isMerchant || Model.isService)
             {
                 UIExtension.OpenDialog(GameEntry.UI, ReferencePool.Acquire<DialogParams>().Fill("提示", "尚有账户信息未处理请联系客服0000-12345678",
-                            CanelNo, SureNo));
+                            CancelNo, SureNo));
             }
             else
             {
                 UIExtension.OpenDialog(GameEntry.UI, ReferencePool.Acquire<DialogParams>().Fill("注销账号", "是否注销账号",
-                            Canel, Sure));
+                            Cancel, Sure));
             }
         }
         private void SureNo()
         {
 
         }
-        private void CanelNo()
+        private void CancelNo()
         {
 
         }
@@ -104,7 +104,7 @@ namespace StarForce
         {
             WebUtility.Post(null, "deleteAccount");
         }
-        private void Canel()
+        private void Cancel()
         {
 
         }

@@ -83,7 +83,7 @@ namespace StarForce
         {
             // The logout request is sent only from the confirm callback; the cancel callback does
             // nothing.
-            GameEntry.UI.OpenDialog(ReferencePool.Acquire<DialogParams>().Fill("退出登录", "是否退出登录", Canel, Sure, null));
+            GameEntry.UI.OpenDialog(ReferencePool.Acquire<DialogParams>().Fill("退出登录", "是否退出登录", Cancel, Sure, null));
         }
 
         private void Sure()
@@ -92,7 +92,7 @@ namespace StarForce
             // OnWebRequestSuccess.
             WebUtility.Post((Dictionary<string, object>)null, "loginOut", false);
         }
-        private void Canel()
+        private void Cancel()
         {
 
         }
