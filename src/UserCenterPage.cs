@@ -90,7 +90,7 @@ namespace StarForce
         {
             // Sent without parameters; the reply is matched by its "loginOut" tag in
             // OnWebRequestSuccess.
-            WebUtility.Post((Dictionary<string, object>)null, "loginOut", false);
+            WebUtility.Post(null, "loginOut", false);
         }
         private void Cancel()
         {
