@@ -23,8 +23,7 @@ namespace StarForce
 			}
 			else
 			{
-				bool idShow = GameEntry.Setting.GetBool("FirstShow");
-				if (idShow == true)
+				if (GameEntry.Setting.GetBool("FirstShow"))
 				{
 					GameEntry.UI.OpenUIForm(UIFormId.FristShowPage, this);
 				}
