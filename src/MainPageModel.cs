@@ -19,16 +19,16 @@ namespace StarForce
 		private readonly Property<int> _privateTypeProperty = new Property<int>();
 		public void Merchant()
 		{
-			Type = 1;
+			Type = (int)MainPage.Type.MerchantPage;
 		}
 		public void ServiceProvider()
 		{
-			Type = 2;
+			Type = (int)MainPage.Type.ServiceProviderPage;
 		}
 
 		public void UserHome()
 		{
-			Type = 3;
+			Type = (int)MainPage.Type.UserCenterPage;
 		}
 	}
 }
