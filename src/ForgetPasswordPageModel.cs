@@ -181,7 +181,7 @@ namespace StarForce
             TelCodeData telCodeData = new TelCodeData();
             telCodeData.Tel = Tel;
             // Type 1 marks this request as coming from password reset on the image-code page.
-            telCodeData.GetType = 1;
+            telCodeData.Type = 1;
             UIExtension.OpenUIForm(GameEntry.UI, UIFormId.ImageCodePage, telCodeData);
             // Starts the countdown at open, even if the image-code step is cancelled.
             TimeOutActive = true;

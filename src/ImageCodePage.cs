@@ -103,11 +103,11 @@ namespace StarForce
 			{
 
 				string url = "";
-				if (m_TelCodeData.GetType == 0)
+				if (m_TelCodeData.Type == 0)
 				{
 					url = "getTelephoneSign";
 				}
-				else if (m_TelCodeData.GetType == 1)
+				else if (m_TelCodeData.Type == 1)
 				{
 					url = "getPasswordTelephoneSign";
 				}

@@ -389,7 +389,7 @@ namespace StarForce
                 {
                     TelCodeData codeData = new TelCodeData();
                     codeData.Tel = Model.Tel;
-                    codeData.GetType = 0;
+                    codeData.Type = 0;
                     UIExtension.OpenUIForm(GameEntry.UI, UIFormId.ImageCodePage, codeData);
                     // The cooldown starts when the image-code page opens, not when a code is
                     // actually sent.

@@ -10,6 +10,6 @@ namespace StarForce
         /// <summary>
         /// 1 is used for password reset.
         /// </summary>
-        public int GetType;
+        public int Type;
     }
 }
