@@ -170,58 +170,58 @@ namespace StarForce
             WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
             if (ne.UserData.ToString() == "selectAccountNoRechargeListInfo")
             {
-                JObject json_data1 = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 UIExtension.CloseLoading(GameEntry.UI);
-                if ((int)json_data1["code"] == 200)
+                if ((int)json["code"] == 200)
                 {
-                    Model.IsHasNall = !json_data1["data"].Any();
+                    Model.IsHasNall = !json["data"].Any();
                     if (!Model.IsHasNall)
                     {
-                        for (int i = 0; i < json_data1["data"].Count(); i++)
+                        for (int i = 0; i < json["data"].Count(); i++)
                         {
                             // Reuses rows by index, so a second reply overwrites earlier rows
                             // instead of appending to them.
                             var item = Model.CashOutRecordItem.GetOrAddItem(i);
                             item.Name = GameFramework.Utility.Text.Format("充值成功");
                             // Server amounts are in cents. For example, 1234 is shown as "￥12.34".
-                            item.Money = GameFramework.Utility.Text.Format("￥{0:f2}", (float)json_data1["data"][i]["amount"] / 100);
-                            item.Time = json_data1["data"][i]["createdAt"].ToString();
-                            item.OutTradeNo = json_data1["data"][i]["outTradeNo"].ToString();
+                            item.Money = GameFramework.Utility.Text.Format("￥{0:f2}", (float)json["data"][i]["amount"] / 100);
+                            item.Time = json["data"][i]["createdAt"].ToString();
+                            item.OutTradeNo = json["data"][i]["outTradeNo"].ToString();
                         }
                     }
                 }
-                else if ((int)json_data1["code"] == 400)
+                else if ((int)json["code"] == 400)
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
                 }
             }
 
             if (ne.UserData.ToString() == "selectAccountNoWithdrawListInfo")
             {
-                JObject json_data1 = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json_data1["code"] == 200)
+                JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)json["code"] == 200)
                 {
-                    Model.IsHasNall = !json_data1["data"].Any();
+                    Model.IsHasNall = !json["data"].Any();
                     if (!Model.IsHasNall)
                     {
                         Model.CollectionItem.Clear();
                         // Walks the array from last to first, so the list shows the server's order
                         // reversed.
-                        for (int i = json_data1["data"].Count() - 1; i >= 0; i--)
+                        for (int i = json["data"].Count() - 1; i >= 0; i--)
                         {
                             var item = new CollectionItem();
                             item.NowState = "提现成功";
                             item.ColorSize = 0;
-                            var d = DateUtility.StampToLocalDateTime(json_data1["data"][i]["createdAt"].ToString());
+                            var d = DateUtility.StampToLocalDateTime(json["data"][i]["createdAt"].ToString());
                             // Shows the date unpadded as year-month-day, followed by the 24-hour
                             // time and an AM/PM designator.
                             item.Time = GameFramework.Utility.Text.Format("{0} {1}", d.ToString("yyyy-M-d"), d.ToString("HH:mm:ss tt"));
-                            string payAccount = json_data1["data"][i]["outTradeNo"].ToString();
-                            item.accountName = json_data1["data"][i]["accountName"].ToString();
+                            string payAccount = json["data"][i]["outTradeNo"].ToString();
+                            item.accountName = json["data"][i]["accountName"].ToString();
                             // Shows only the last six characters of outTradeNo. A value shorter
                             // than six characters makes Substring throw.
                             item.PayAccount = "***" + payAccount.Substring(payAccount.Length - 6);
-                            float amount = float.Parse(json_data1["data"][i]["amount"].ToString());
+                            float amount = float.Parse(json["data"][i]["amount"].ToString());
                             item.Money = GameFramework.Utility.Text.Format("￥{0:f2}", amount / 100);
                             Model.CollectionItem.Add(item);
                         }
@@ -230,18 +230,18 @@ namespace StarForce
             }
             if (ne.UserData.ToString() == "balance")
             {
-                JObject json_data1 = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json_data1["code"] == 200)
+                JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)json["code"] == 200)
                 {
 
                     // available_amount is in cents. For example, 5000 becomes "50.00".
-                    Model.availableAmount = ((float)json_data1["data"]["available_amount"] / 100).ToString("f2");
+                    Model.availableAmount = ((float)json["data"]["available_amount"] / 100).ToString("f2");
                 }
             }
             if (ne.UserData.ToString() == "merchantWithdraw")
             {
-                JObject json_data1 = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json_data1["code"] == 200)
+                JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)json["code"] == 200)
                 {
                     UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
                     Dictionary<string, object> dic = new Dictionary<string, object>();
@@ -253,13 +253,13 @@ namespace StarForce
                 else
                 {
                     Model.InputAmount = null;
-                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
                 }
             }
             if (ne.UserData.ToString() == "accountNoWithdraw")
             {
-                JObject json_data1 = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json_data1["code"] == 200)
+                JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)json["code"] == 200)
                 {
                     UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
                     // After a personal withdrawal, the balance is worked out locally. For example,
@@ -275,7 +275,7 @@ namespace StarForce
                 {
                     Model.InputAmount = null;
 
-                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
                 }
             }
 

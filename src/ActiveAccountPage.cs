@@ -58,8 +58,8 @@ namespace StarForce
             WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
             if (ne.UserData.ToString() == "entAuth")
             {
-                JObject json_data1 = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json_data1["code"] == 200)
+                JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)json["code"] == 200)
                 {
                     // On success the page closes and then shows the tip.
                     Close();
@@ -67,7 +67,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json_data1["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
                 }
             }
         }
