@@ -273,11 +273,11 @@ namespace StarForce
             if (Model.SubbranchName.Length > 0)
             {
                 Model.Down = true;
-                Dictionary<string, object> m_Test = new Dictionary<string, object>();
-                m_Test.Add("sign", WebUtility.Sign);
+                Dictionary<string, object> dic = new Dictionary<string, object>();
+                dic.Add("sign", WebUtility.Sign);
                 // The name is sent with two leading spaces added.
-                m_Test.Add("bankName", "  " + Model.SubbranchName);
-                WebUtility.Post(m_Test, "getBankNo", false);
+                dic.Add("bankName", "  " + Model.SubbranchName);
+                WebUtility.Post(dic, "getBankNo", false);
 
             }
             else
@@ -334,12 +334,12 @@ namespace StarForce
 
             if (ne.UserData.ToString() == "getBankNo")
             {
-                JObject m_Test = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)m_Test["code"] == 200)
+                JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)json["code"] == 200)
                 {
                     // The "data" field holds JSON as a string, so it is parsed a second time. The
                     // rows then sit under data.rows.
-                    JObject m_Data = (JObject)JsonConvert.DeserializeObject(m_Test["data"].ToString());
+                    JObject m_Data = (JObject)JsonConvert.DeserializeObject(json["data"].ToString());
                     // Each search replaces the previous list.
                     Model.BankNameItem.Clear();
                     for (int i = 0; i < m_Data["data"]["rows"].Count(); i++)
@@ -355,41 +355,41 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
 
                 }
             }
 
             if(ne.UserData.ToString()=="UpLoad")//单独上传图片
             {
-                JObject m_Test = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 UIExtension.CloseLoading(GameEntry.UI,null);
                 // The file_id is stored and the success tip shown only when "result" is true;
                 // otherwise the reply's message is shown.
-                if ((bool)m_Test["result"])
+                if ((bool)json["result"])
                 {
                     UIExtension.OpenTipPage(GameEntry.UI,"上传成功",TipType.Success);
-                    string m_fileId = m_Test["data"]["file_id"].ToString();
+                    string m_fileId = json["data"]["file_id"].ToString();
                     SetImageUrl(m_fileId);
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
                 }
             }
             
             if(ne.UserData.ToString()=="selectOpenCompany")//重写企业账户
             {
-                JObject m_Test = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 UIExtension.CloseLoading(GameEntry.UI,null);
-                if ((int)m_Test["code"] == 200)
+                if ((int)json["code"] == 200)
                 {
-                    Model.EnterpriseName = m_Test["data"]["name"].ToString();
+                    Model.EnterpriseName = json["data"]["name"].ToString();
                     // Stored ids are matched to the dropdown entries by their string form. If
                     // nothing matches, the current selection stays as it is.
                     foreach(var m_Value in m_BodyStyleList)
                     {
-                        if(m_Value.Id.ToString()==m_Test["data"]["merchantType"].ToString())
+                        if(m_Value.Id.ToString()==json["data"]["merchantType"].ToString())
                         {
                             m_BodyStyle = m_Value;
                             Model.EnterpriseBodyStyle = m_Value.Text;
@@ -398,7 +398,7 @@ namespace StarForce
 
                     foreach (var m_Value in m_EnterpriseDocumentTypeList)
                     {
-                        if (m_Value.Id.ToString() == m_Test["data"]["merchant_id_type"].ToString())
+                        if (m_Value.Id.ToString() == json["data"]["merchant_id_type"].ToString())
                         {
                             m_EnterpriseDocumentType = m_Value;
                             Model.EnterpriseDocumentType = m_Value.Text;
@@ -407,43 +407,43 @@ namespace StarForce
 
                     foreach (var m_Value in m_DocumentTypeList)
                     {
-                        if (m_Value.Id.ToString() == m_Test["data"]["id_type"].ToString())
+                        if (m_Value.Id.ToString() == json["data"]["id_type"].ToString())
                         {
                             m_DocumentType = m_Value;
                             Model.DocumentType = m_Value.Text;
                         }
                     }
-                    Model.AccountOpeningPermit = m_Test["data"]["open_acct_license_no"].ToString();
-                    Model.LegalPersonName = m_Test["data"]["legal_name"].ToString();
-                    Model.LegalPersonID = m_Test["data"]["legal_id_no"].ToString();
-                    Model.LegalPersonName = m_Test["data"]["legal_name"].ToString();
-                    Model.EnterprisePhone = m_Test["data"]["service_phone"].ToString();
-                    Model.AccountName = m_Test["data"]["bank_account_name"].ToString();
-                    Model.SubbranchName = m_Test["data"]["bank_name"].ToString();
-                    Model.BankAccount = m_Test["data"]["bank_account_no"].ToString();
-                    Model.EnterprisePhone = m_Test["data"]["service_phone"].ToString();
+                    Model.AccountOpeningPermit = json["data"]["open_acct_license_no"].ToString();
+                    Model.LegalPersonName = json["data"]["legal_name"].ToString();
+                    Model.LegalPersonID = json["data"]["legal_id_no"].ToString();
+                    Model.LegalPersonName = json["data"]["legal_name"].ToString();
+                    Model.EnterprisePhone = json["data"]["service_phone"].ToString();
+                    Model.AccountName = json["data"]["bank_account_name"].ToString();
+                    Model.SubbranchName = json["data"]["bank_name"].ToString();
+                    Model.BankAccount = json["data"]["bank_account_no"].ToString();
+                    Model.EnterprisePhone = json["data"]["service_phone"].ToString();
                     // Built in the same order as in the search branch: name, bank_no, then
                     // bank_id.
-                    m_Subbranch= new BranchBank(Model.SubbranchName,m_Test["data"]["bank_no"].ToString(),m_Test["data"]["bank_id"].ToString());
+                    m_Subbranch= new BranchBank(Model.SubbranchName,json["data"]["bank_no"].ToString(),json["data"]["bank_id"].ToString());
                     // Only the first four characters of the stored city code are passed on.
-                    RoomStyleAndType.Instance.GetCode(m_Test["data"]["city_code"].ToString().Substring(0,4));
-                    Model.TransactorName = m_Test["data"]["transactor_name"].ToString();
-                    Model.TransactorTel= m_Test["data"]["transactor_mobile"].ToString();
-                    Model.TransactorID = m_Test["data"]["transactor_id_no"].ToString();
-                    Model.TransactorEmail= m_Test["data"]["transactor_email"].ToString();
+                    RoomStyleAndType.Instance.GetCode(json["data"]["city_code"].ToString().Substring(0,4));
+                    Model.TransactorName = json["data"]["transactor_name"].ToString();
+                    Model.TransactorTel= json["data"]["transactor_mobile"].ToString();
+                    Model.TransactorID = json["data"]["transactor_id_no"].ToString();
+                    Model.TransactorEmail= json["data"]["transactor_email"].ToString();
 
-                    legal_id_back_url = m_Test["data"]["legal_id_back_url"].ToString();
-                    legal_id_back_url_oss= m_Test["data"]["legal_id_back_url_oss"].ToString();
-                    legal_id_front_url= m_Test["data"]["legal_id_front_url"].ToString();
-                    legal_id_front_url_oss= m_Test["data"]["legal_id_front_url_oss"].ToString();
-                    license_photo_url= m_Test["data"]["license_photo_url"].ToString();
-                    license_photo_url_oss= m_Test["data"]["license_photo_url_oss"].ToString();
-                    open_acct_photo_url= m_Test["data"]["open_acct_photo_url"].ToString();
-                    open_acct_photo_url_oss= m_Test["data"]["open_acct_photo_url_oss"].ToString();
-                    transactor_id_back_url= m_Test["data"]["transactor_id_back_url"].ToString();
-                    transactor_id_back_url_oss= m_Test["data"]["transactor_id_back_url_oss"].ToString();
-                    transactor_id_front_url= m_Test["data"]["transactor_id_front_url"].ToString();
-                    transactor_id_front_url_oss= m_Test["data"]["transactor_id_front_url_oss"].ToString();
+                    legal_id_back_url = json["data"]["legal_id_back_url"].ToString();
+                    legal_id_back_url_oss= json["data"]["legal_id_back_url_oss"].ToString();
+                    legal_id_front_url= json["data"]["legal_id_front_url"].ToString();
+                    legal_id_front_url_oss= json["data"]["legal_id_front_url_oss"].ToString();
+                    license_photo_url= json["data"]["license_photo_url"].ToString();
+                    license_photo_url_oss= json["data"]["license_photo_url_oss"].ToString();
+                    open_acct_photo_url= json["data"]["open_acct_photo_url"].ToString();
+                    open_acct_photo_url_oss= json["data"]["open_acct_photo_url_oss"].ToString();
+                    transactor_id_back_url= json["data"]["transactor_id_back_url"].ToString();
+                    transactor_id_back_url_oss= json["data"]["transactor_id_back_url_oss"].ToString();
+                    transactor_id_front_url= json["data"]["transactor_id_front_url"].ToString();
+                    transactor_id_front_url_oss= json["data"]["transactor_id_front_url_oss"].ToString();
                     // Only the stored photos that have a storage URL are downloaded. Each tag
                     // OssPicImg1 to OssPicImg6 maps to one image widget below.
                     if (!string.IsNullOrEmpty(legal_id_back_url_oss))
@@ -474,7 +474,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
                 }
                 // Hooked here whether or not the lookup succeeded, so a failed lookup still leaves
                 // branch search working.
@@ -547,8 +547,8 @@ namespace StarForce
             if (ne.UserData.ToString()== "openCompany")//提交企业账户
             {
                 UIExtension.CloseLoading(GameEntry.UI,this);
-                JObject m_Test = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)m_Test["code"] == 200)
+                JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)json["code"] == 200)
                 {
                     // On success this page closes, the AddSettlementAccountPage is closed as well,
                     // and a local notification is pushed.
@@ -559,15 +559,15 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
                 }
             }
 
             if (ne.UserData.ToString()=="openCompanyAgain")//重写企业账户
             {
                 UIExtension.CloseLoading(GameEntry.UI,this);
-                JObject m_Test = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)m_Test["code"] == 200)
+                JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)json["code"] == 200)
                 {
                     Close();
                     GameEntry.Event.Fire(this, ReferencePool.Acquire<CloseUIEvent>().Fill(typeof(AddSettlementAccountPage)));
@@ -576,7 +576,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, m_Test["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -751,15 +751,15 @@ namespace StarForce
         /// </summary>
         public void Operator()
         {
-            Dictionary<string ,object> m_Test = new Dictionary<string ,object>();
+            Dictionary<string ,object> dic = new Dictionary<string ,object>();
             GameEntry.Image.GetImage(
                 delegate (Texture2D tex)
                 {
      
                     m_IDType = 1;
                     byte[] datas = tex.EncodeToJPG();
-                    m_Test.Add("type", "certification");
-                    WebUtility.Post(m_Test, datas, "merchantLicenseCode", false);
+                    dic.Add("type", "certification");
+                    WebUtility.Post(dic, datas, "merchantLicenseCode", false);
                     UIExtension.OpenLoading(GameEntry.UI);
                     
 
@@ -768,30 +768,30 @@ namespace StarForce
         
         public void LegalPerson()
         {
-            Dictionary<string, object> m_Test = new Dictionary<string, object>();
+            Dictionary<string, object> dic = new Dictionary<string, object>();
             GameEntry.Image.GetImage(
                 delegate (Texture2D tex)
                 {
      
                     m_IDType = 2;
                     byte[] datas = tex.EncodeToJPG();
-                    m_Test.Add("type", "certification");
-                    WebUtility.Post(m_Test, datas, "merchantLicenseCode", false);
+                    dic.Add("type", "certification");
+                    WebUtility.Post(dic, datas, "merchantLicenseCode", false);
                     UIExtension.OpenLoading(GameEntry.UI);
                 });
         }
 
         public void BusinessLicenseId()
         {
-            Dictionary<string, object> m_Test = new Dictionary<string, object>();
+            Dictionary<string, object> dic = new Dictionary<string, object>();
             GameEntry.Image.GetBusiness(
                 delegate (Texture2D tex)
                 {
      
                     m_IDType = 3;
                     byte[] datas = tex.EncodeToJPG();
-                    m_Test.Add("type", "license");
-                    WebUtility.Post(m_Test, datas, "merchantLicenseCode", false);
+                    dic.Add("type", "license");
+                    WebUtility.Post(dic, datas, "merchantLicenseCode", false);
                     UIExtension.OpenLoading(GameEntry.UI);
                     
                 });
@@ -963,44 +963,44 @@ namespace StarForce
         //发出请求
         private void SendMessage()
         {
-            Dictionary<string, object> m_Test = new Dictionary<string, object>();
-            m_Test.Add("name", Model.EnterpriseName);
-            m_Test.Add("merchantType", m_BodyStyle.Id.ToString());
-            m_Test.Add("merchant_id_type", m_EnterpriseDocumentType.Id.ToString());
-            m_Test.Add("id_type", m_DocumentType.Id.ToString());
+            Dictionary<string, object> dic = new Dictionary<string, object>();
+            dic.Add("name", Model.EnterpriseName);
+            dic.Add("merchantType", m_BodyStyle.Id.ToString());
+            dic.Add("merchant_id_type", m_EnterpriseDocumentType.Id.ToString());
+            dic.Add("id_type", m_DocumentType.Id.ToString());
             // Both licence numbers are sent in upper case.
-            m_Test.Add("license_no", Model.BusinessLicense.ToUpper());
-            m_Test.Add("open_acct_license_no", Model.AccountOpeningPermit.ToUpper());
-            m_Test.Add("legal_name", Model.LegalPersonName);
-            m_Test.Add("legal_id_no", Model.LegalPersonID);
-            m_Test.Add("service_phone", Model.EnterprisePhone);
-            m_Test.Add("bank_account_name", Model.AccountName);
-            m_Test.Add("bank_name", Model.SubbranchName);
-            m_Test.Add("bank_id", m_Subbranch.ID);
-            m_Test.Add("bank_no", m_Subbranch.No);
-            m_Test.Add("bank_account_no", Model.BankAccount);
-            m_Test.Add("province_code", m_ProvinceId);
-            m_Test.Add("city_code", m_CityId);
-            m_Test.Add("transactor_name", Model.TransactorName);
-            m_Test.Add("transactor_mobile", Model.TransactorTel);
-            m_Test.Add("transactor_id_no", Model.TransactorID);
-            m_Test.Add("transactor_email", Model.TransactorEmail);
-            m_Test.Add("legal_id_back_url", legal_id_back_url);
-            m_Test.Add("legal_id_back_url_oss", legal_id_back_url_oss);
-            m_Test.Add("legal_id_front_url", legal_id_front_url);
-            m_Test.Add("legal_id_front_url_oss", legal_id_front_url_oss);
-            m_Test.Add("license_photo_url", license_photo_url);
-            m_Test.Add("license_photo_url_oss", license_photo_url_oss);
-            m_Test.Add("open_acct_photo_url", open_acct_photo_url);
-            m_Test.Add("open_acct_photo_url_oss", open_acct_photo_url_oss);
-            m_Test.Add("transactor_id_back_url", transactor_id_back_url);
-            m_Test.Add("transactor_id_back_url_oss", transactor_id_back_url_oss);
-            m_Test.Add("transactor_id_front_url", transactor_id_front_url);
-            m_Test.Add("transactor_id_front_url_oss", transactor_id_front_url_oss);
+            dic.Add("license_no", Model.BusinessLicense.ToUpper());
+            dic.Add("open_acct_license_no", Model.AccountOpeningPermit.ToUpper());
+            dic.Add("legal_name", Model.LegalPersonName);
+            dic.Add("legal_id_no", Model.LegalPersonID);
+            dic.Add("service_phone", Model.EnterprisePhone);
+            dic.Add("bank_account_name", Model.AccountName);
+            dic.Add("bank_name", Model.SubbranchName);
+            dic.Add("bank_id", m_Subbranch.ID);
+            dic.Add("bank_no", m_Subbranch.No);
+            dic.Add("bank_account_no", Model.BankAccount);
+            dic.Add("province_code", m_ProvinceId);
+            dic.Add("city_code", m_CityId);
+            dic.Add("transactor_name", Model.TransactorName);
+            dic.Add("transactor_mobile", Model.TransactorTel);
+            dic.Add("transactor_id_no", Model.TransactorID);
+            dic.Add("transactor_email", Model.TransactorEmail);
+            dic.Add("legal_id_back_url", legal_id_back_url);
+            dic.Add("legal_id_back_url_oss", legal_id_back_url_oss);
+            dic.Add("legal_id_front_url", legal_id_front_url);
+            dic.Add("legal_id_front_url_oss", legal_id_front_url_oss);
+            dic.Add("license_photo_url", license_photo_url);
+            dic.Add("license_photo_url_oss", license_photo_url_oss);
+            dic.Add("open_acct_photo_url", open_acct_photo_url);
+            dic.Add("open_acct_photo_url_oss", open_acct_photo_url_oss);
+            dic.Add("transactor_id_back_url", transactor_id_back_url);
+            dic.Add("transactor_id_back_url_oss", transactor_id_back_url_oss);
+            dic.Add("transactor_id_front_url", transactor_id_front_url);
+            dic.Add("transactor_id_front_url_oss", transactor_id_front_url_oss);
             
             // The rewrite flag chooses between the new and the repeat endpoint. The response is
             // handled under the same tag.
-            WebUtility.Post(m_Test, m_Rewrite ? "openCompanyAgain" : "openCompany", true);
+            WebUtility.Post(dic, m_Rewrite ? "openCompanyAgain" : "openCompany", true);
         }
         
     }
