@@ -382,15 +382,15 @@ namespace StarForce
         {
             // A new dictionary is made per call; the callback adds to it once, so one call must
             // not invoke the callback twice.
-            Dictionary<string, object> m_Test = new Dictionary<string, object>();
+            Dictionary<string, object> dictionary = new Dictionary<string, object>();
 
             GameEntry.Image.GetImage((tex) =>
             {
                 byte[] imageByte = tex.EncodeToJPG();
 
-                m_Test.Add("sign", WebUtility.Sign);
-                m_Test.Add("type", "certification");
-                WebUtility.Post(m_Test, imageByte, "merchantLicenseCode", false);
+                dictionary.Add("sign", WebUtility.Sign);
+                dictionary.Add("type", "certification");
+                WebUtility.Post(dictionary, imageByte, "merchantLicenseCode", false);
 
                 GameEntry.UI.OpenLoading();
             });
@@ -401,7 +401,7 @@ namespace StarForce
         /// </summary>
         public void Submission()
         {
-            Dictionary<string, object> m_Test = new Dictionary<string, object>();
+            Dictionary<string, object> dictionary = new Dictionary<string, object>();
 
             if (string.IsNullOrEmpty(Model.Name))
             {
@@ -460,23 +460,23 @@ namespace StarForce
                 return;
             }
 
-            m_Test.Add("id_no", Model.ID);
-            m_Test.Add("mobile", Model.Phone);
-            m_Test.Add("name", Model.Name);
-            m_Test.Add("bank_acct_no", Model.BankCard);
-            m_Test.Add("bank_name", Model.Bank);
+            dictionary.Add("id_no", Model.ID);
+            dictionary.Add("mobile", Model.Phone);
+            dictionary.Add("name", Model.Name);
+            dictionary.Add("bank_acct_no", Model.BankCard);
+            dictionary.Add("bank_name", Model.Bank);
             // m_BranchBank is only set by picking a list item, and the check above refuses a
             // branch that was not picked.
-            m_Test.Add("bank_id", m_BranchBank.ID);
-            m_Test.Add("bank_no", m_BranchBank.No);
-            m_Test.Add("sms_code", Model.Verification);
+            dictionary.Add("bank_id", m_BranchBank.ID);
+            dictionary.Add("bank_no", m_BranchBank.No);
+            dictionary.Add("sms_code", Model.Verification);
             // Both the stored file ids and the image addresses are sent for each side.
-            m_Test.Add("id_front_url", id_front_url);
-            m_Test.Add("id_back_url", id_back_url);
-            m_Test.Add("front_url_com", front_url_com);
-            m_Test.Add("back_url_com", back_url_com);
+            dictionary.Add("id_front_url", id_front_url);
+            dictionary.Add("id_back_url", id_back_url);
+            dictionary.Add("front_url_com", front_url_com);
+            dictionary.Add("back_url_com", back_url_com);
 
-            WebUtility.Post(m_Test, "updateOpenBank", true);
+            WebUtility.Post(dictionary, "updateOpenBank", true);
 
             GameEntry.UI.OpenLoading();
         }
@@ -546,15 +546,15 @@ namespace StarForce
                 return;
             }
 
-            Dictionary<string, object> m_Test = new Dictionary<string, object>();
+            Dictionary<string, object> dictionary = new Dictionary<string, object>();
 
-            m_Test.Add("id_no", Model.ID);
-            m_Test.Add("mobile", Model.Phone);
-            m_Test.Add("name", Model.Name);
-            m_Test.Add("bank_acct_no", Model.BankCard);
-            m_Test.Add("bank_name", Model.Bank);
+            dictionary.Add("id_no", Model.ID);
+            dictionary.Add("mobile", Model.Phone);
+            dictionary.Add("name", Model.Name);
+            dictionary.Add("bank_acct_no", Model.BankCard);
+            dictionary.Add("bank_name", Model.Bank);
 
-            WebUtility.Post(m_Test, "getOpenBankSms", false);
+            WebUtility.Post(dictionary, "getOpenBankSms", false);
 
             // Starts a 60 second cooldown at once, before any reply; a failed reply resets it to
             // 0.
