@@ -83,17 +83,17 @@ namespace StarForce
                 {
                     // The "data" field holds a nested JSON document, so it is parsed a second time
                     // before reading "rows".
-                    JObject json1 = (JObject)JsonConvert.DeserializeObject(json["data"].ToString());
+                    JObject data = (JObject)JsonConvert.DeserializeObject(json["data"].ToString());
                     // The list is cleared before refilling, so each lookup replaces the
                     // suggestions instead of adding to them.
                     Model.BankNameItem.Clear();
-                    for (int i = 0; i < json1["data"]["rows"].Count(); i++)
+                    for (int i = 0; i < data["data"]["rows"].Count(); i++)
                     {
-                        BankNameItem sign = new BankNameItem();
-                        sign.BranchBank = new BranchBank(json1["data"]["rows"][i]["name"].ToString(), json1["data"]["rows"][i]["code"].ToString(), json1["data"]["rows"][i]["license_code"].ToString());
-                        sign.Text = sign.BranchBank.Name;
-                        sign.OnItemClick += Select;
-                        Model.BankNameItem.Add(sign);
+                        BankNameItem item = new BankNameItem();
+                        item.BranchBank = new BranchBank(data["data"]["rows"][i]["name"].ToString(), data["data"]["rows"][i]["code"].ToString(), data["data"]["rows"][i]["license_code"].ToString());
+                        item.Text = item.BranchBank.Name;
+                        item.OnItemClick += Select;
+                        Model.BankNameItem.Add(item);
                     }
                 }
             }
@@ -152,19 +152,19 @@ namespace StarForce
         }
         private void Merchant(ItemContext obj)
         {
-            SettleMerchantItem sign = obj as SettleMerchantItem;
-            if (sign != null)
+            SettleMerchantItem item = obj as SettleMerchantItem;
+            if (item != null)
             {
-                GameEntry.UI.OpenUIForm(UIFormId.AccountNoPage, new WithdrawalMessage(sign.MerchantCode));
+                GameEntry.UI.OpenUIForm(UIFormId.AccountNoPage, new WithdrawalMessage(item.MerchantCode));
             }
         }
         private void Select(ItemContext obj)
         {
-            BankNameItem sign = obj as BankNameItem;
+            BankNameItem item = obj as BankNameItem;
             // m_BranchBank is set only here, and Change and Branch clear it; PopupDetermine refuses
             // it until a branch has been picked.
-            m_BranchBank = sign.BranchBank;
-            Model.Branch = sign.Text;
+            m_BranchBank = item.BranchBank;
+            Model.Branch = item.Text;
             Model.BankNameDown = false;
         }
         /// <summary>
