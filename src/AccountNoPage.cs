@@ -172,7 +172,7 @@ namespace StarForce
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 UIExtension.CloseLoading(GameEntry.UI);
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     Model.IsHasNall = !json["data"].Any();
                     if (!Model.IsHasNall)
@@ -199,7 +199,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "selectAccountNoWithdrawListInfo")
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     Model.IsHasNall = !json["data"].Any();
                     if (!Model.IsHasNall)
@@ -231,7 +231,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "balance")
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
 
                     // available_amount is in cents. For example, 5000 becomes "50.00".
@@ -241,7 +241,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "merchantWithdraw")
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
                     Dictionary<string, object> dic = new Dictionary<string, object>();
@@ -259,7 +259,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "accountNoWithdraw")
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
                     // After a personal withdrawal, the balance is worked out locally. For example,

@@ -59,7 +59,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "entAuth")
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     // On success the page closes and then shows the tip.
                     Close();

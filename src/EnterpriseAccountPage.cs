@@ -298,7 +298,7 @@ namespace StarForce
             {
                 JObject data = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 UIExtension.CloseLoading(GameEntry.UI,this);
-                if ((int)data["code"] == 200)
+                if ((int)data["code"] == Constant.request_success)
                 {
                     // Recognition results only overwrite the person or company fields that belong
                     // to the picture kind picked last.
@@ -335,7 +335,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "getBankNo")
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     // The "data" field holds JSON as a string, so it is parsed a second time. The
                     // rows then sit under data.rows.
@@ -382,7 +382,7 @@ namespace StarForce
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 UIExtension.CloseLoading(GameEntry.UI,null);
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     Model.EnterpriseName = json["data"]["name"].ToString();
                     // Stored ids are matched to the dropdown entries by their string form. If
@@ -548,7 +548,7 @@ namespace StarForce
             {
                 UIExtension.CloseLoading(GameEntry.UI,this);
                 JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     // On success this page closes, the AddSettlementAccountPage is closed as well,
                     // and a local notification is pushed.
@@ -567,7 +567,7 @@ namespace StarForce
             {
                 UIExtension.CloseLoading(GameEntry.UI,this);
                 JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     Close();
                     GameEntry.Event.Fire(this, ReferencePool.Acquire<CloseUIEvent>().Fill(typeof(AddSettlementAccountPage)));

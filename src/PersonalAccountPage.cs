@@ -239,7 +239,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "getBankNo")
             {
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     // The data field holds a JSON string that is parsed again; the rows are at
                     // data.rows inside it.
@@ -272,7 +272,7 @@ namespace StarForce
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
 
                 GameEntry.UI.CloseLoading(this);
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     // The recognised holder name and ID number overwrite anything the user already
                     // typed.
@@ -290,7 +290,7 @@ namespace StarForce
             {
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
 
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     GameEntry.UI.OpenTipPage("发送成功", TipType.Success);
                 }
@@ -343,7 +343,7 @@ namespace StarForce
                 GameEntry.UI.CloseLoading(this);
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 GameEntry.UI.CloseLoading(this);
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     // On success this page closes and the add-account page is asked to close
                     // through an event.

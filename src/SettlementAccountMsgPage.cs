@@ -79,7 +79,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "getBankNo")
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     // The "data" field holds a nested JSON document, so it is parsed a second time
                     // before reading "rows".
@@ -102,7 +102,7 @@ namespace StarForce
                 JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 // Closed before the code check so a non-200 reply still removes the overlay.
                 GameEntry.UI.CloseLoading();
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     Model.bank_id = json["data"]["bank_id"].ToString();
                     Model.open_bank_name = json["data"]["open_bank_name"].ToString();
@@ -136,7 +136,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "updateNo")
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     GameEntry.UI.OpenTipPage("修改银行卡成功", TipType.Success);
                     Model.Popup = false;
