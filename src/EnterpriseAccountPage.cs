@@ -369,8 +369,7 @@ namespace StarForce
                 if ((bool)json["result"])
                 {
                     UIExtension.OpenTipPage(GameEntry.UI,"上传成功",TipType.Success);
-                    string m_fileId = json["data"]["file_id"].ToString();
-                    SetImageUrl(m_fileId);
+                    SetImageUrl(json["data"]["file_id"].ToString());
                 }
                 else
                 {

@@ -308,7 +308,7 @@ namespace StarForce
 
                 GameEntry.UI.CloseLoading(null);
                 // Checks "result" rather than "code"; a false result shows the reply's message.
-                if ((bool)jsonData["result"] == true)
+                if ((bool)jsonData["result"])
                 {
                     GameEntry.UI.OpenTipPage("上传成功", TipType.Success);
                     // The returned file id is stored for the side given by m_Type at the time the
