@@ -483,62 +483,62 @@ namespace StarForce
 
             if(ne.UserData.ToString()=="OssPicImg1")
             {
-                byte[] m_Data = ne.GetWebResponseBytes();
+                byte[] bytes = ne.GetWebResponseBytes();
                 // The 10x10 size is only a placeholder. LoadImage resizes the texture to the
                 // downloaded image.
-                Texture2D m_Texture2D = new Texture2D(10, 10);
-                m_Texture2D.LoadImage(m_Data);
-                m_LegalPersonBack.texture = m_Texture2D;
+                Texture2D texture = new Texture2D(10, 10);
+                texture.LoadImage(bytes);
+                m_LegalPersonBack.texture = texture;
                 m_LegalPersonBack.enabled = true;
 
             }
 
             if(ne.UserData.ToString()=="OssPicImg2")
             {
-                byte[] m_Data = ne.GetWebResponseBytes();
-                Texture2D m_Texture2D = new Texture2D(10, 10);
-                m_Texture2D.LoadImage(m_Data);
-                m_LegalPersonPositive.texture = m_Texture2D;
+                byte[] bytes = ne.GetWebResponseBytes();
+                Texture2D texture = new Texture2D(10, 10);
+                texture.LoadImage(bytes);
+                m_LegalPersonPositive.texture = texture;
                 m_LegalPersonPositive.enabled = true;
 
             }
 
             if (ne.UserData.ToString() == "OssPicImg3")
             {
-                byte[] m_Data = ne.GetWebResponseBytes();
-                Texture2D m_Texture2D = new Texture2D(10, 10);
-                m_Texture2D.LoadImage(m_Data);
-                m_BusinessLicense.texture = m_Texture2D;
+                byte[] bytes = ne.GetWebResponseBytes();
+                Texture2D texture = new Texture2D(10, 10);
+                texture.LoadImage(bytes);
+                m_BusinessLicense.texture = texture;
                 m_BusinessLicense.enabled = true;
 
             }
 
             if (ne.UserData.ToString() == "OssPicImg4")
             {
-                byte[] m_Data = ne.GetWebResponseBytes();
-                Texture2D m_Texture2D = new Texture2D(10, 10);
-                m_Texture2D.LoadImage(m_Data);
-                m_AccountOpeningPermit.texture = m_Texture2D;
+                byte[] bytes = ne.GetWebResponseBytes();
+                Texture2D texture = new Texture2D(10, 10);
+                texture.LoadImage(bytes);
+                m_AccountOpeningPermit.texture = texture;
                 m_AccountOpeningPermit.enabled = true;
 
             }
 
             if (ne.UserData.ToString() == "OssPicImg5")
             {
-                byte[] m_Data = ne.GetWebResponseBytes();
-                Texture2D m_Texture2D = new Texture2D(10, 10);
-                m_Texture2D.LoadImage(m_Data);
-                m_OperatorBack.texture = m_Texture2D;
+                byte[] bytes = ne.GetWebResponseBytes();
+                Texture2D texture = new Texture2D(10, 10);
+                texture.LoadImage(bytes);
+                m_OperatorBack.texture = texture;
                 m_OperatorBack.enabled = true;
 
             }
 
             if (ne.UserData.ToString() == "OssPicImg6")
             {
-                byte[] m_Data = ne.GetWebResponseBytes();
-                Texture2D m_Texture2D = new Texture2D(10, 10);
-                m_Texture2D.LoadImage(m_Data);
-                m_OperatorPositive.texture = m_Texture2D;
+                byte[] bytes = ne.GetWebResponseBytes();
+                Texture2D texture = new Texture2D(10, 10);
+                texture.LoadImage(bytes);
+                m_OperatorPositive.texture = texture;
                 m_OperatorPositive.enabled = true;
 
             }
