@@ -131,9 +131,9 @@ namespace StarForce
                 m_Rewrite = true;
                 Model.BusinessLicense = userData as string;
 
-                Dictionary<string ,object> m_Dic= new Dictionary<string, object>();
-                m_Dic.Add("license_no", Model.BusinessLicense);
-                WebUtility.Post(m_Dic,"selectOpenCompany",false);
+                Dictionary<string ,object> dic= new Dictionary<string, object>();
+                dic.Add("license_no", Model.BusinessLicense);
+                WebUtility.Post(dic,"selectOpenCompany",false);
                 UIExtension.OpenLoading(GameEntry.UI);
             }
             else
@@ -620,9 +620,9 @@ namespace StarForce
         /// </summary>
         private void Select(ItemContext obj)
         {
-            BankNameItem m_BankNameItem = obj as BankNameItem;
-            m_Subbranch = m_BankNameItem.BranchBank;
-            Model.SubbranchName = m_BankNameItem.Text;
+            BankNameItem item = obj as BankNameItem;
+            m_Subbranch = item.BranchBank;
+            Model.SubbranchName = item.Text;
             Model.Down = false;
         }
 
