@@ -339,18 +339,18 @@ namespace StarForce
                 {
                     // The "data" field holds JSON as a string, so it is parsed a second time. The
                     // rows then sit under data.rows.
-                    JObject m_Data = (JObject)JsonConvert.DeserializeObject(json["data"].ToString());
+                    JObject data = (JObject)JsonConvert.DeserializeObject(json["data"].ToString());
                     // Each search replaces the previous list.
                     Model.BankNameItem.Clear();
-                    for (int i = 0; i < m_Data["data"]["rows"].Count(); i++)
+                    for (int i = 0; i < data["data"]["rows"].Count(); i++)
                     {
-                        BankNameItem m_BankNameItem = new BankNameItem();
+                        BankNameItem item = new BankNameItem();
                         // BranchBank takes name, code and license_code in that order. SendMessage
                         // later sends code as bank_no and license_code as bank_id.
-                        m_BankNameItem.BranchBank = new BranchBank(m_Data["data"]["rows"][i]["name"].ToString(), m_Data["data"]["rows"][i]["code"].ToString(), m_Data["data"]["rows"][i]["license_code"].ToString());
-                        m_BankNameItem.Text = m_BankNameItem.BranchBank.Name;
-                        m_BankNameItem.OnItemClick += Select;
-                        Model.BankNameItem.Add(m_BankNameItem);
+                        item.BranchBank = new BranchBank(data["data"]["rows"][i]["name"].ToString(), data["data"]["rows"][i]["code"].ToString(), data["data"]["rows"][i]["license_code"].ToString());
+                        item.Text = item.BranchBank.Name;
+                        item.OnItemClick += Select;
+                        Model.BankNameItem.Add(item);
                     }
                 }
                 else
