@@ -1154,7 +1154,7 @@ namespace StarForce
             {
                 // The border is removed before the seal is stored, so the merged document uses the
                 // trimmed image.
-                tex=RemoveBorderUtility.LDPic(tex);
+                tex=RemoveBorderUtility.RemoveBorder(tex);
                 m_OfficialSealTex = tex;
                 m_OfficialSeal.texture = tex;
                 m_OfficialSeal.enabled = true;

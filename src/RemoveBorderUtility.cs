@@ -8,7 +8,7 @@ namespace StarForce
         /// The picture cut down to the box around what is drawn on it: the white or transparent
         /// border goes. A blank picture comes back as it is.
         /// </summary>
-        public static Texture2D LDPic(Texture2D texture)
+        public static Texture2D RemoveBorder(Texture2D texture)
         {
             int left = texture.width, right = -1, bottom = texture.height, top = -1;
             for (int y = 0; y < texture.height; y++)
