@@ -446,7 +446,7 @@ namespace StarForce
                         if (!jb["data"].Any())
                         {
                             mcc = m_ManagementItem.Id;
-                            Model.Down2 = !true;
+                            Model.Down2 = false;
                             Model.MerchantCategory = Model.MerchantName;
                             return;
                         }
