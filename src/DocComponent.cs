@@ -9,9 +9,9 @@ namespace StarForce
 {
     public class DocComponent : GameFrameworkComponent
     {
-        private Dictionary<string, string> m_Txtdata;
-        private byte[] m_SignName;
-        private byte[] m_Rootdle;
+        private Dictionary<string, string> m_Placeholders;
+        private byte[] m_SignPng;
+        private byte[] m_SealPng;
         private Vector3 m_Pos;
         public Vector3 Pos { get { return m_Pos; } }
 
@@ -41,8 +41,8 @@ namespace StarForce
 
             if (ne.UserData.ToString() == "OssHandImg")
             {
-                DocUtility.ReadDoc(m_Txtdata, m_SignName, ne.GetWebResponseBytes());
-                // Unsubscribes after the image arrives, so each ReadDoc call without Rootdle
+                DocUtility.ReadDoc(m_Placeholders, m_SignPng, ne.GetWebResponseBytes());
+                // Unsubscribes after the image arrives, so each ReadDoc call without sealPng
                 // handles exactly one signature download.
                 StopListening();
             }
@@ -70,14 +70,14 @@ namespace StarForce
         }
 
 
-        public void ReadDoc(Dictionary<string, string> Txtdata, byte[] SignName,byte[] Rootdle = null)
+        public void ReadDoc(Dictionary<string, string> placeholders, byte[] signPng,byte[] sealPng = null)
         {
-            m_Txtdata = Txtdata;
-            m_SignName = SignName;
-            m_Rootdle = Rootdle;
+            m_Placeholders = placeholders;
+            m_SignPng = signPng;
+            m_SealPng = sealPng;
             // With no image supplied, the signature image is fetched from the server first; with
             // one, the company document is filled right away.
-            if (Rootdle == null)
+            if (sealPng == null)
             {
                 GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, OnWebRequest);
                 GameEntry.Event.Subscribe(WebRequestFailureEventArgs.EventId, OnWebRequest);
@@ -85,7 +85,7 @@ namespace StarForce
             }
             else
             {
-                DocUtility.ReadDocCompany(m_Txtdata, m_SignName, Rootdle);
+                DocUtility.ReadDocCompany(m_Placeholders, m_SignPng, sealPng);
             }
         }
 
