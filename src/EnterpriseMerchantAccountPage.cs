@@ -403,11 +403,11 @@ namespace StarForce
                     {
                         for (var i = 0; i < jsonResult["data"].Count(); i++)
                         {
-                            var axj = new ManagementItem();
-                            axj.Text = jsonResult["data"][i]["name"].ToString();
-                            axj.Id = jsonResult["data"][i]["id"].ToString();
-                            axj.OnItemClick += ManagementSearch;
-                            Model.ManagementItem1.Add(axj);
+                            var managementItem = new ManagementItem();
+                            managementItem.Text = jsonResult["data"][i]["name"].ToString();
+                            managementItem.Id = jsonResult["data"][i]["id"].ToString();
+                            managementItem.OnItemClick += ManagementSearch;
+                            Model.ManagementItem1.Add(managementItem);
                         }
 
                         Model.DownType = 1;
@@ -428,11 +428,11 @@ namespace StarForce
 
                         for (var i = 0; i < jsonResult["data"].Count(); i++)
                         {
-                            var axj = new ManagementItem();
-                            axj.Text = jsonResult["data"][i]["name"].ToString();
-                            axj.Id = jsonResult["data"][i]["id"].ToString();
-                            axj.OnItemClick += ManagementSearch;
-                            Model.ManagementItem2.Add(axj);
+                            var managementItem = new ManagementItem();
+                            managementItem.Text = jsonResult["data"][i]["name"].ToString();
+                            managementItem.Id = jsonResult["data"][i]["id"].ToString();
+                            managementItem.OnItemClick += ManagementSearch;
+                            Model.ManagementItem2.Add(managementItem);
                         }
 
                         Model.DownType = 2;
@@ -474,13 +474,13 @@ namespace StarForce
 
                     for (var i = 0; i < jsonResult1["data"]["rows"].Count(); i++)
                     {
-                        var axj = new BankNameItem();
-                        axj.BranchBank = new BranchBank(jsonResult1["data"]["rows"][i]["name"].ToString(),
+                        var bankNameItem = new BankNameItem();
+                        bankNameItem.BranchBank = new BranchBank(jsonResult1["data"]["rows"][i]["name"].ToString(),
                             jsonResult1["data"]["rows"][i]["code"].ToString(),
                             jsonResult1["data"]["rows"][i]["license_code"].ToString());
-                        axj.Text = axj.BranchBank.Name;
-                        axj.OnItemClick += Select;
-                        Model.BankNameItem.Add(axj);
+                        bankNameItem.Text = bankNameItem.BranchBank.Name;
+                        bankNameItem.OnItemClick += Select;
+                        Model.BankNameItem.Add(bankNameItem);
                     }
                 }
                 else
@@ -795,10 +795,10 @@ namespace StarForce
 
         private void Select(ItemContext obj)
         {
-            var axj = obj as BankNameItem;
-            m_Subbranch = axj.BranchBank;
+            var bankNameItem = obj as BankNameItem;
+            m_Subbranch = bankNameItem.BranchBank;
 
-            Model.BranchName = axj.Text;
+            Model.BranchName = bankNameItem.Text;
             Model.Down2 = false;
         }
 
@@ -939,20 +939,20 @@ namespace StarForce
         /// </summary>
         private void ManagementSearch(ItemContext obj)
         {
-            var axj = obj as ManagementItem;
-            m_ManagementItem = axj;
+            var managementItem = obj as ManagementItem;
+            m_ManagementItem = managementItem;
             var dic = new Dictionary<string, object>();
-            dic.Add("id", axj.Id);
+            dic.Add("id", managementItem.Id);
             WebUtility.Post(dic, "GetClassification", false);
 
 
             if (Model.MerchantName == DefaultText)
             {
-                Model.MerchantName = axj.Text;
+                Model.MerchantName = managementItem.Text;
             }
             else
             {
-                Model.MerchantName += "/" + axj.Text;
+                Model.MerchantName += "/" + managementItem.Text;
             }
         }
 
