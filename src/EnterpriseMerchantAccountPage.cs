@@ -577,25 +577,25 @@ namespace StarForce
 
             if (ss.UserData.ToString() == "SweepQR")
             {
-                var jsonResult = GameFramework.Utility.Converter.GetString(ss.GetWebResponseBytes());
+                var html = GameFramework.Utility.Converter.GetString(ss.GetWebResponseBytes());
 
                 // The licence page is HTML. Company types use the legal-representative and
                 // domicile labels, and any other type uses the operator and business-premises
                 // labels. GetValueAnd extracts the text between each pair of markers.
-                if (GameEntry.Doc.GetValueAnd("<td>·&nbsp;类型：<i>", "</i></td>", jsonResult).Contains("公司"))
+                if (GameEntry.Doc.GetValueAnd("<td>·&nbsp;类型：<i>", "</i></td>", html).Contains("公司"))
                 {
-                    Model.legal_name = GameEntry.Doc.GetValueAnd("<td>·&nbsp;法定代表人：<i>", "</i></td>", jsonResult);
-                    Model.address = GameEntry.Doc.GetValueAnd("<td>·&nbsp;住所：<i>", "</i></td>", jsonResult);
+                    Model.legal_name = GameEntry.Doc.GetValueAnd("<td>·&nbsp;法定代表人：<i>", "</i></td>", html);
+                    Model.address = GameEntry.Doc.GetValueAnd("<td>·&nbsp;住所：<i>", "</i></td>", html);
                 }
                 else
                 {
-                    Model.legal_name = GameEntry.Doc.GetValueAnd("<td>·&nbsp;经营者：<i>", "</i></td>", jsonResult);
-                    Model.address = GameEntry.Doc.GetValueAnd("<td>·&nbsp;经营场所：<i>", "</i></td>", jsonResult);
+                    Model.legal_name = GameEntry.Doc.GetValueAnd("<td>·&nbsp;经营者：<i>", "</i></td>", html);
+                    Model.address = GameEntry.Doc.GetValueAnd("<td>·&nbsp;经营场所：<i>", "</i></td>", html);
                 }
 
-                Model.social_credit_code = GameEntry.Doc.GetValueAnd("<li class=\"icon1\">统一社会信用代码：<span>", "</span></li>", jsonResult);
+                Model.social_credit_code = GameEntry.Doc.GetValueAnd("<li class=\"icon1\">统一社会信用代码：<span>", "</span></li>", html);
 
-                Model.full_name = GameEntry.Doc.GetValueAnd("<td>·&nbsp;企业名称：<i>", "</i></td>", jsonResult);
+                Model.full_name = GameEntry.Doc.GetValueAnd("<td>·&nbsp;企业名称：<i>", "</i></td>", html);
             }
 
             if (ss.UserData.ToString() == "selectMerchantAll")
@@ -693,13 +693,13 @@ namespace StarForce
 
             if (ss.UserData.ToString() == "OssPicImg1")
             {
-                var byteUrl = ss.GetWebResponseBytes();
+                var bytes = ss.GetWebResponseBytes();
 
                 // The 10x10 size is only a placeholder; LoadImage resizes the texture to the
                 // decoded image.
                 var texture2D = new Texture2D(10, 10);
 
-                texture2D.LoadImage(byteUrl);
+                texture2D.LoadImage(bytes);
 
                 m_BusinessLicense.texture = texture2D;
 
@@ -708,11 +708,11 @@ namespace StarForce
 
             if (ss.UserData.ToString() == "OssPicImg2")
             {
-                var byteUrl = ss.GetWebResponseBytes();
+                var bytes = ss.GetWebResponseBytes();
 
                 var texture2D = new Texture2D(10, 10);
 
-                texture2D.LoadImage(byteUrl);
+                texture2D.LoadImage(bytes);
 
                 m_LegalPersonPositive.texture = texture2D;
 
@@ -721,11 +721,11 @@ namespace StarForce
 
             if (ss.UserData.ToString() == "OssPicImg3")
             {
-                var byteUrl = ss.GetWebResponseBytes();
+                var bytes = ss.GetWebResponseBytes();
 
                 var texture2D = new Texture2D(10, 10);
 
-                texture2D.LoadImage(byteUrl);
+                texture2D.LoadImage(bytes);
 
                 m_LegalPersonBack.texture = texture2D;
 
@@ -734,11 +734,11 @@ namespace StarForce
 
             if (ss.UserData.ToString() == "OssPicImg4")
             {
-                var byteUrl = ss.GetWebResponseBytes();
+                var bytes = ss.GetWebResponseBytes();
 
                 var texture2D = new Texture2D(10, 10);
 
-                texture2D.LoadImage(byteUrl);
+                texture2D.LoadImage(bytes);
 
                 m_BankCardPositive.texture = texture2D;
 
@@ -747,11 +747,11 @@ namespace StarForce
 
             if (ss.UserData.ToString() == "OssPicImg5")
             {
-                var byteUrl = ss.GetWebResponseBytes();
+                var bytes = ss.GetWebResponseBytes();
 
                 var texture2D = new Texture2D(10, 10);
 
-                texture2D.LoadImage(byteUrl);
+                texture2D.LoadImage(bytes);
 
                 m_DoorwayPhoto.texture = texture2D;
 
@@ -760,11 +760,11 @@ namespace StarForce
 
             if (ss.UserData.ToString() == "OssPicImg6")
             {
-                var byteUrl = ss.GetWebResponseBytes();
+                var bytes = ss.GetWebResponseBytes();
 
                 var texture2D = new Texture2D(10, 10);
 
-                texture2D.LoadImage(byteUrl);
+                texture2D.LoadImage(bytes);
 
                 m_StorePhoto.texture = texture2D;
 
@@ -773,11 +773,11 @@ namespace StarForce
 
             if (ss.UserData.ToString() == "OssPicImg7")
             {
-                var byteUrl = ss.GetWebResponseBytes();
+                var bytes = ss.GetWebResponseBytes();
 
                 var texture2D = new Texture2D(10, 10);
 
-                texture2D.LoadImage(byteUrl);
+                texture2D.LoadImage(bytes);
 
                 m_ResponsiblePhoto.texture = texture2D;
 
@@ -885,15 +885,15 @@ namespace StarForce
         /// </summary>
         public void LegalPerson()
         {
-            var m_Test = new Dictionary<string, object>();
+            var dic = new Dictionary<string, object>();
 
             GameEntry.Image.GetImage(tex =>
             {
                 m_IDType = 1;
-                var itemBase64 = tex.EncodeToJPG();
-                m_Test.Add("sign", WebUtility.Sign);
-                m_Test.Add("type", "certification");
-                WebUtility.Post(m_Test, itemBase64, "merchantLicenseCode", false);
+                var bytes = tex.EncodeToJPG();
+                dic.Add("sign", WebUtility.Sign);
+                dic.Add("type", "certification");
+                WebUtility.Post(dic, bytes, "merchantLicenseCode", false);
                 GameEntry.UI.OpenLoading();
             });
         }
@@ -904,15 +904,15 @@ namespace StarForce
         /// </summary>
         public void BusinessLicenseId()
         {
-            var m_Test = new Dictionary<string, object>();
+            var dic = new Dictionary<string, object>();
 
             GameEntry.Image.GetBusiness(tex =>
             {
                 m_IDType = 2;
-                var itemBase64 = tex.EncodeToJPG();
-                m_Test.Add("sign", WebUtility.Sign);
-                m_Test.Add("type", "license");
-                WebUtility.Post(m_Test, itemBase64, "merchantLicenseCode", false);
+                var bytes = tex.EncodeToJPG();
+                dic.Add("sign", WebUtility.Sign);
+                dic.Add("type", "license");
+                WebUtility.Post(dic, bytes, "merchantLicenseCode", false);
                 GameEntry.UI.OpenLoading();
             });
         }
