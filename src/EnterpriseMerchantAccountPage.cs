@@ -242,30 +242,30 @@ namespace StarForce
             dic.Add("merchant_types", "2");
 
             List<additional_photo> additional_photoList = new List<additional_photo>();
-            var group = GameFramework.Utility.Text.Format("http://images.example/imageAuth/{0}/{1}.jpg", ss.Guid, 1);
-            var groupOss = GameFramework.Utility.Text.Format("oss://example-bucket/imageAuth/{0}/{1}.jpg", ss.Guid, 1);
+            var page1Url = GameFramework.Utility.Text.Format("http://images.example/imageAuth/{0}/{1}.jpg", ss.Guid, 1);
+            var page1Oss = GameFramework.Utility.Text.Format("oss://example-bucket/imageAuth/{0}/{1}.jpg", ss.Guid, 1);
 
-            var ok = GameFramework.Utility.Text.Format("http://images.example/imageAuth/{0}/{1}.jpg", ss.Guid, 2);
-            var okOss = GameFramework.Utility.Text.Format("oss://example-bucket/imageAuth/{0}/{1}.jpg", ss.Guid, 2);
+            var page2Url = GameFramework.Utility.Text.Format("http://images.example/imageAuth/{0}/{1}.jpg", ss.Guid, 2);
+            var page2Oss = GameFramework.Utility.Text.Format("oss://example-bucket/imageAuth/{0}/{1}.jpg", ss.Guid, 2);
 
-            var doorOss = GameFramework.Utility.Text.Format("http://images.example/imageAuth/{0}/{1}.jpg", ss.Guid, 3);
-            var doorOss1 = GameFramework.Utility.Text.Format("oss://example-bucket/imageAuth/{0}/{1}.jpg", ss.Guid, 3);
+            var page3Url = GameFramework.Utility.Text.Format("http://images.example/imageAuth/{0}/{1}.jpg", ss.Guid, 3);
+            var page3Oss = GameFramework.Utility.Text.Format("oss://example-bucket/imageAuth/{0}/{1}.jpg", ss.Guid, 3);
 
-            var wl = GameFramework.Utility.Text.Format("http://images.example/imageAuth/{0}/{1}.jpg", ss.Guid, 4);
-            var wlOss = GameFramework.Utility.Text.Format("oss://example-bucket/imageAuth/{0}/{1}.jpg", ss.Guid, 4);
+            var page4Url = GameFramework.Utility.Text.Format("http://images.example/imageAuth/{0}/{1}.jpg", ss.Guid, 4);
+            var page4Oss = GameFramework.Utility.Text.Format("oss://example-bucket/imageAuth/{0}/{1}.jpg", ss.Guid, 4);
 
-            var wl1 = GameFramework.Utility.Text.Format("http://images.example/imageAuth/{0}/{1}.jpg", ss.Guid, 5);
-            var wlOss1 = GameFramework.Utility.Text.Format("oss://example-bucket/imageAuth/{0}/{1}.jpg", ss.Guid, 5);
+            var page5Url = GameFramework.Utility.Text.Format("http://images.example/imageAuth/{0}/{1}.jpg", ss.Guid, 5);
+            var page5Oss = GameFramework.Utility.Text.Format("oss://example-bucket/imageAuth/{0}/{1}.jpg", ss.Guid, 5);
 
-            additional_photoList.Add(new additional_photo("条码支付商户信息表", group, groupOss));
+            additional_photoList.Add(new additional_photo("条码支付商户信息表", page1Url, page1Oss));
 
-            additional_photoList.Add(new additional_photo("结算账户指定书（修订版）", ok, okOss));
+            additional_photoList.Add(new additional_photo("结算账户指定书（修订版）", page2Url, page2Oss));
 
-            additional_photoList.Add(new additional_photo("基本存款账户信息", doorOss, doorOss1));
+            additional_photoList.Add(new additional_photo("基本存款账户信息", page3Url, page3Oss));
 
-            additional_photoList.Add(new additional_photo("环迅支付-《网络支付业务服务协议》-1", wl, wlOss));
+            additional_photoList.Add(new additional_photo("环迅支付-《网络支付业务服务协议》-1", page4Url, page4Oss));
 
-            additional_photoList.Add(new additional_photo("环迅支付-《网络支付业务服务协议》-2", wl1, wlOss1));
+            additional_photoList.Add(new additional_photo("环迅支付-《网络支付业务服务协议》-2", page5Url, page5Oss));
 
             dic.Add("additional_photo", additional_photoList);
 

@@ -194,21 +194,21 @@ namespace StarForce
             parm.Add("merchant_types", "1");//商户类型【1：个人工商户，2：非工商个人，3：企业商户】
 
             List<additional_photo> list = new List<additional_photo>();
-            var s1 = Utility.Text.Format("http://img.merchant-portal.example/imageAuth/{0}/{1}.jpg", ee.Guid, 1);
-            var s1_ = Utility.Text.Format("oss://merchant-bucket/imageAuth/{0}/{1}.jpg", ee.Guid, 1);
-            var s2 = Utility.Text.Format("http://img.merchant-portal.example/imageAuth/{0}/{1}.jpg", ee.Guid, 2);
-            var s2_ = Utility.Text.Format("oss://merchant-bucket/imageAuth/{0}/{1}.jpg", ee.Guid, 2);
-            var s3 = Utility.Text.Format("http://img.merchant-portal.example/imageAuth/{0}/{1}.jpg", ee.Guid, 3);
-            var s3_ = Utility.Text.Format("oss://merchant-bucket/imageAuth/{0}/{1}.jpg", ee.Guid, 3);
-            var s4 = Utility.Text.Format("http://img.merchant-portal.example/imageAuth/{0}/{1}.jpg", ee.Guid, 4);
-            var s4_ = Utility.Text.Format("oss://merchant-bucket/imageAuth/{0}/{1}.jpg", ee.Guid, 4);
-            var s5 = Utility.Text.Format("http://img.merchant-portal.example/imageAuth/{0}/{1}.jpg", ee.Guid, 5);
-            var s5_ = Utility.Text.Format("oss://merchant-bucket/imageAuth/{0}/{1}.jpg", ee.Guid, 5);
-            list.Add(new additional_photo("条码支付商户信息表", s1, s1_));
-            list.Add(new additional_photo("结算账户指定书（修订版）", s2, s2_));
-            list.Add(new additional_photo("基本存款账户信息", s3, s3_));
-            list.Add(new additional_photo("环迅支付-《网络支付业务服务协议》-1", s4, s4_));
-            list.Add(new additional_photo("环迅支付-《网络支付业务服务协议》-2", s5, s5_));
+            var page1Url = Utility.Text.Format("http://img.merchant-portal.example/imageAuth/{0}/{1}.jpg", ee.Guid, 1);
+            var page1Oss = Utility.Text.Format("oss://merchant-bucket/imageAuth/{0}/{1}.jpg", ee.Guid, 1);
+            var page2Url = Utility.Text.Format("http://img.merchant-portal.example/imageAuth/{0}/{1}.jpg", ee.Guid, 2);
+            var page2Oss = Utility.Text.Format("oss://merchant-bucket/imageAuth/{0}/{1}.jpg", ee.Guid, 2);
+            var page3Url = Utility.Text.Format("http://img.merchant-portal.example/imageAuth/{0}/{1}.jpg", ee.Guid, 3);
+            var page3Oss = Utility.Text.Format("oss://merchant-bucket/imageAuth/{0}/{1}.jpg", ee.Guid, 3);
+            var page4Url = Utility.Text.Format("http://img.merchant-portal.example/imageAuth/{0}/{1}.jpg", ee.Guid, 4);
+            var page4Oss = Utility.Text.Format("oss://merchant-bucket/imageAuth/{0}/{1}.jpg", ee.Guid, 4);
+            var page5Url = Utility.Text.Format("http://img.merchant-portal.example/imageAuth/{0}/{1}.jpg", ee.Guid, 5);
+            var page5Oss = Utility.Text.Format("oss://merchant-bucket/imageAuth/{0}/{1}.jpg", ee.Guid, 5);
+            list.Add(new additional_photo("条码支付商户信息表", page1Url, page1Oss));
+            list.Add(new additional_photo("结算账户指定书（修订版）", page2Url, page2Oss));
+            list.Add(new additional_photo("基本存款账户信息", page3Url, page3Oss));
+            list.Add(new additional_photo("环迅支付-《网络支付业务服务协议》-1", page4Url, page4Oss));
+            list.Add(new additional_photo("环迅支付-《网络支付业务服务协议》-2", page5Url, page5Oss));
             parm.Add("additional_photo", list);//附加照片【list类型】
 
             string s_license_code_photo = "";
