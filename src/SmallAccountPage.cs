@@ -54,9 +54,9 @@ namespace StarForce
 
             if (!string.IsNullOrEmpty(Model.Branch))
             {
-                var m_Test = new Dictionary<string, object>();
-                m_Test.Add("bankName", Model.Bank + " " + Model.Branch);
-                WebUtility.Post(m_Test, "getBankNo");
+                var dic = new Dictionary<string, object>();
+                dic.Add("bankName", Model.Bank + " " + Model.Branch);
+                WebUtility.Post(dic, "getBankNo");
             }
         }
 
@@ -78,13 +78,13 @@ namespace StarForce
         protected override void OnOpen(object userData)
         {
             base.OnOpen(userData);
-            var m_Test = new Dictionary<string, object>();
+            var dic = new Dictionary<string, object>();
             out_trade_no = null;
             if (userData != null)
             {
                 out_trade_no = (string)userData;
-                m_Test.Add("out_trade_no", out_trade_no);
-                WebUtility.Post(m_Test, "selectMerchantAll");
+                dic.Add("out_trade_no", out_trade_no);
+                WebUtility.Post(dic, "selectMerchantAll");
             }
 
             // These model handlers are removed again in OnClose. Keep the two lists in step, or
@@ -98,10 +98,10 @@ namespace StarForce
             // ManagementItem1 only while that list is empty, so this also decides how later
             // GetClassification replies are read.
             Model.ManagementItem1.Clear();
-            m_Test = new Dictionary<string, object>();
-            m_Test.Add("id", "0");
+            dic = new Dictionary<string, object>();
+            dic.Add("id", "0");
             
-            WebUtility.Post(m_Test, "GetClassification");
+            WebUtility.Post(dic, "GetClassification");
 
             // Every web request in the app raises WebRequestSuccessEventArgs, not only this
             // page's. OnWebRequestSuccess therefore filters on the UserData tag.
@@ -127,9 +127,9 @@ namespace StarForce
                 return;
             }
             Model.Down = true;
-            var m_Test = new Dictionary<string, object>();
-            m_Test.Add("bankName", Model.Bank + " " + Model.Branch);
-            WebUtility.Post(m_Test, "getBankNo");
+            var dic = new Dictionary<string, object>();
+            dic.Add("bankName", Model.Bank + " " + Model.Branch);
+            WebUtility.Post(dic, "getBankNo");
         }
 
         protected override void OnClose(bool isShutdown, object userData)
@@ -182,20 +182,20 @@ namespace StarForce
                 return;
             }
 
-            var m_Test = new Dictionary<string, object>();
-            m_Test.Add("contact_name", Model.Name);
-            m_Test.Add("contact_certification_no", Model.ID);
-            m_Test.Add("contact_mobile", Model.Phone);
-            m_Test.Add("address",Model.address);
-            m_Test.Add("mcc",mcc);
+            var dic = new Dictionary<string, object>();
+            dic.Add("contact_name", Model.Name);
+            dic.Add("contact_certification_no", Model.ID);
+            dic.Add("contact_mobile", Model.Phone);
+            dic.Add("address",Model.address);
+            dic.Add("mcc",mcc);
             
-            m_Test.Add("bank_account_no", Model.BankCard);
-            m_Test.Add("bank_code", m_BranchBank.No);
+            dic.Add("bank_account_no", Model.BankCard);
+            dic.Add("bank_code", m_BranchBank.No);
             // bank_name is filled from the contact name, the same value the "bank account holder"
             // check in Submission tests.
-            m_Test.Add("bank_name", Model.Name);
+            dic.Add("bank_name", Model.Name);
             
-            m_Test.Add("merchant_types", "5");
+            dic.Add("merchant_types", "5");
             List<additional_photo> photos = new List<additional_photo>();
 
             var page1Url=Utility.Text.Format("http://images.example/imageAuth/XiaoWei/{0}/{1}.jpg",ne.Guid,1);
@@ -213,25 +213,25 @@ namespace StarForce
             photos.Add(new additional_photo("基本存款账户信息", page3Url,page3Oss));
             photos.Add(new additional_photo("环迅支付-《网络支付业务服务协议》-1", page4Url,page4Oss));
             photos.Add(new additional_photo("环迅支付-《网络支付业务服务协议》-2", page5Url,page5Oss));
-            m_Test.Add("additional_photo", photos);
-            m_Test.Add("bank_card_front_photo", bank_card_front_photo);
-            m_Test.Add("door_head_photo", door_head_photo);
-            m_Test.Add("door_head_photo_oss", door_head_photo_oss);
-            m_Test.Add("bank_card_front_photo_oss", bank_card_front_photo_oss);
-            m_Test.Add("legal_certification_front_photo", id_front_url);
-            m_Test.Add("legal_certification_back_photo", id_back_url);
-            m_Test.Add("legal_certification_front_photo_oss", front_url_com);
-            m_Test.Add("legal_certification_back_photo_oss", back_url_com);
+            dic.Add("additional_photo", photos);
+            dic.Add("bank_card_front_photo", bank_card_front_photo);
+            dic.Add("door_head_photo", door_head_photo);
+            dic.Add("door_head_photo_oss", door_head_photo_oss);
+            dic.Add("bank_card_front_photo_oss", bank_card_front_photo_oss);
+            dic.Add("legal_certification_front_photo", id_front_url);
+            dic.Add("legal_certification_back_photo", id_back_url);
+            dic.Add("legal_certification_front_photo_oss", front_url_com);
+            dic.Add("legal_certification_back_photo_oss", back_url_com);
             // A non-empty out_trade_no means the page was opened to correct an existing
             // application.
             if (!string.IsNullOrEmpty(out_trade_no))
             {
-                m_Test.Add("out_trade_no", out_trade_no);
-                WebUtility.Post(m_Test, "ReInsertMerchantSignin", true);
+                dic.Add("out_trade_no", out_trade_no);
+                WebUtility.Post(dic, "ReInsertMerchantSignin", true);
             }
             else
             {
-                WebUtility.Post(m_Test, "MerchantSignin", true);
+                WebUtility.Post(dic, "MerchantSignin", true);
             }
            
         }
@@ -594,10 +594,10 @@ namespace StarForce
         {
             ManagementItem managementItem = obj as ManagementItem;
             m_ManagementItem = managementItem;
-            var m_Test = new Dictionary<string, object>();
-            m_Test.Add("id", managementItem.Id);
+            var dic = new Dictionary<string, object>();
+            dic.Add("id", managementItem.Id);
             
-            WebUtility.Post(m_Test, "GetClassification");
+            WebUtility.Post(dic, "GetClassification");
             if (Model.MerchantName== DefaultText)
             {
                 Model.MerchantName = managementItem.Text;
@@ -627,12 +627,12 @@ namespace StarForce
         /// </summary>
         public void GetImage()
         {
-            var m_Test = new Dictionary<string, object>();
+            var dic = new Dictionary<string, object>();
             GameEntry.Image.GetImage((tex) =>
             {
-                var t = tex.EncodeToJPG();
-                m_Test.Add("type", "certification");
-                WebUtility.Post(m_Test, t, "merchantLicenseCode");
+                var bytes = tex.EncodeToJPG();
+                dic.Add("type", "certification");
+                WebUtility.Post(dic, bytes, "merchantLicenseCode");
                 GameEntry.UI.OpenLoading();
             });
         }
