@@ -535,23 +535,23 @@ namespace StarForce
 
             if (ee.UserData.ToString() == "SweepQR")
             {
-                string s = Utility.Converter.GetString(ee.GetWebResponseBytes());
+                string html = Utility.Converter.GetString(ee.GetWebResponseBytes());
 
                 // When the registered type contains "公司", the legal representative and domicile
                 // fields are used. Otherwise the operator and business-premises fields are used.
                 // The credit code and name are read the same way in both cases.
-                if (GameEntry.Doc.GetValueAnd("<td>·&nbsp;类型：<i>", "</i></td>", s).Contains("公司"))
+                if (GameEntry.Doc.GetValueAnd("<td>·&nbsp;类型：<i>", "</i></td>", html).Contains("公司"))
                 {
-                    Model.legal_name = GameEntry.Doc.GetValueAnd("<td>·&nbsp;法定代表人：<i>", "</i></td>", s);
-                    Model.address = GameEntry.Doc.GetValueAnd("<td>·&nbsp;住所：<i>", "</i></td>", s);
+                    Model.legal_name = GameEntry.Doc.GetValueAnd("<td>·&nbsp;法定代表人：<i>", "</i></td>", html);
+                    Model.address = GameEntry.Doc.GetValueAnd("<td>·&nbsp;住所：<i>", "</i></td>", html);
                 }
                 else
                 {
-                    Model.legal_name = GameEntry.Doc.GetValueAnd("<td>·&nbsp;经营者：<i>", "</i></td>", s);
-                    Model.address = GameEntry.Doc.GetValueAnd("<td>·&nbsp;经营场所：<i>", "</i></td>", s);
+                    Model.legal_name = GameEntry.Doc.GetValueAnd("<td>·&nbsp;经营者：<i>", "</i></td>", html);
+                    Model.address = GameEntry.Doc.GetValueAnd("<td>·&nbsp;经营场所：<i>", "</i></td>", html);
                 }
-                Model.social_credit_code = GameEntry.Doc.GetValueAnd("<li class=\"icon1\">统一社会信用代码：<span>", "</span></li>", s);
-                Model.full_name = GameEntry.Doc.GetValueAnd("<td>·&nbsp;企业名称：<i>", "</i></td>", s);
+                Model.social_credit_code = GameEntry.Doc.GetValueAnd("<li class=\"icon1\">统一社会信用代码：<span>", "</span></li>", html);
+                Model.full_name = GameEntry.Doc.GetValueAnd("<td>·&nbsp;企业名称：<i>", "</i></td>", html);
             }
 
             if (ee.UserData.ToString() == "selectMerchantAll")
@@ -710,7 +710,7 @@ namespace StarForce
         /// </summary>
         public void LegalPerson()
         {
-            var parm1 = new Dictionary<string, object>();
+            var parm = new Dictionary<string, object>();
 
             // The parameter dictionary is filled inside the callback, so it is created fresh for
             // each call of this method.
@@ -719,9 +719,9 @@ namespace StarForce
                 m_IDType = 1;
                 var bytes = tex.EncodeToJPG();
 
-                parm1.Add("sign", WebUtility.Sign);
-                parm1.Add("type", "certification");
-                WebUtility.Post(parm1, bytes, "merchantLicenseCode");
+                parm.Add("sign", WebUtility.Sign);
+                parm.Add("type", "certification");
+                WebUtility.Post(parm, bytes, "merchantLicenseCode");
                 GameEntry.UI.OpenLoading();
             });
         }
@@ -731,16 +731,16 @@ namespace StarForce
         /// </summary>
         public void BusinessLicenseId()
         {
-            var parm1 = new Dictionary<string, object>();
+            var parm = new Dictionary<string, object>();
 
             GameEntry.Image.GetBusiness((tex) =>
             {
                 m_IDType = 2;
                 var bytes = tex.EncodeToJPG();
 
-                parm1.Add("sign", WebUtility.Sign);
-                parm1.Add("type", "license");
-                WebUtility.Post(parm1, bytes, "merchantLicenseCode");
+                parm.Add("sign", WebUtility.Sign);
+                parm.Add("type", "license");
+                WebUtility.Post(parm, bytes, "merchantLicenseCode");
                 GameEntry.UI.OpenLoading();
             });
         }
