@@ -788,8 +788,7 @@ namespace StarForce
             // comes back tagged "UpLoad".
             if (ss.UserData.ToString() == "oss")
             {
-                var bytes = ss.GetWebResponseBytes();
-                WebUtility.SendToIncoming(bytes, "UpLoad");
+                WebUtility.SendToIncoming(ss.GetWebResponseBytes(), "UpLoad");
             }
         }
 
