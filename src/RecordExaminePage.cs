@@ -150,7 +150,7 @@ namespace StarForce
                 var ResultJson = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(_Json));
                 // Loading is closed before the code check so it is dismissed on both success and
                 // failure.
-                UIExtension.CloseLoading(GameEntry.UI);
+                GameEntry.UI.CloseLoading();
                 if ((int)ResultJson["code"] == 200)
                 {
                     Model.Msg = Utility.Text.Format("错误原因：{0}", ResultJson["data"]["msg"].ToString());
@@ -158,7 +158,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, ResultJson["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(ResultJson["message"].ToString(), TipType.Failure);
 
                 }
             }
@@ -174,19 +174,19 @@ namespace StarForce
                 switch(merchant_types)
                 {
                     case "1":
-                        UIExtension.OpenUIForm(GameEntry.UI, UIFormId.PersonMerchantAccountPage, new MerchantMsg() { out_trade_no = out_trade_no });
+                        GameEntry.UI.OpenUIForm(UIFormId.PersonMerchantAccountPage, new MerchantMsg() { out_trade_no = out_trade_no });
                         break;
                     case "2":
-                        UIExtension.OpenUIForm(GameEntry.UI, UIFormId.EnterpriseMerchantAccountPage, new MerchantMsg() { out_trade_no = out_trade_no });
+                        GameEntry.UI.OpenUIForm(UIFormId.EnterpriseMerchantAccountPage, new MerchantMsg() { out_trade_no = out_trade_no });
                         break;
                     case "5":
-                        UIExtension.OpenUIForm(GameEntry.UI, UIFormId.SmallAccountPage, out_trade_no);
+                        GameEntry.UI.OpenUIForm(UIFormId.SmallAccountPage, out_trade_no);
                         break;
                 }
             }
             else
             {
-                UIExtension.OpenUIForm(GameEntry.UI, UIFormId.AddSettlementAccountPage, License_No);
+                GameEntry.UI.OpenUIForm(UIFormId.AddSettlementAccountPage, License_No);
 
             }
             // Closes in every branch, so the resubmit form replaces this page.

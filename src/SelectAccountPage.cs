@@ -171,7 +171,7 @@ namespace StarForce
 
         public void AddMerchant()
         {
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.AddSettlementAccountPage, MerchantType);
+            GameEntry.UI.OpenUIForm(UIFormId.AddSettlementAccountPage, MerchantType);
         }
 
         public void MerchantAccount()
@@ -179,11 +179,11 @@ namespace StarForce
             // Types other than 1 and 2 open no form.
             if(MerchantType == 1)
             {
-                UIExtension.OpenUIForm(GameEntry.UI, UIFormId.PersonMerchantAccountPage, Page.AccountNo);
+                GameEntry.UI.OpenUIForm(UIFormId.PersonMerchantAccountPage, Page.AccountNo);
             }
             if (MerchantType == 2)//企业
             {
-                UIExtension.OpenUIForm(GameEntry.UI, UIFormId.EnterpriseMerchantAccountPage, Page.AccountNo);
+                GameEntry.UI.OpenUIForm(UIFormId.EnterpriseMerchantAccountPage, Page.AccountNo);
             }
         }
 

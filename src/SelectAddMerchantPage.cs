@@ -52,11 +52,11 @@ namespace StarForce
             // Small accounts skip the account list and go straight to their form.
             if(Type == 3)
             {
-                UIExtension.OpenUIForm(GameEntry.UI,UIFormId.SmallAccountPage);
+                GameEntry.UI.OpenUIForm(UIFormId.SmallAccountPage);
                 return;
             }
             // Type is passed as an int, which SelectAccountPage reads as its merchant type.
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.SelectAccountPage, Type);
+            GameEntry.UI.OpenUIForm(UIFormId.SelectAccountPage, Type);
 
         }
 
