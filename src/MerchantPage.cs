@@ -48,22 +48,22 @@ namespace StarForce
                     {
                         // Passes the untruncated name, because Name may have been cut to 8
                         // characters for the list.
-                        var addpr = new ActiveAccountMessage
+                        var activeAccountMessage = new ActiveAccountMessage
                         {
                             Name = item.Fullname,
                             out_trade_no = item.OutTradeNo,
 
                         };
-                        GameEntry.UI.OpenUIForm(UIFormId.ActiveAccountPage, addpr);
+                        GameEntry.UI.OpenUIForm(UIFormId.ActiveAccountPage, activeAccountMessage);
                     }
                     break;
                 case 4:
-                    var pr = new SettleMessage
+                    var settleMessage = new SettleMessage
                     {
                         account_no = item.Account,
                         merchant_types = item.MerchantType
                     };
-                    GameEntry.UI.OpenUIForm(UIFormId.SettlementAccountMsgPage, pr);
+                    GameEntry.UI.OpenUIForm(UIFormId.SettlementAccountMsgPage, settleMessage);
                     break;
                 case 6:
                     GameEntry.UI.OpenUIForm(UIFormId.RecordExaminePage, item.LicenseNo);
@@ -76,29 +76,29 @@ namespace StarForce
         /// </summary>
         private void OpenMerchant(ItemContext obj)
         {
-            var msg = obj as MerchantItem;
+            var item = obj as MerchantItem;
 
-            switch (msg.Type)
+            switch (item.Type)
             {
                 case 0:
                     // State 0 passes the reject message and trade number so the sign-up can be
                     // resubmitted; state 1 passes only the type and time.
                     GameEntry.UI.OpenUIForm(UIFormId.RecordExaminePage, new RecordExamineMessage
                     {
-                        Type = msg.Type,
-                        DateTime = DateUtility.StampToLocalDateTime(msg.CreateTime),
-                        out_trade_no = msg.OutTradeNo,
-                        Msg = msg.Msg,
-                        merchant_types = msg.MerchantTypes,
+                        Type = item.Type,
+                        DateTime = DateUtility.StampToLocalDateTime(item.CreateTime),
+                        out_trade_no = item.OutTradeNo,
+                        Msg = item.Msg,
+                        merchant_types = item.MerchantTypes,
                     });
                     break;
                 case 1:
-                    GameEntry.UI.OpenUIForm(UIFormId.RecordExaminePage, new RecordExamineMessage { Type = msg.Type, DateTime = DateUtility.StampToLocalDateTime(msg.CreateTime) });
+                    GameEntry.UI.OpenUIForm(UIFormId.RecordExaminePage, new RecordExamineMessage { Type = item.Type, DateTime = DateUtility.StampToLocalDateTime(item.CreateTime) });
                     break;
                 case 2:
                     // The returned form id is stored so this page can close the home page when it
                     // closes itself.
-                    m_MerchantHomeId = GameEntry.UI.OpenUIForm(UIFormId.MerchantHomePage, new MerchantMessage(msg.Name, msg.MerchantCode));
+                    m_MerchantHomeId = GameEntry.UI.OpenUIForm(UIFormId.MerchantHomePage, new MerchantMessage(item.Name, item.MerchantCode));
                     break;
                 default:
                     break;
@@ -266,7 +266,7 @@ namespace StarForce
             WebUtility.Post(dict, "findMerchantSigninList", true);
             GameEntry.UI.OpenLoading();
         }
-        private void GetselectMyOpenListPage() {
+        private void GetSettlementPage() {
             var dict = new Dictionary<string, object>();
             dict.Add("sign", WebUtility.Sign);
             WebUtility.Post(dict, "selectMyOpenList", false);
@@ -289,7 +289,7 @@ namespace StarForce
         public void Settlement()
         {
             Model.Type = 1;
-            GetselectMyOpenListPage();
+            GetSettlementPage();
         }
     }
 }
