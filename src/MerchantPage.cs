@@ -166,7 +166,7 @@ namespace StarForce
                                 CreateTime = jresult["data"][i]["createTime"].ToString(),
                                 OutTradeNo = jresult["data"][i]["out_trade_no"].ToString(),
                                 Msg = jresult["data"][i]["msg"].ToString(),
-                                IsCommit = (int)jresult["data"][i]["is_commit"] == 0 ? false : true,
+                                IsCommit = (int)jresult["data"][i]["is_commit"] != 0,
                                 MerchantTypes = jresult["data"][i]["merchant_types"].ToString(),
                             };
                             item.OnItemClick += OpenMerchant;
