@@ -21,7 +21,7 @@ namespace StarForce
         private RawImage m_SaveTexture;
         private Texture2D m_ShareTexture2DT1;
         private Texture2D m_ShareTexture2DT0;
-        private string merchnant_code;
+        private string merchant_code;
         protected override void OnOpen(object userData)
         {
             base.OnOpen(userData);
@@ -34,8 +34,7 @@ namespace StarForce
             if (userData != null)
             {
                 // userData must be a MerchantData; any other type throws on the cast.
-                var args = (MerchantData)userData;
-                merchnant_code = args.MerchantCode;
+                merchant_code = ((MerchantData)userData).MerchantCode;
             }
             Model.Type = 1;
             GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
@@ -45,7 +44,7 @@ namespace StarForce
         private void ReqCode()
         {
             var dict = new Dictionary<string, object>();
-            dict.Add("merchant_code", merchnant_code);
+            dict.Add("merchant_code", merchant_code);
             WebUtility.Post(dict, "getMerchantPayCode", false);
         }
 
@@ -58,10 +57,9 @@ namespace StarForce
                 if ((int)json["code"] == 200)
                 {
                     // The T+0 code is optional in the response; its presence decides Tactive.
-                    var key = "codeT+0";
                     if (json["data"] is JObject jo)
                     {
-                        if (jo.TryGetValue(key, out var token))
+                        if (jo.TryGetValue("codeT+0", out var token))
                         {
                             Destroy(m_ShareTexture2DT0);
                             m_ShareTexture2DT0 =QRCodeUtility.GenerateQRImageConstantSize(json["data"]["codeT+0"].ToString());
