@@ -50,17 +50,17 @@ namespace StarForce
             GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
         }
 
-        private void OnValueChange(Vector2 arg0)
+        private void OnValueChange(Vector2 position)
         {
             // Loads the next page only when no request is pending and the end has not been
             // reached.
-            if (!Model.Refresh && !Model.End && arg0.y < 0)
+            if (!Model.Refresh && !Model.End && position.y < 0)
             {
                 m_Page++;
-            var dict1 = new Dictionary<string, object>();
-            dict1.Add("page", m_Page);
-            dict1.Add("merchant_code", merchant_code);
-                WebUtility.Post(dict1, "selectMerchantFreesInfoList", false);
+            var dict = new Dictionary<string, object>();
+            dict.Add("page", m_Page);
+            dict.Add("merchant_code", merchant_code);
+                WebUtility.Post(dict, "selectMerchantFreesInfoList", false);
                 Model.Refresh = true;
             }
         }
@@ -72,10 +72,10 @@ namespace StarForce
             Model.MessageItem.Clear();
             m_Page = 1;
             Model.End = false;
-            var dict1 = new Dictionary<string, object>();
-            dict1.Add("page", m_Page);
-            dict1.Add("merchant_code", merchant_code);
-            m_RefreshSerialId = WebUtility.Post(dict1, "selectMerchantFreesInfoList", false);
+            var dict = new Dictionary<string, object>();
+            dict.Add("page", m_Page);
+            dict.Add("merchant_code", merchant_code);
+            m_RefreshSerialId = WebUtility.Post(dict, "selectMerchantFreesInfoList", false);
             Model.Refresh = true;
         }
 
