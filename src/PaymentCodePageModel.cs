@@ -85,7 +85,7 @@ namespace StarForce
         /// </summary>
         public void Open()
         {
-            this.Tips = true;
+            Tips = true;
             Scale = Vector3.zero;
             m_Open = DOTween.To(() => { return Scale; }, x => Scale = x, Vector3.one, 1);
         }
@@ -105,7 +105,7 @@ namespace StarForce
                 {
                     // Cleared after the tween, not before, or the panel would vanish with no close
                     // animation.
-                    this.Tips = false;
+                    Tips = false;
                 });
         }
     }

@@ -160,9 +160,9 @@ namespace StarForce
         {
             TimeActive = false;
             if (choiceIndex)
-                this.StartTimeValue = string.Empty;
+                StartTimeValue = string.Empty;
             else
-                this.EndTimeValue = string.Empty;
+                EndTimeValue = string.Empty;
         }
 
         /// <summary>
@@ -185,11 +185,11 @@ namespace StarForce
             }
             else
             {
-                this.EndTimeValue = DatePickerGroup._selectTime.ToString("yyyy-MM-dd");
-                this.EndTimeUnix = TimeUtility.StampToUnix(DatePickerGroup._selectTime);
+                EndTimeValue = DatePickerGroup._selectTime.ToString("yyyy-MM-dd");
+                EndTimeUnix = TimeUtility.StampToUnix(DatePickerGroup._selectTime);
                 if (DatePickerGroup._selectTime.ToString("yyyy-MM-dd").Substring(0, 3) == "000")
                 {
-                    this.EndTimeValue = System.DateTime.Now.ToString("yyyy-MM-dd");
+                    EndTimeValue = System.DateTime.Now.ToString("yyyy-MM-dd");
                     EndTimeUnix = TimeUtility.StampToUnix(System.DateTime.Now);
                 }
             }
