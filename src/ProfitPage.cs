@@ -47,19 +47,19 @@ namespace StarForce
 
             if (Model.Type == 1)
             {
-                Dictionary<string, object> m_Test = new Dictionary<string, object>();
+                Dictionary<string, object> dict = new Dictionary<string, object>();
 
-                m_Test.Add("merchant_code", merchant_code);
+                dict.Add("merchant_code", merchant_code);
 
-                WebUtility.Post(m_Test, "balance", false);
+                WebUtility.Post(dict, "balance", false);
             }
             if (Model.Type == 2)
             {
-                Dictionary<string, object> m_Test = new Dictionary<string, object>();
+                Dictionary<string, object> dict = new Dictionary<string, object>();
 
-                m_Test.Add("merchant_code", merchant_code);
+                dict.Add("merchant_code", merchant_code);
 
-                WebUtility.Post(m_Test, "singleBalance", false);
+                WebUtility.Post(dict, "singleBalance", false);
             }
 
             // Subscribed after the request is posted; it still catches the reply because responses
