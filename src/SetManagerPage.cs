@@ -75,7 +75,7 @@ namespace StarForce
                         Manager.Tel = upObject["data"][i]["telephone"].ToString();
                         Manager.UserId = upObject["data"][i]["user_id"].ToString();
 
-                        Manager.OnItemClick += DelectAdmin;
+                        Manager.OnItemClick += DeleteAdmin;
                         Model.ManagerItem.Add(Manager);
                     }
                 }
@@ -107,7 +107,7 @@ namespace StarForce
             }
         }
 
-        private void DelectAdmin(ItemContext obj)
+        private void DeleteAdmin(ItemContext obj)
         {
             ManagerItem item = obj as ManagerItem;
             Dictionary<string, object> keys = new Dictionary<string, object>();
