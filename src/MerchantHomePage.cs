@@ -506,10 +506,10 @@ namespace StarForce
             GameEntry.UI.OpenUIForm(UIFormId.SplitIncomePage, Model.MerchantCode);
         }
 
-        public void Profit(int a)
+        public void Profit(int type)
         {
-            // a is passed as the SplitIncome type; the model calls this with 1 or 2 only.
-            GameEntry.UI.OpenUIForm(UIFormId.ProfitPage, new SplitIncome {  merchant_code = Model.MerchantCode,type= a });
+            // type is passed as the SplitIncome type; the model calls this with 1 or 2 only.
+            GameEntry.UI.OpenUIForm(UIFormId.ProfitPage, new SplitIncome {  merchant_code = Model.MerchantCode,type= type });
         }
         /// <summary>
         /// 商户升级
