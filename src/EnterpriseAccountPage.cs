@@ -667,14 +667,14 @@ namespace StarForce
             {
                 return;
             }
-            // ReturnId is the placeholder id of the list that opened the dropdown. Text carries
+            // ReturnId is the placeholder id of the list that opened the dropdown. ItemId carries
             // the Id of the chosen entry.
             switch (ne.ReturnId)
             {
                 case -1:
                     for (int i = 0; i < m_BodyStyleList.Count; i++)
                     {
-                        if (ne.Text == m_BodyStyleList[i].Id)
+                        if (ne.ItemId == m_BodyStyleList[i].Id)
                         {
                             m_BodyStyle = m_BodyStyleList[i];
                             Model.EnterpriseBodyStyle = m_BodyStyle.Text;
@@ -685,7 +685,7 @@ namespace StarForce
                 case -2:
                     for (int i = 0; i < m_EnterpriseDocumentTypeList.Count; i++)
                     {
-                        if (ne.Text == m_EnterpriseDocumentTypeList[i].Id)
+                        if (ne.ItemId == m_EnterpriseDocumentTypeList[i].Id)
                         {
                             m_EnterpriseDocumentType = m_EnterpriseDocumentTypeList[i];
                             Model.EnterpriseDocumentType = m_EnterpriseDocumentType.Text;
@@ -696,7 +696,7 @@ namespace StarForce
                 case -3:
                     for (int i = 0; i < m_DocumentTypeList.Count; i++)
                     {
-                        if (ne.Text == m_DocumentTypeList[i].Id)
+                        if (ne.ItemId == m_DocumentTypeList[i].Id)
                         {
                             m_DocumentType = m_DocumentTypeList[i];
                             Model.DocumentType = m_DocumentType.Text;

@@ -16,7 +16,7 @@ namespace StarForce
         /// <summary>
         /// 需要重置的对象
         /// </summary>
-        public int Text
+        public int ItemId
         {
             get; private set;
         }
@@ -37,17 +37,17 @@ namespace StarForce
         public override void Clear()
         {
             // Zeroes the two ids so a pooled instance does not carry them into its next use.
-            Text = 0;
+            ItemId = 0;
             ReturnId = 0;
         }
 
         /// <summary>
         /// Sets all three values and returns this for chaining.
         /// </summary>
-        public OnDownClickEvent Fill(int text, int returnid, string message)
+        public OnDownClickEvent Fill(int itemId, int returnId, string message)
         {
-            Text = text;
-            ReturnId = returnid;
+            ItemId = itemId;
+            ReturnId = returnId;
             Message = message;
             return this;
         }
