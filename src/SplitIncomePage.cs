@@ -193,43 +193,43 @@ namespace StarForce
                         // appended to the collection in reverse of server order.
                         for (int i = recData["data"]["list"].Count() - 1; i >= 0; i--)
                         {
-                            var m = new GetLiRecordItem();
+                            var item = new GetLiRecordItem();
                             if (recData["data"]["list"][i]["product"].ToString() == "WECHAT_DYNAMIC_SCAN_CODE")
                             {
-                                m.PayImg = "Assets/GameMain/Sprites/Icon/WeChat.png";
+                                item.PayImg = "Assets/GameMain/Sprites/Icon/WeChat.png";
                             }
                             if (recData["data"]["list"][i]["product"].ToString() == "ALIPAY_DYNAMIC_SCAN_CODE")
                             {
-                                m.PayImg = "Assets/GameMain/Sprites/Icon/AliPay.png";
+                                item.PayImg = "Assets/GameMain/Sprites/Icon/AliPay.png";
                             }
                             switch (int.Parse(recData["data"]["list"][i]["state"].ToString()))
                             {
                                 case 0:
-                                    m.NowState = "支付成功";
-                                    m.ColorSize = 0;
+                                    item.NowState = "支付成功";
+                                    item.ColorSize = 0;
                                     break;
                                 case 1:
-                                    m.NowState = "支付失败";
-                                    m.ColorSize = 2;
+                                    item.NowState = "支付失败";
+                                    item.ColorSize = 2;
                                     break;
                                 case 2:
 
                                     break;
                                 case 3:
-                                    m.NowState = "部分退款";
-                                    m.ColorSize = 1;
+                                    item.NowState = "部分退款";
+                                    item.ColorSize = 1;
                                     break;
                                 case 4:
-                                    m.NowState = "全部退款";
-                                    m.ColorSize = 1;
+                                    item.NowState = "全部退款";
+                                    item.ColorSize = 1;
                                     break;
                                 case 5:
-                                    m.NowState = "退款中";
-                                    m.ColorSize = 1;
+                                    item.NowState = "退款中";
+                                    item.ColorSize = 1;
                                     break;
                                 case 6:
-                                    m.NowState = "已撤销";
-                                    m.ColorSize = 2;
+                                    item.NowState = "已撤销";
+                                    item.ColorSize = 2;
                                     break;
                                 case 7:
 
@@ -238,41 +238,41 @@ namespace StarForce
 
                                     break;
                                 case 9:
-                                    m.NowState = "待支付";
-                                    m.ColorSize = 1;
+                                    item.NowState = "待支付";
+                                    item.ColorSize = 1;
                                     break;
                                 case 98:
-                                    m.NowState = "已关闭";
-                                    m.ColorSize = 2;
+                                    item.NowState = "已关闭";
+                                    item.ColorSize = 2;
                                     break;
                                 case 99:
-                                    m.NowState = "支付超时";
-                                    m.ColorSize = 2;
+                                    item.NowState = "支付超时";
+                                    item.ColorSize = 2;
                                     break;
 
                             }
-                            m.product = recData["data"]["list"][i]["product"].ToString();
-                            m.rate = recData["data"]["list"][i]["rate"].ToString();
-                            m.Time = recData["data"]["list"][i]["date"].ToString();
+                            item.product = recData["data"]["list"][i]["product"].ToString();
+                            item.rate = recData["data"]["list"][i]["rate"].ToString();
+                            item.Time = recData["data"]["list"][i]["date"].ToString();
                             string outTradeNo = recData["data"]["list"][i]["out_trade_no"].ToString();
-                            m.outTradeNo = outTradeNo;
+                            item.outTradeNo = outTradeNo;
                             // Shows only the last 6 characters of the trade number, for example
                             // "***123456". A number shorter than 6 characters would throw here.
-                            m.PayAccount = "***" + outTradeNo.Substring(outTradeNo.Length - 6);
-                            m.StateId = int.Parse(recData["data"]["list"][i]["state"].ToString());
-                            m.Id = (int)recData["data"]["list"][i]["id"];
+                            item.PayAccount = "***" + outTradeNo.Substring(outTradeNo.Length - 6);
+                            item.StateId = int.Parse(recData["data"]["list"][i]["state"].ToString());
+                            item.Id = (int)recData["data"]["list"][i]["id"];
                             float total = float.Parse(recData["data"]["list"][i]["amount"].ToString());
                             float formalities = float.Parse(recData["data"]["list"][i]["fees"].ToString());
                             // Amount and fees are in cents. For example, 10000 and 60 give ¥100.00
                             // total, ¥0.60 fee and ¥99.40 net.
-                            m.TotalMoney = Utility.Text.Format("￥{0:f2}", total / 100);
-                            m.FormalitiesMoney = Utility.Text.Format("￥{0:f2}", formalities / 100);
-                            m.RealMoney = Utility.Text.Format("￥{0:f2}", (total - formalities) / 100);
+                            item.TotalMoney = Utility.Text.Format("￥{0:f2}", total / 100);
+                            item.FormalitiesMoney = Utility.Text.Format("￥{0:f2}", formalities / 100);
+                            item.RealMoney = Utility.Text.Format("￥{0:f2}", (total - formalities) / 100);
                             // Removing the handler before adding it keeps a single subscription
                             // even if the item is ever handled again.
-                            m.OnItemClick -= getLiRecord;
-                            m.OnItemClick += getLiRecord;
-                            Model.T1singleSettlementItem.Add(m);
+                            item.OnItemClick -= getLiRecord;
+                            item.OnItemClick += getLiRecord;
+                            Model.T1singleSettlementItem.Add(item);
                         }
 
                         // A page holding fewer than 5 items is taken to be the last one, so this
