@@ -167,7 +167,7 @@ namespace StarForce
             {
                 JObject value = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
 
-                if ((int)value["code"] == 200)
+                if ((int)value["code"] == Constant.request_success)
                 {
                     Model.redPoint = (bool)value["data"]["redPoint"];
                     // The list is cleared before refilling, so each reply replaces the rows
@@ -192,7 +192,7 @@ namespace StarForce
             {
                 JObject value = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
 
-                if ((int)value["code"] == 200)
+                if ((int)value["code"] == Constant.request_success)
                 {
                     float _money = 0;
 

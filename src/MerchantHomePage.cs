@@ -355,7 +355,7 @@ namespace StarForce
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(args.GetWebResponseBytes()));
                 // Fields are read only when the body's code is 200; other codes leave the model
                 // unchanged.
-                if ((int)jsonData["code"] == 200)//先判断状态 200成功
+                if ((int)jsonData["code"] == Constant.request_success)//先判断状态 200成功
                 {
                     Model.IsOwner = (bool)jsonData["data"]["is_owner"];
                     Model.SelfCollection = Money(jsonData["data"]["t0Income"].ToString());
@@ -383,7 +383,7 @@ namespace StarForce
             if (args.UserData.ToString() == "selectMerchantTotalInfo")
             {
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(args.GetWebResponseBytes()));
-                if ((int)jsonData["code"] == 200)//先判断状态 200成功
+                if ((int)jsonData["code"] == Constant.request_success)//先判断状态 200成功
                 {
                     Model.DaySelf = Money(jsonData["data"]["t0TodayIncome"].ToString());
                     Model.MonthSelf = Money(jsonData["data"]["t0MonthIncome"].ToString());
@@ -394,7 +394,7 @@ namespace StarForce
             if (args.UserData.ToString() == "selectAcquiringList")
             {
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(args.GetWebResponseBytes()));
-                if ((int)jsonData["code"] == 200)//先判断状态 200成功
+                if ((int)jsonData["code"] == Constant.request_success)//先判断状态 200成功
                 {
                     // Each reply replaces the whole list, so repeated requests do not duplicate
                     // rows.

@@ -142,7 +142,7 @@ namespace StarForce
                 GameEntry.UI.CloseLoading(this);
                 var json = GameFramework.Utility.Converter.GetString(args.GetWebResponseBytes());
                 var jresult = (JObject)JsonConvert.DeserializeObject(json);
-                if ((int)jresult["code"] == 200)
+                if ((int)jresult["code"] == Constant.request_success)
                 {
                     // An empty data array only sets the empty flag and leaves the old items in
                     // place, so the empty view has to hide the list.
@@ -180,7 +180,7 @@ namespace StarForce
                 GameEntry.UI.CloseLoading(this);
                 string json = GameFramework.Utility.Converter.GetString(args.GetWebResponseBytes());
                 var jresult = (JObject)JsonConvert.DeserializeObject(json);
-                if ((int)jresult["code"] == 200)
+                if ((int)jresult["code"] == Constant.request_success)
                 {
                     if (!jresult["data"].Any())
                     {
@@ -234,7 +234,7 @@ namespace StarForce
                 GameEntry.UI.CloseLoading(this);
                 var json = GameFramework.Utility.Converter.GetString(args.GetWebResponseBytes());
                 var jresult = (JObject)JsonConvert.DeserializeObject(json);
-                if ((int)jresult["code"] == 200)
+                if ((int)jresult["code"] == Constant.request_success)
                 {
                     GetMerchantPage();
                     GameEntry.UI.OpenTipPage("开通商户成功", TipType.Success);
@@ -248,7 +248,7 @@ namespace StarForce
                 GameEntry.UI.CloseLoading(this);
                 var json = GameFramework.Utility.Converter.GetString(args.GetWebResponseBytes());
                 var jresult = (JObject)JsonConvert.DeserializeObject(json);
-                if ((int)jresult["code"] == 200)
+                if ((int)jresult["code"] == Constant.request_success)
                 {
                     Settlement();
                 }

@@ -54,7 +54,7 @@ namespace StarForce
             var json = WebUtility.GetResponseJson(args.GetWebResponseBytes());
             if (args.UserData.ToString() == "getMerchantPayCode")
             {
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     // The T+0 code is optional in the response; its presence decides Tactive.
                     if (json["data"] is JObject jo)

@@ -92,7 +92,7 @@ namespace StarForce
             {
                 string json = GameFramework.Utility.Converter.GetString(args.GetWebResponseBytes());
                 var jresult = (JObject)JsonConvert.DeserializeObject(json);
-                if ((int)jresult["code"] == 200)
+                if ((int)jresult["code"] == Constant.request_success)
                 {
                     if (jresult["data"].Any())
                     {

@@ -78,7 +78,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "findMerchantPayCodeList")
             {
                 JObject jo = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                if ((int)jo["code"] == 200)
+                if ((int)jo["code"] == Constant.request_success)
                 {
                     if (jo["data"].Count() == 0)
                     {
@@ -111,7 +111,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "bindMerchantPayCode")
             {
                 JObject jo = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                if ((int)jo["code"] == 200)
+                if ((int)jo["code"] == Constant.request_success)
                 {
                     GameEntry.UI.OpenTipPage("添加成功", TipType.Success);
                     // The list is fetched again so the shop's bound state shows the new code.

@@ -91,7 +91,7 @@ namespace StarForce
             {
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
 
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     Model.un_available_amount = Money(jsonData["data"]["un_available_amount"].ToString());
                     Model.task_amount = Money(jsonData["data"]["task_amount"].ToString());
@@ -105,7 +105,7 @@ namespace StarForce
             {
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
 
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     Model.un_available_amount = Money(jsonData["data"]["un_available_amount"].ToString());
                     Model.in_transit_amount = Money(jsonData["data"]["in_transit_amount"].ToString());

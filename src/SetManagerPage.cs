@@ -63,7 +63,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "findAdminList")
             {
                 JObject upObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)upObject["code"] == 200)
+                if ((int)upObject["code"] == Constant.request_success)
                 {
                     Model.ManagerItem.Clear();
                     for (int i = 0; i < upObject["data"].Count(); i++)
@@ -83,7 +83,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "addAdmin" || ne.UserData.ToString() == "deleteAdminList")
             {
                 JObject upObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)upObject["code"] == 200)
+                if ((int)upObject["code"] == Constant.request_success)
                 {
                     if (ne.UserData.ToString() == "addAdmin")
                     {

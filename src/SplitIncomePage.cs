@@ -125,7 +125,7 @@ namespace StarForce
             {
                 var recData =
                     (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)recData["code"] == 200)
+                if ((int)recData["code"] == Constant.request_success)
                 {
                     // Amounts arrive in cents. For example, 12345 is shown as "123.45".
                     Model.availableAmount = (((decimal)recData["data"]["available_amount"]) / 100).ToString("f2");
@@ -138,7 +138,7 @@ namespace StarForce
                 // The loading overlay is closed before the code check, so it also closes on a
                 // failure.
                 UIExtension.CloseLoading(GameEntry.UI);
-                if ((int)recData["code"] == 200)
+                if ((int)recData["code"] == Constant.request_success)
                 {
                     Model.T1SettlementItem.Clear();
                     Model.Null = !recData["data"].Any();
@@ -165,7 +165,7 @@ namespace StarForce
             {
                 var recData =
                     (JObject)JsonConvert.DeserializeObject(Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)recData["code"] == 200)
+                if ((int)recData["code"] == Constant.request_success)
                 {
                     UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
                     var ds = new Dictionary<string, object>();
@@ -184,7 +184,7 @@ namespace StarForce
                 var recData =
                     (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 UIExtension.CloseLoading(GameEntry.UI);
-                if ((int)recData["code"] == 200)
+                if ((int)recData["code"] == Constant.request_success)
                 {
                     Model.availableAmount = (((decimal)recData["data"]["available_amount"]) / 100).ToString("f2");
                     if (recData["data"]["list"].Any())
@@ -302,7 +302,7 @@ namespace StarForce
             {
                 var recData =
                     (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)recData["code"] == 200)
+                if ((int)recData["code"] == Constant.request_success)
                 {
                     UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
                     // After a withdrawal, the list is cleared and paging restarts at page 1.

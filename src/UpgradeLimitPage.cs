@@ -69,7 +69,7 @@ namespace StarForce
             {
                 var recData =
                     (JObject)JsonConvert.DeserializeObject(Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)recData["code"] == 200)
+                if ((int)recData["code"] == Constant.request_success)
                 {
                     Model.quota = Money(recData["data"]["quota"].ToString());
                     Model.day_quota = Money(recData["data"]["day_quota"].ToString());
