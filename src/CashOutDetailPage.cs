@@ -452,23 +452,23 @@ namespace StarForce
             // this page is open is shown here.
             if (ne.UserData.ToString() == "findMerchantWithdrawInfo" || ne.UserData.ToString() == "findServiceWithdrawInfo" || ne.UserData.ToString() == "findUserWithdrawInfo")
             {
-                JObject jarray = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)jarray["code"] == 200)
+                JObject jsonObj = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)jsonObj["code"] == 200)
                 {
-                    System.DateTime datetime = DateUtility.StampToDateTime(jarray["data"][0]["date"].ToString());
+                    System.DateTime datetime = DateUtility.StampToDateTime(jsonObj["data"][0]["date"].ToString());
                     Model.date = Utility.Text.Format("{0} {1}", datetime.ToString("yyyy-M-d"), datetime.ToString("HH:mm:ss"));
-                    Model.bank_acct_no = Utility.Text.Format("{0}({1})", jarray["data"][0]["bank_name"].ToString(), jarray["data"][0]["bank_acct_no"].ToString());
-                    string state = jarray["data"][0]["state"].ToString();
+                    Model.bank_acct_no = Utility.Text.Format("{0}({1})", jsonObj["data"][0]["bank_name"].ToString(), jsonObj["data"][0]["bank_acct_no"].ToString());
+                    string state = jsonObj["data"][0]["state"].ToString();
                     // An empty state is read as 0. State 2 is then shown as 0 too.
                     Model.State = state == "" ? 0 : int.Parse(state);
                     if (Model.State == 2)
                     {
                         Model.State = 0;
                     }
-                    Model.out_trade_no = jarray["data"][0]["out_trade_no"].ToString();
+                    Model.out_trade_no = jsonObj["data"][0]["out_trade_no"].ToString();
                     // Amount comes in cents: 12345 shows as "¥123.45".
-                    Model.amount = Utility.Text.Format("¥{0:f2}", (float)jarray["data"][0]["amount"] / 100f);
-                    Model.name= Utility.Text.Format("提现到--{0}账户", jarray["data"][0]["name"]);
+                    Model.amount = Utility.Text.Format("¥{0:f2}", (float)jsonObj["data"][0]["amount"] / 100f);
+                    Model.name= Utility.Text.Format("提现到--{0}账户", jsonObj["data"][0]["name"]);
 
                 }
             }
