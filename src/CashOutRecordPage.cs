@@ -105,7 +105,7 @@ namespace StarForce
         /// <summary>
         /// True while the picker is choosing the start date, false for the end date.
         /// </summary>
-        private bool choiceIndex;
+        private bool choosingStartTime;
         public Property<bool> TimeActiveProperty
         {
             get
@@ -332,7 +332,7 @@ namespace StarForce
         public void CloseChoiceTime()
         {
             TimeActive = false;
-            if (choiceIndex)
+            if (choosingStartTime)
             {
                 StartTimeValue = string.Empty;
                 StartTimeUnix = 0;
@@ -345,7 +345,7 @@ namespace StarForce
         }
         public void SureChoiceTime()
         {
-            if (choiceIndex)
+            if (choosingStartTime)
             {
                 StartTimeValue = DatePickerGroup._selectTime.ToString("yyyy-MM-dd");
                 StartTimeUnix = TimeUtility.StampToUnix(DatePickerGroup._selectTime);
@@ -372,12 +372,12 @@ namespace StarForce
         public void StartTime()
         {
             TimeActive = true;
-            choiceIndex = true;
+            choosingStartTime = true;
         }
         public void EndTime()
         {
             TimeActive = true;
-            choiceIndex = false;
+            choosingStartTime = false;
         }
         public void OpenChoicePanel()
         {

@@ -324,7 +324,7 @@ namespace StarForce
         /// True when the date picker is editing the start date, false when it is editing the end
         /// date. Set by StartTime and EndTime before the picker opens.
         /// </summary>
-        private bool choiceIndex;
+        private bool choosingStartTime;
 
         /// <summary>
         /// Cancelling the picker blanks the shown value and its Unix stamp, so the cancelled bound
@@ -333,7 +333,7 @@ namespace StarForce
         public void CloseChoiceTime()
         {
             TimeActive = false;
-            if (choiceIndex)
+            if (choosingStartTime)
             {
                 StartTimeValue = String.Empty;
                 StartTimeUnix = 0;
@@ -351,7 +351,7 @@ namespace StarForce
         /// </summary>
         public void SureChoiceTime()
         {
-            if (choiceIndex)
+            if (choosingStartTime)
             {
                 StartTimeValue = DatePickerGroup._selectTime.ToString("yyyy-MM-dd");
                 StartTimeUnix = TimeUtility.StampToUnix(DatePickerGroup._selectTime);
@@ -378,13 +378,13 @@ namespace StarForce
         public void StartTime()
         {
             TimeActive = true;
-            choiceIndex = true;
+            choosingStartTime = true;
         }
 
         public void EndTime()
         {
             TimeActive = true;
-            choiceIndex = false;
+            choosingStartTime = false;
         }
 
         public void OpenChoicePanel()
