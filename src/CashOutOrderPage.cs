@@ -168,13 +168,13 @@ namespace StarForce
             Model.CashOutRecordItem.Clear();
         }
 
-        private void OnValueChange(Vector2 arg0)
+        private void OnValueChange(Vector2 normalizedPosition)
         {
             if (!Model.Refresh&&!Model.End)
             {
                 // Negative y means scrolled past the bottom; Refresh stays true until a reply
                 // arrives so one drag cannot queue several page requests.
-                if (arg0.y<0)
+                if (normalizedPosition.y<0)
                 {
                     m_Page++;
                     SendMessage();

@@ -515,9 +515,9 @@ namespace StarForce
         /// Model.Refresh blocks a new page request while one is in flight, and End stops paging
         /// after a short or empty page. Refresh is cleared by any reply, failed or not.
         /// </summary>
-        private void OnValueChange(Vector2 arg0)
+        private void OnValueChange(Vector2 normalizedPosition)
         {
-            if (!Model.Refresh && !Model.End && arg0.y < 0)
+            if (!Model.Refresh && !Model.End && normalizedPosition.y < 0)
             {
                 m_Page++;
                 SendMessage();
