@@ -453,7 +453,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "findMerchantWithdrawInfo" || ne.UserData.ToString() == "findServiceWithdrawInfo" || ne.UserData.ToString() == "findUserWithdrawInfo")
             {
                 JObject jsonObj = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)jsonObj["code"] == 200)
+                if ((int)jsonObj["code"] == Constant.request_success)
                 {
                     System.DateTime datetime = DateUtility.StampToDateTime(jsonObj["data"][0]["date"].ToString());
                     Model.date = Utility.Text.Format("{0} {1}", datetime.ToString("yyyy-M-d"), datetime.ToString("HH:mm:ss"));

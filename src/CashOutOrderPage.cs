@@ -95,7 +95,7 @@ namespace StarForce
             {
                 JObject jsonObj =
                     (JObject) JsonConvert.DeserializeObject(Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int) jsonObj["code"] == 200)
+                if ((int) jsonObj["code"] == Constant.request_success)
                 {
                     // An empty data array ends paging; it marks the page as empty only when no
                     // rows are listed yet.

@@ -586,7 +586,7 @@ namespace StarForce
                 JObject jsonObj =
                     (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(resultData.GetWebResponseBytes()));
                 Model.ChoicePanelActive = false;
-                if ((int) jsonObj["code"] == 200)
+                if ((int) jsonObj["code"] == Constant.request_success)
                 {
                     // An empty list ends paging without adding rows; IsHasNall drives the
                     // empty-state display, so it is set only when no rows are listed yet.
@@ -698,7 +698,7 @@ namespace StarForce
                 JObject jsonObj =
                     (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(resultData.GetWebResponseBytes()));
                 Model.ChoicePanelActive = false;
-                if ((int) jsonObj["code"] == 200)
+                if ((int) jsonObj["code"] == Constant.request_success)
                 {
                     Model.IsHasNall = !jsonObj["data"]["list"].Any() && Model.GetLiRecordItem.Count == 0;
                     if (!Model.IsHasNall)
