@@ -25,7 +25,7 @@ namespace StarForce
             WebUtility.Post(data, "updateServiceOpenerUrl");
         }
 
-        private void LeftCanel()
+        private void LeftCancel()
         {
 
         }

@@ -21,11 +21,11 @@ namespace StarForce
             base.OnOpen(userData);
 
             Model.CallBackPanelActive = false;
-            Dictionary<string, object> m_Test = new Dictionary<string, object>();
+            Dictionary<string, object> param = new Dictionary<string, object>();
 
             // The merchant is taken from the stored user data, not from the open arguments.
-            m_Test.Add("merchant_code", UserData.GetUserData().MerchantCode);
-            WebUtility.Post(m_Test, Constant.setting, false);
+            param.Add("merchant_code", UserData.GetUserData().MerchantCode);
+            WebUtility.Post(param, Constant.setting, false);
             GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
         }
 
@@ -110,7 +110,7 @@ namespace StarForce
             UIExtension.OpenDialog(GameEntry.UI, ReferencePool.Acquire<DialogParams>().Fill("提示", "确认修改回调地址吗?", () =>
             {
                 // Cancelling does nothing; the edit panel stays open with the typed text.
-                LeftCanel();
+                LeftCancel();
             }, () =>
             {
                 RightSure();
