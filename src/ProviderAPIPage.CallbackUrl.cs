@@ -22,7 +22,7 @@ namespace StarForce
                 { "sign", WebUtility.Sign } ,
                 { "callback_url", url } ,
             };
-            WebUtility.Post(data, "updateServiceOpenerUrl");
+            WebUtility.Post(data, Constant.callbackInterface);
         }
 
         private void LeftCancel()
