@@ -89,13 +89,13 @@ namespace StarForce
         private void OnWebRequestSuccess(object sender, GameEventArgs e)
         {
             WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
-            JObject resonse = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
+            JObject response = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
             // Only the reply tagged "insertClientId" is handled; the page closes before the result
             // tip shows, success or not.
             if (ne.UserData.ToString() == "insertClientId")
             {
                 Model.OnTapClose();
-                if ((int)resonse["code"] == 200)
+                if ((int)response["code"] == 200)
                 {
                     // On success a RefreshEventArgs is fired so listeners can reload their data.
                     GameEntry.Event.Fire(this, ReferencePool.Acquire<RefreshEventArgs>());
@@ -103,7 +103,7 @@ namespace StarForce
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(resonse["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(response["message"].ToString(), TipType.Failure);
                 }
             }
         }
