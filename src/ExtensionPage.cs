@@ -69,16 +69,16 @@ namespace StarForce
         private void OnWebRequestSuccess(object sender, GameFramework.Event.GameEventArgs e)
         {
             var ne = (WebRequestSuccessEventArgs)e;
-            var SpriteReponseResult = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
+            var jsonData = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
             if (ne.UserData.ToString() == "promote")
             {               
                 // Passes null here, where the other branches pass this page.
                 UIExtension.CloseLoading(GameEntry.UI, null);
-                if ((int)SpriteReponseResult["code"] == 200)
+                if ((int)jsonData["code"] == 200)
                 {
                     // A null data field means no promote record, so the account list is fetched in
                     // its place.
-                    if (SpriteReponseResult["data"].Type == JTokenType.Null)
+                    if (jsonData["data"].Type == JTokenType.Null)
                     {
                         Model.NoActive = true;
                         Dictionary<string, object> param = new Dictionary<string, object>();
@@ -89,38 +89,38 @@ namespace StarForce
                     {
                         // Money fields arrive in the smallest unit and are divided by 100 for
                         // display.
-                        float income = (float)SpriteReponseResult["data"]["income"];
+                        float income = (float)jsonData["data"]["income"];
                         Model.Type = 0;
                         Model.NoActive = false;
                         Model.income =Utility.Text.Format("{0}元", income / 100f);
-                        Model.amount = (int)SpriteReponseResult["data"]["amount"];
-                        Model.code = Utility.Text.Format("推广码:{0}", SpriteReponseResult["data"]["code"].ToString());
+                        Model.amount = (int)jsonData["data"]["amount"];
+                        Model.code = Utility.Text.Format("推广码:{0}", jsonData["data"]["code"].ToString());
                         // The rate is shown per mille, e.g. 5 shows as 5‰.
-                        Model.rate = Utility.Text.Format("{0}‰", (double)SpriteReponseResult["data"]["rate"]);
-                        Model.is_withdraw = SpriteReponseResult["data"]["is_withdraw"].ToString();
-                        double available_amount = (int)SpriteReponseResult["data"]["available_amount"];
-                        int promoteIncome = (int)SpriteReponseResult["data"]["promoteIncome"];
+                        Model.rate = Utility.Text.Format("{0}‰", (double)jsonData["data"]["rate"]);
+                        Model.is_withdraw = jsonData["data"]["is_withdraw"].ToString();
+                        double available_amount = (int)jsonData["data"]["available_amount"];
+                        int promoteIncome = (int)jsonData["data"]["promoteIncome"];
                         // Converts per mille to a fraction, e.g. 5 becomes 0.005.
-                        float rate = (float)SpriteReponseResult["data"]["rate"] * 0.001f;
+                        float rate = (float)jsonData["data"]["rate"] * 0.001f;
                         // Available equals income times rate plus promote income, all in the
                         // smallest unit; for example, income 100000 at 5‰ with 2000 promote income
                         // gives 1000*0.005 + 20 = 20.00元.
                         Model.available_amount = Utility.Text.Format("{0:f2}元", income / 100f * rate + promoteIncome / 100f);
                         Model.promoteIncome = Utility.Text.Format("{0}元", promoteIncome / 100f);
-                        Model.refereeNum = Utility.Text.Format("推广注册:{0}", SpriteReponseResult["data"]["refereeNum"].ToString());
+                        Model.refereeNum = Utility.Text.Format("推广注册:{0}", jsonData["data"]["refereeNum"].ToString());
                       
                     }
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, SpriteReponseResult["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, jsonData["message"].ToString(), TipType.Failure);
                 }
             }
 
             if (ne.UserData.ToString() == "merchantLicenseCode")
             {
                 UIExtension.CloseLoading(GameEntry.UI, this);
-                if ((int)SpriteReponseResult["code"] == 200)
+                if ((int)jsonData["code"] == 200)
                 {
                     GetExtensionData(DateUtility.GetNowDateStamp());
                     Model.NoActive = false;
@@ -130,20 +130,20 @@ namespace StarForce
             if (ne.UserData.ToString() == "selectMyOpenList")
             {
                 UIExtension.CloseLoading(GameEntry.UI, this);
-                if ((int)SpriteReponseResult["code"] == 200)
+                if ((int)jsonData["code"] == 200)
                 {
                     Model.AccountItem.Clear();
                     // An empty array sets Type 0, so the page shows its no-account view.
-                    if (SpriteReponseResult["data"].Any())
+                    if (jsonData["data"].Any())
                     {
                         Model.Type = 1;
-                        for (int i = 0; i < SpriteReponseResult["data"].Count(); i++)
+                        for (int i = 0; i < jsonData["data"].Count(); i++)
                         {
                             AccountItem accountitempage = new AccountItem();
-                            accountitempage.Name = SpriteReponseResult["data"][i]["name"].ToString();
-                            accountitempage.AccountNo = SpriteReponseResult["data"][i]["account_no"].ToString();
-                            accountitempage.MerchantTypes = int.Parse(SpriteReponseResult["data"][i]["merchant_types"].ToString());
-                            accountitempage.State = int.Parse(SpriteReponseResult["data"][i]["state"].ToString());
+                            accountitempage.Name = jsonData["data"][i]["name"].ToString();
+                            accountitempage.AccountNo = jsonData["data"][i]["account_no"].ToString();
+                            accountitempage.MerchantTypes = int.Parse(jsonData["data"][i]["merchant_types"].ToString());
+                            accountitempage.State = int.Parse(jsonData["data"][i]["state"].ToString());
                             // State 4 maps to 0 and is the only selectable state; every other
                             // state is shifted up by one, so it never reaches 0 or 1 from the
                             // server.
@@ -169,7 +169,7 @@ namespace StarForce
 
             if (ne.UserData.ToString() == "bandXFTAccount")
             {
-                if ((int)SpriteReponseResult["code"] == 200)
+                if ((int)jsonData["code"] == 200)
                 {
                     // Reloads using the picker's selected time, not the current date.
                     GetExtensionData(DateUtility.GetDateStamp(DatePickerGroup._selectTime));
@@ -177,7 +177,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, SpriteReponseResult["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, jsonData["message"].ToString(), TipType.Failure);
                 }
             }
         }
