@@ -139,24 +139,24 @@ namespace StarForce
                         Model.Type = 1;
                         for (int i = 0; i < jsonData["data"].Count(); i++)
                         {
-                            AccountItem accountitempage = new AccountItem();
-                            accountitempage.Name = jsonData["data"][i]["name"].ToString();
-                            accountitempage.AccountNo = jsonData["data"][i]["account_no"].ToString();
-                            accountitempage.MerchantTypes = int.Parse(jsonData["data"][i]["merchant_types"].ToString());
-                            accountitempage.State = int.Parse(jsonData["data"][i]["state"].ToString());
+                            AccountItem accountItem = new AccountItem();
+                            accountItem.Name = jsonData["data"][i]["name"].ToString();
+                            accountItem.AccountNo = jsonData["data"][i]["account_no"].ToString();
+                            accountItem.MerchantTypes = int.Parse(jsonData["data"][i]["merchant_types"].ToString());
+                            accountItem.State = int.Parse(jsonData["data"][i]["state"].ToString());
                             // State 4 maps to 0 and is the only selectable state; every other
                             // state is shifted up by one, so it never reaches 0 or 1 from the
                             // server.
-                            if (accountitempage.State == 4)
+                            if (accountItem.State == 4)
                             {
-                                accountitempage.State = 0;
-                                accountitempage.OnItemClick += Select;
+                                accountItem.State = 0;
+                                accountItem.OnItemClick += Select;
                             }
                             else
                             {
-                                accountitempage.State += 1;
+                                accountItem.State += 1;
                             }
-                            Model.AccountItem.Add(accountitempage);
+                            Model.AccountItem.Add(accountItem);
                         }
                     }
                     else
@@ -247,7 +247,7 @@ namespace StarForce
         /// </summary>
         private void Select(ItemContext param)
         {
-            AccountItem accountitempage = param as AccountItem;
+            AccountItem accountItem = param as AccountItem;
             foreach (AccountItem item in Model.AccountItem.Items)
             {
                 if (item.State<2)
@@ -255,8 +255,8 @@ namespace StarForce
                     item.State = 0;
                 }
             }
-            m_AccountNo = accountitempage.AccountNo;
-            accountitempage.State = 1;
+            m_AccountNo = accountItem.AccountNo;
+            accountItem.State = 1;
             Model.Type = 2;
         }
 
