@@ -54,30 +54,30 @@ namespace StarForce
             var ne = (WebRequestSuccessEventArgs)e;
             // Every reply on the shared event is parsed here, including replies meant for other
             // pages, so a body that is not a JSON object fails at this cast.
-            JObject bytes = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
+            JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
             if (ne.UserData.ToString() == "userBalance")
             {
-                if ((int)bytes["code"] == 200)
+                if ((int)jsonData["code"] == 200)
                 {
                     // The amount arrives in the smallest unit and is divided by 100; for example,
                     // 12345 shows as 123.45.
-                    Model.availableAmount = Utility.Text.Format("{0}", (float)bytes["data"]["available_amount"] / 100f);  
+                    Model.availableAmount = Utility.Text.Format("{0}", (float)jsonData["data"]["available_amount"] / 100f);  
                     // Rebuilds at once so the size filter fits the new text width in this frame.
                     LayoutRebuilder.ForceRebuildLayoutImmediate(m_SizeFilter);
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, bytes["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, jsonData["message"].ToString(), TipType.Failure);
                 }
             }
             if (ne.UserData.ToString() == "userWithdraw")
             {
-                if ((int)bytes["code"] == 200)
+                if ((int)jsonData["code"] == 200)
                 {
                     // Fired before the state check, so listeners refresh on both success and
                     // failure states.
                     GameEntry.Event.Fire(this, ReferencePool.Acquire<RefreshEventArgs>());
-                    if ((int)bytes["data"]["state"] == 1)
+                    if ((int)jsonData["data"]["state"] == 1)
                     {
                         UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
                     }
@@ -90,7 +90,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, bytes["message"].ToString(), TipType.Failure);
+                    UIExtension.OpenTipPage(GameEntry.UI, jsonData["message"].ToString(), TipType.Failure);
                 }
             }
         }
