@@ -114,10 +114,10 @@ namespace StarForce
             {
                 // Every branch casts code with (int), so a reply lacking code or data throws
                 // instead of being skipped.
-                JObject upObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)upObject["code"] == 200)
+                JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)jsonData["code"] == 200)
                 {
-                    if ((int)upObject["data"]["state"] == 3)
+                    if ((int)jsonData["data"]["state"] == 3)
                     {
                         //开通服务商
                         Model.IsNotServer = true;
@@ -127,75 +127,75 @@ namespace StarForce
             //获取服务商信息
             if (ne.UserData.ToString() == "selectServiceInfo")
             {
-                JObject upObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)upObject["code"] == 200)
+                JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)jsonData["code"] == 200)
                 {
                     // Overwritten a few lines below from serviceNum, so the final flag is true
                     // whenever serviceNum is "0".
                     Model.IsNotServer = false;
 
-                    Model.serviceNum = upObject["data"]["serviceNum"].ToString();
-                    Model.day_quota = upObject["data"]["day_quota"].ToString();
-                    Model.income = upObject["data"]["income"].ToString();
-                    Model.total = upObject["data"]["total"].ToString();
+                    Model.serviceNum = jsonData["data"]["serviceNum"].ToString();
+                    Model.day_quota = jsonData["data"]["day_quota"].ToString();
+                    Model.income = jsonData["data"]["income"].ToString();
+                    Model.total = jsonData["data"]["total"].ToString();
                     // Server rate is in tenths of a percent: 15 shows as "1.5%".
-                    Model.rate = Utility.Text.Format("{0}%", (float)upObject["data"]["rate"] / 10);
-                    Model.facilitator_id = Utility.Text.Format("ID:{0}",upObject["data"]["facilitator_id"]);
-                    Model.quota = upObject["data"]["quota"].ToString();
+                    Model.rate = Utility.Text.Format("{0}%", (float)jsonData["data"]["rate"] / 10);
+                    Model.facilitator_id = Utility.Text.Format("ID:{0}",jsonData["data"]["facilitator_id"]);
+                    Model.quota = jsonData["data"]["quota"].ToString();
                     Model.IsNotServer = Model.serviceNum == "0" ? true: false;
                     Model.MerChantLength = Model.serviceNum;
 
-                    facilitator_id = upObject["data"]["facilitator_id"].ToString();
+                    facilitator_id = jsonData["data"]["facilitator_id"].ToString();
                     // Income is fetched only after provider info succeeds, because it needs the id
                     // from this reply.
-                    SelectServiceTotalInfo(upObject["data"]["facilitator_id"].ToString());
+                    SelectServiceTotalInfo(jsonData["data"]["facilitator_id"].ToString());
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(upObject["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Failure);
                 }
             }
             //收入信息
             if (ne.UserData.ToString() == "selectServiceTotalInfo")
             {
-                JObject upObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)upObject["code"] == 200)
+                JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)jsonData["code"] == 200)
                 {
                     // Server amounts are in fen; dividing by 100 gives yuan, so 250 shows as ￥2.5
                     // with no fixed decimals.
-                    Model.available_amount = Utility.Text.Format("￥{0}", (float)upObject["data"]["available_amount"] / 100);
-                    Model.monthIncome = Utility.Text.Format("￥{0}", (float)upObject["data"]["monthIncome"] / 100);
-                    Model.todayIncome = Utility.Text.Format("￥{0}", (float)upObject["data"]["todayIncome"] / 100 );
-                    Model.totalIncome = Utility.Text.Format("￥{0}", (float)upObject["data"]["totalIncome"] / 100);
+                    Model.available_amount = Utility.Text.Format("￥{0}", (float)jsonData["data"]["available_amount"] / 100);
+                    Model.monthIncome = Utility.Text.Format("￥{0}", (float)jsonData["data"]["monthIncome"] / 100);
+                    Model.todayIncome = Utility.Text.Format("￥{0}", (float)jsonData["data"]["todayIncome"] / 100 );
+                    Model.totalIncome = Utility.Text.Format("￥{0}", (float)jsonData["data"]["totalIncome"] / 100);
                 }
                 else
                 {
-                    GameEntry.UI.OpenTipPage(upObject["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Failure);
                 }
             }
             //商户列表
             if (ne.UserData.ToString() == "selectMyMerchantList")
             {
-                JObject upObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)upObject["code"] == 200)
+                JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                if ((int)jsonData["code"] == 200)
                 {
                     // Clear then GetOrAddItem by index rebuilds the list in server order.
                     Model.SerMerchantItem.Clear();
-                    for (int i = 0; i < upObject["data"].Count(); i++)
+                    for (int i = 0; i < jsonData["data"].Count(); i++)
                     {
                         SerMerchantItem OutItem = Model.SerMerchantItem.GetOrAddItem(i);
-                        OutItem.Name = upObject["data"][i]["name"].ToString();
-                        OutItem.Id = Utility.Text.Format("{0}", upObject["data"][i]["merchant_code"].ToString());
+                        OutItem.Name = jsonData["data"][i]["name"].ToString();
+                        OutItem.Id = Utility.Text.Format("{0}", jsonData["data"][i]["merchant_code"].ToString());
                         // Unlike the income fields, the amount is shown as sent with no division
                         // by 100.
-                        OutItem.Money = Utility.Text.Format("￥{0}",upObject["data"][i]["amount"].ToString());
+                        OutItem.Money = Utility.Text.Format("￥{0}",jsonData["data"][i]["amount"].ToString());
                         // Values other than "0" or "1" leave the flag as the reused item last held
                         // it.
-                        if (upObject["data"][i]["merchant_open"].ToString() == "0")
+                        if (jsonData["data"][i]["merchant_open"].ToString() == "0")
                         {
                             OutItem.FlagActive = false;
                         }
-                        else if (upObject["data"][i]["merchant_open"].ToString() == "1")
+                        else if (jsonData["data"][i]["merchant_open"].ToString() == "1")
                         {
                             OutItem.FlagActive = true;
                         }
@@ -208,10 +208,10 @@ namespace StarForce
             }
             if (ne.UserData.ToString() == "serviceOpenMerchant")
             {
-                JObject upObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
+                JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 // Each reply, whatever its code, answers the oldest toggle still waiting since the
                 // page opened.
-                if (m_CurMarItem.TryDequeue(out int index) && (int)upObject["code"] == 200)
+                if (m_CurMarItem.TryDequeue(out int index) && (int)jsonData["code"] == 200)
                 {
                     // Flips the stored flag rather than reading the new state from the reply.
                     bool Item = Model.SerMerchantItem.GetItem(index).FlagActive;
