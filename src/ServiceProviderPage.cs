@@ -183,26 +183,26 @@ namespace StarForce
                     Model.SerMerchantItem.Clear();
                     for (int i = 0; i < jsonData["data"].Count(); i++)
                     {
-                        SerMerchantItem OutItem = Model.SerMerchantItem.GetOrAddItem(i);
-                        OutItem.Name = jsonData["data"][i]["name"].ToString();
-                        OutItem.Id = Utility.Text.Format("{0}", jsonData["data"][i]["merchant_code"].ToString());
+                        SerMerchantItem merchantItem = Model.SerMerchantItem.GetOrAddItem(i);
+                        merchantItem.Name = jsonData["data"][i]["name"].ToString();
+                        merchantItem.Id = Utility.Text.Format("{0}", jsonData["data"][i]["merchant_code"].ToString());
                         // Unlike the income fields, the amount is shown as sent with no division
                         // by 100.
-                        OutItem.Money = Utility.Text.Format("￥{0}",jsonData["data"][i]["amount"].ToString());
+                        merchantItem.Money = Utility.Text.Format("￥{0}",jsonData["data"][i]["amount"].ToString());
                         // Values other than "0" or "1" leave the flag as the reused item last held
                         // it.
                         if (jsonData["data"][i]["merchant_open"].ToString() == "0")
                         {
-                            OutItem.FlagActive = false;
+                            merchantItem.FlagActive = false;
                         }
                         else if (jsonData["data"][i]["merchant_open"].ToString() == "1")
                         {
-                            OutItem.FlagActive = true;
+                            merchantItem.FlagActive = true;
                         }
                         // Removing first keeps a reused item from collecting a second handler on
                         // every reload.
-                        OutItem.OnItemClick -= serMerchantClick;
-                        OutItem.OnItemClick += serMerchantClick;
+                        merchantItem.OnItemClick -= serMerchantClick;
+                        merchantItem.OnItemClick += serMerchantClick;
                     }
                 }
             }
