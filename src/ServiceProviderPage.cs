@@ -52,7 +52,7 @@ namespace StarForce
             // Puts the list one height below its resting place on each open; OpenList and CloseList
             // move it by the same height.
             m_List.localPosition = new Vector3(0, m_ListY - m_List.sizeDelta.y);
-            m_CurMarItem.Clear();
+            m_PendingToggles.Clear();
 
             // Subscribed before the request goes out so the reply cannot arrive unheard; OnClose
             // must unsubscribe or a reopened page handles each reply twice.
@@ -211,7 +211,7 @@ namespace StarForce
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 // Each reply, whatever its code, answers the oldest toggle still waiting since the
                 // page opened.
-                if (m_CurMarItem.TryDequeue(out int index) && (int)jsonData["code"] == 200)
+                if (m_PendingToggles.TryDequeue(out int index) && (int)jsonData["code"] == 200)
                 {
                     // Flips the stored flag rather than reading the new state from the reply.
                     bool Item = Model.SerMerchantItem.GetItem(index).FlagActive;
@@ -224,11 +224,11 @@ namespace StarForce
         /// <summary>
         /// Indexes of the items toggled whose replies have not come yet, oldest first.
         /// </summary>
-        private Queue<int> m_CurMarItem = new Queue<int>();
+        private Queue<int> m_PendingToggles = new Queue<int>();
         private void serMerchantClick(ItemContext ItemObject)
         {
             SerMerchantItem item = (SerMerchantItem)ItemObject;
-            m_CurMarItem.Enqueue(item.Index);
+            m_PendingToggles.Enqueue(item.Index);
 
             Dictionary<string, object> field = new Dictionary<string, object>();
             field.Add("sign", WebUtility.Sign);
