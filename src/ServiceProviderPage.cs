@@ -142,7 +142,7 @@ namespace StarForce
                     Model.rate = Utility.Text.Format("{0}%", (float)jsonData["data"]["rate"] / 10);
                     Model.facilitator_id = Utility.Text.Format("ID:{0}",jsonData["data"]["facilitator_id"]);
                     Model.quota = jsonData["data"]["quota"].ToString();
-                    Model.IsNotServer = Model.serviceNum == "0" ? true: false;
+                    Model.IsNotServer = Model.serviceNum == "0";
                     Model.MerChantLength = Model.serviceNum;
 
                     facilitator_id = jsonData["data"]["facilitator_id"].ToString();
@@ -214,8 +214,7 @@ namespace StarForce
                 if (m_PendingToggles.TryDequeue(out int index) && (int)jsonData["code"] == 200)
                 {
                     // Flips the stored flag rather than reading the new state from the reply.
-                    bool Item = Model.SerMerchantItem.GetItem(index).FlagActive;
-                    Model.SerMerchantItem.GetItem(index).FlagActive = !Item;
+                    Model.SerMerchantItem.GetItem(index).FlagActive = !Model.SerMerchantItem.GetItem(index).FlagActive;
                     GameEntry.UI.OpenTipPage("操作成功", TipType.Success);
                 }
             }
