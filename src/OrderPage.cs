@@ -130,7 +130,7 @@ namespace StarForce
                             DateUtility.GetNowDate().Month;
             // Search runs before the success handler is subscribed, so the reply is only handled
             // if it arrives after the Subscribe call below.
-            this.Search();
+            Search();
             GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
             GameEntry.Event.Subscribe(RefreshEventArgs.EventId, OnRefresh);
         }
