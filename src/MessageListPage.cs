@@ -50,11 +50,11 @@ namespace StarForce
             GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
         }
 
-        private void OnValueChange(Vector2 position)
+        private void OnValueChange(Vector2 normalizedPosition)
         {
             // Loads the next page only when no request is pending and the end has not been
             // reached.
-            if (!Model.Refresh && !Model.End && position.y < 0)
+            if (!Model.Refresh && !Model.End && normalizedPosition.y < 0)
             {
                 m_Page++;
             var dict = new Dictionary<string, object>();

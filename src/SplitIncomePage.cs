@@ -79,9 +79,9 @@ namespace StarForce
         /// Asks for the next page only when no request is in flight and paging has not ended, so
         /// one scroll gesture cannot request the same page twice.
         /// </summary>
-        private void OnValueChange(Vector2 position)
+        private void OnValueChange(Vector2 normalizedPosition)
         {
-            if (!Model.Refresh && !Model.End && position.y < 0)
+            if (!Model.Refresh && !Model.End && normalizedPosition.y < 0)
             {
                 m_Page++;
                 var ds = new Dictionary<string, object>();

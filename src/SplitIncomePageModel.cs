@@ -9,7 +9,7 @@ namespace StarForce
         /// True while the date picker is editing the start date, false while it is editing the end
         /// date; StartTime and EndTime set it, CloseChoiceTime and SureChoiceTime read it.
         /// </summary>
-        private bool choiceIndex;
+        private bool choosingStartTime;
         public Property<string> availableAmountProperty { get; } = new Property<string>();
         public string availableAmount
         {
@@ -117,12 +117,12 @@ namespace StarForce
         public void StartTime()
         {
             TimeActive = true;
-            choiceIndex = true;
+            choosingStartTime = true;
         }
         public void EndTime()
         {
             TimeActive = true;
-            choiceIndex = false;
+            choosingStartTime = false;
         }
 
         /// <summary>
@@ -159,7 +159,7 @@ namespace StarForce
         public void CloseChoiceTime()
         {
             TimeActive = false;
-            if (choiceIndex)
+            if (choosingStartTime)
                 StartTimeValue = string.Empty;
             else
                 EndTimeValue = string.Empty;
@@ -171,7 +171,7 @@ namespace StarForce
         /// </summary>
         public void SureChoiceTime()
         {
-            if (choiceIndex)
+            if (choosingStartTime)
             {
                 StartTimeValue = DatePickerGroup._selectTime.ToString("yyyy-MM-dd");
                 StartTimeUnix = TimeUtility.StampToUnix(DatePickerGroup._selectTime);
