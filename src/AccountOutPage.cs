@@ -35,7 +35,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "canDeleteAccount")
             {
                 JObject json = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     Model.isXftAccount = (bool)json["data"]["isXftAccount"];
                     Model.isMerchant = (bool)json["data"]["isMerchant"];
@@ -49,7 +49,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "deleteAccount")
             {
                 JObject json = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     UIExtension.OpenTipPage(GameEntry.UI, "账号注销成功", TipType.Success);
                     // Closes this page before opening the login page, so no account screen is left

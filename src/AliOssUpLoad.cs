@@ -53,7 +53,7 @@ namespace StarForce
 
                 // A reply with any code other than 200 is ignored and no upload event is fired, so
                 // callers waiting on one get nothing.
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     string accessKeyId = json["data"]["AccessKeyId"].ToString();
                     string accessKeySecret = json["data"]["AccessKeySecret"].ToString();

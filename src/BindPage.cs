@@ -95,7 +95,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "insertClientId")
             {
                 Model.OnTapClose();
-                if ((int)response["code"] == 200)
+                if ((int)response["code"] == Constant.request_success)
                 {
                     // On success a RefreshEventArgs is fired so listeners can reload their data.
                     GameEntry.Event.Fire(this, ReferencePool.Acquire<RefreshEventArgs>());

@@ -189,7 +189,7 @@ namespace StarForce
             {
                 JObject jsonObj =
                     (JObject) JsonConvert.DeserializeObject(Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int) jsonObj["code"] == 200)
+                if ((int) jsonObj["code"] == Constant.request_success)
                 {
                     Model.availableAmount = jsonObj["data"]["available_amount"].ToString();
                     Model.currentBal = jsonObj["data"]["current_bal"].ToString();
@@ -202,7 +202,7 @@ namespace StarForce
             {
                 JObject jsonObj =
                     (JObject) JsonConvert.DeserializeObject(Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int) jsonObj["code"] == 200)
+                if ((int) jsonObj["code"] == Constant.request_success)
                 {
                     
                     // Cleared before refilling so a repeated reply does not duplicate rows.
@@ -230,8 +230,8 @@ namespace StarForce
             {
                 JObject jsonObj =
                     (JObject) JsonConvert.DeserializeObject(Converter.GetString(ne.GetWebResponseBytes()));
-                GameEntry.UI.OpenTipPage(jsonObj["message"].ToString(), (int)jsonObj["code"] == 200 ? TipType.Success : TipType.Failure);
-                if ((int)jsonObj["code"] == 200)
+                GameEntry.UI.OpenTipPage(jsonObj["message"].ToString(), (int)jsonObj["code"] == Constant.request_success ? TipType.Success : TipType.Failure);
+                if ((int)jsonObj["code"] == Constant.request_success)
                 {
                     // Available balance is lowered locally by the entered amount instead of being
                     // fetched again, e.g. "500" minus "120" shows "380".

@@ -275,7 +275,7 @@ namespace StarForce
             JObject jsonObj = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
             if (ne.UserData.ToString() == "findMerchantSoundList")
             {
-                if ((int) jsonObj["code"] == 200)
+                if ((int) jsonObj["code"] == Constant.request_success)
                 {
                     // NoActive shows the empty state when no shops are returned.
                     Model.NoActive = !jsonObj["data"].Any();

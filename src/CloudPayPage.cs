@@ -177,7 +177,7 @@ namespace StarForce
 
                 // For code 200, data holds the text to encode as the QR image. Any other code
                 // shows the server message as a failure tip, and the box stays as it was.
-                if ((int)value["code"] == 200)
+                if ((int)value["code"] == Constant.request_success)
                 {
                     Model.PayBoxActive = true;
                     m_CodeImage.texture = QRCodeUtility.GenerateQRImageConstantSize(value["data"].ToString());

@@ -50,7 +50,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "GetOssHand")
             {
                 JObject json = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
 
                     GameEntry.WebRequest.AddWebRequest("http://hand-images.example/image/img/img/" + json["data"]["code"].ToString() + ".png", "OssHandImg");

@@ -395,7 +395,7 @@ namespace StarForce
             if (ss.UserData.ToString() == "GetClassification")
             {
                 var jsonResult = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ss.GetWebResponseBytes()));
-                if ((int)jsonResult["code"] == 200)
+                if ((int)jsonResult["code"] == Constant.request_success)
                 {
                     // An empty first-level list means this is the initial root load (id "0"). Any
                     // later reply is treated as the children of the item just clicked.
@@ -465,7 +465,7 @@ namespace StarForce
             if (ss.UserData.ToString() == "getBankNo")
             {
                 var jsonResult = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ss.GetWebResponseBytes()));
-                if ((int)jsonResult["code"] == 200)
+                if ((int)jsonResult["code"] == Constant.request_success)
                 {
                     // The "data" field holds a JSON string, not an object, so it is parsed a
                     // second time to reach rows.
@@ -493,7 +493,7 @@ namespace StarForce
             {
                 var jsonResult = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ss.GetWebResponseBytes()));
 
-                if ((int)jsonResult["code"] == 200)
+                if ((int)jsonResult["code"] == Constant.request_success)
                 {
                     Model.BankName = jsonResult["data"]["open_bank_name"].ToString();
 
@@ -515,7 +515,7 @@ namespace StarForce
             {
                 GameEntry.UI.CloseLoading(this);
                 var jsonResult = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ss.GetWebResponseBytes()));
-                if ((int)jsonResult["code"] == 200)
+                if ((int)jsonResult["code"] == Constant.request_success)
                 {
                     GameEntry.UI.CloseUIForm(this);
                     GameEntry.NotificationTest.MessagePush("提交成功", "您的开户申请已经提交", 3);
@@ -530,7 +530,7 @@ namespace StarForce
             {
                 GameEntry.UI.CloseLoading(this);
                 var jsonResult = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ss.GetWebResponseBytes()));
-                if ((int)jsonResult["code"] == 200)
+                if ((int)jsonResult["code"] == Constant.request_success)
                 {
                     GameEntry.UI.CloseUIForm(this);
                     GameEntry.NotificationTest.MessagePush("提交成功", "您的修改申请已经提交", 3);
@@ -547,7 +547,7 @@ namespace StarForce
 
                 GameEntry.UI.CloseLoading(this);
 
-                if ((int)jsonResult["code"] == 200)
+                if ((int)jsonResult["code"] == Constant.request_success)
                 {
                     // m_IDType records which recognition started the request: 1 is an ID card and
                     // leaves the credit code alone, 2 is a business licence and leaves the ID
@@ -602,7 +602,7 @@ namespace StarForce
             {
                 var jsonResult = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ss.GetWebResponseBytes()));
 
-                if ((int)jsonResult["code"] == 200)
+                if ((int)jsonResult["code"] == Constant.request_success)
                 {
                         account_no =  jsonResult["data"]["merchant"]["account_no"].ToString();
 

@@ -57,7 +57,7 @@ namespace StarForce
             JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
             if (ne.UserData.ToString() == "userBalance")
             {
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     // The amount arrives in the smallest unit and is divided by 100; for example,
                     // 12345 shows as 123.45.
@@ -72,7 +72,7 @@ namespace StarForce
             }
             if (ne.UserData.ToString() == "userWithdraw")
             {
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     // Fired before the state check, so listeners refresh on both success and
                     // failure states.

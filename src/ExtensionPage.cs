@@ -74,7 +74,7 @@ namespace StarForce
             {               
                 // Passes null here, where the other branches pass this page.
                 UIExtension.CloseLoading(GameEntry.UI, null);
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     // A null data field means no promote record, so the account list is fetched in
                     // its place.
@@ -120,7 +120,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "merchantLicenseCode")
             {
                 UIExtension.CloseLoading(GameEntry.UI, this);
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     GetExtensionData(DateUtility.GetNowDateStamp());
                     Model.NoActive = false;
@@ -130,7 +130,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "selectMyOpenList")
             {
                 UIExtension.CloseLoading(GameEntry.UI, this);
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     Model.AccountItem.Clear();
                     // An empty array sets Type 0, so the page shows its no-account view.
@@ -169,7 +169,7 @@ namespace StarForce
 
             if (ne.UserData.ToString() == "bandXFTAccount")
             {
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     // Reloads using the picker's selected time, not the current date.
                     GetExtensionData(DateUtility.GetDateStamp(DatePickerGroup._selectTime));

@@ -52,7 +52,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "updatePassword")
             {
                 var json = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                if ((int)json["code"] == 200)
+                if ((int)json["code"] == Constant.request_success)
                 {
                     UIExtension.OpenTipPage(GameEntry.UI, "修改密码成功", TipType.Success);
                     Close();

@@ -44,7 +44,7 @@ namespace StarForce
 			{
 				JObject jd = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
 
-				if ((int)jd["code"] == 200)
+				if ((int)jd["code"] == Constant.request_success)
 				{
 					// 成功
 					LoadWebImage(jd["data"].ToString());
@@ -62,7 +62,7 @@ namespace StarForce
 			{
 				JObject jd = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
 
-				if ((int)jd["code"] == 200)
+				if ((int)jd["code"] == Constant.request_success)
 				{
 					GameEntry.UI.OpenTipPage("手机验证码发送成功", TipType.Success);
 				}

@@ -75,7 +75,7 @@ namespace StarForce
 
 			if (ne.UserData.ToString() == "promoteIncome")
 			{
-				if ((int)jd["code"] == 200)
+				if ((int)jd["code"] == Constant.request_success)
 				{
 					
 					int selectCompanyIncome = (int)jd["data"]["selectCompanyIncome"];

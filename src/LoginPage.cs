@@ -100,7 +100,7 @@ namespace StarForce
 				GameEntry.UI.CloseLoading(this);
 				JObject jd = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
 
-				if ((int)jd["code"] == 200)
+				if ((int)jd["code"] == Constant.request_success)
 				{
 					GameEntry.Setting.SetString("NameID", Model.UserName);
 					GameEntry.Setting.RemoveSetting("PassWord");

@@ -161,7 +161,7 @@ namespace StarForce
                 // The list is cleared before the code check, so an error reply leaves the list
                 // empty instead of showing stale months.
                 Model.OrderItemList.Clear();
-                if ((int) json["code"] == 200)
+                if ((int) json["code"] == Constant.request_success)
                 {
                     // Amounts arrive in cents and are divided by 100. For example 12345 shows as
                     // ￥123.45, and the total is the float sum of those values.

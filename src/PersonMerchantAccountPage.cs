@@ -354,7 +354,7 @@ namespace StarForce
             {
                 JObject jObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ee.GetWebResponseBytes()));
 
-                if ((int)jObject["code"] == 200)
+                if ((int)jObject["code"] == Constant.request_success)
                 {
                     // The same tag serves both the root request and each drill-down request. The
                     // root list being empty tells them apart.
@@ -428,7 +428,7 @@ namespace StarForce
             {
                 JObject jObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ee.GetWebResponseBytes()));
 
-                if ((int)jObject["code"] == 200)
+                if ((int)jObject["code"] == Constant.request_success)
                 {
                     JObject jObject1 = (JObject)JsonConvert.DeserializeObject(jObject["data"].ToString());
 
@@ -452,7 +452,7 @@ namespace StarForce
             {
                 JObject jObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ee.GetWebResponseBytes()));
 
-                if ((int)jObject["code"] == 200)
+                if ((int)jObject["code"] == Constant.request_success)
                 {
                     Model.BankName = jObject["data"]["open_bank_name"].ToString();
                     Model.AccountNo = jObject["data"]["extra_account_no"].ToString();
@@ -471,7 +471,7 @@ namespace StarForce
                 GameEntry.UI.CloseLoading(this);//加载结束
                 JObject jObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ee.GetWebResponseBytes()));
 
-                if ((int)jObject["code"] == 200)
+                if ((int)jObject["code"] == Constant.request_success)
                 {
                     GameEntry.UI.CloseUIForm(this);
                     GameEntry.NotificationTest.MessagePush("提交成功", "您的开户申请已经提交", 3);
@@ -487,7 +487,7 @@ namespace StarForce
                 GameEntry.UI.CloseLoading(this);//加载结束
                 JObject jObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ee.GetWebResponseBytes()));
 
-                if ((int)jObject["code"] == 200)
+                if ((int)jObject["code"] == Constant.request_success)
                 {
                     GameEntry.UI.CloseUIForm(this);
                     GameEntry.NotificationTest.MessagePush("提交成功", "您的修改申请已经提交", 3);
@@ -504,7 +504,7 @@ namespace StarForce
 
                 GameEntry.UI.CloseLoading(this);//加载结束
 
-                if ((int)jObject["code"] == 200)
+                if ((int)jObject["code"] == Constant.request_success)
                 {
                     // m_IDType records which scan started the request: 1 is the ID-card scan from
                     // LegalPerson, 2 is the business-license scan from BusinessLicenseId. It is
@@ -558,7 +558,7 @@ namespace StarForce
             {
                 JObject jObject = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ee.GetWebResponseBytes()));
 
-                if ((int)jObject["code"] == 200)
+                if ((int)jObject["code"] == Constant.request_success)
                 {
                     account_no = jObject["data"]["merchant"]["account_no"].ToString();
 

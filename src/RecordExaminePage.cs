@@ -151,7 +151,7 @@ namespace StarForce
                 // Loading is closed before the code check so it is dismissed on both success and
                 // failure.
                 GameEntry.UI.CloseLoading();
-                if ((int)ResultJson["code"] == 200)
+                if ((int)ResultJson["code"] == Constant.request_success)
                 {
                     Model.Msg = Utility.Text.Format("错误原因：{0}", ResultJson["data"]["msg"].ToString());
                     

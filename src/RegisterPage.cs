@@ -302,7 +302,7 @@ namespace StarForce
 
                 UIExtension.CloseLoading(GameEntry.UI, this);
                 JObject ResultJson = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                if ((int)ResultJson["code"] == 200)
+                if ((int)ResultJson["code"] == Constant.request_success)
                 {
                     UIExtension.OpenTipPage(GameEntry.UI, "注册成功", TipType.Success);
                     // Closed before firing so a listener that opens the login page sees this page

@@ -261,7 +261,7 @@ namespace StarForce
             {
                 byte[] _Json = ne.GetWebResponseBytes();
                 var ResultJson = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(_Json));
-                if((int)ResultJson["code"] == 200)
+                if((int)ResultJson["code"] == Constant.request_success)
                 {
                    
                     //已开通商家服务详情列表
@@ -306,7 +306,7 @@ namespace StarForce
             {
                 byte[] _Json = ne.GetWebResponseBytes();
                 var ResultJson = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(_Json));
-                if((int)ResultJson["code"] == 200)
+                if((int)ResultJson["code"] == Constant.request_success)
                 {
                     Close();
                 }
@@ -316,7 +316,7 @@ namespace StarForce
             {
                 byte[] _Json = ne.GetWebResponseBytes();
                 var ResultJson = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(_Json));
-                if ((int)ResultJson["code"] == 200)
+                if ((int)ResultJson["code"] == Constant.request_success)
                 {
                     // After a bank update or company opening the list is reloaded for the matching
                     // type, 1 or 2.
@@ -330,7 +330,7 @@ namespace StarForce
             {
                 byte[] _Json = ne.GetWebResponseBytes();
                 var ResultJson = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(_Json));
-                if ((int)ResultJson["code"] == 200)
+                if ((int)ResultJson["code"] == Constant.request_success)
                 {
                     Model.MerchantType = 2;
                     Dictionary<string, object> _formData = new Dictionary<string, object> { { "merchant_types", Model.MerchantType.ToString() } };

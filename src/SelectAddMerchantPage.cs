@@ -100,7 +100,7 @@ namespace StarForce
             {
                 byte[] _Json = ne.GetWebResponseBytes();
                 var ResultJson = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(_Json));
-                if((int)ResultJson["code"] == 200)
+                if((int)ResultJson["code"] == Constant.request_success)
                 {
                     Close();
                 }

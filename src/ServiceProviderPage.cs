@@ -115,7 +115,7 @@ namespace StarForce
                 // Every branch casts code with (int), so a reply lacking code or data throws
                 // instead of being skipped.
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     if ((int)jsonData["data"]["state"] == 3)
                     {
@@ -128,7 +128,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "selectServiceInfo")
             {
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     // Overwritten a few lines below from serviceNum, so the final flag is true
                     // whenever serviceNum is "0".
@@ -159,7 +159,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "selectServiceTotalInfo")
             {
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     // Server amounts are in fen; dividing by 100 gives yuan, so 250 shows as ￥2.5
                     // with no fixed decimals.
@@ -177,7 +177,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "selectMyMerchantList")
             {
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)jsonData["code"] == 200)
+                if ((int)jsonData["code"] == Constant.request_success)
                 {
                     // Clear then GetOrAddItem by index rebuilds the list in server order.
                     Model.SerMerchantItem.Clear();
@@ -211,7 +211,7 @@ namespace StarForce
                 JObject jsonData = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 // Each reply, whatever its code, answers the oldest toggle still waiting since the
                 // page opened.
-                if (m_PendingToggles.TryDequeue(out int index) && (int)jsonData["code"] == 200)
+                if (m_PendingToggles.TryDequeue(out int index) && (int)jsonData["code"] == Constant.request_success)
                 {
                     // Flips the stored flag rather than reading the new state from the reply.
                     Model.SerMerchantItem.GetItem(index).FlagActive = !Model.SerMerchantItem.GetItem(index).FlagActive;

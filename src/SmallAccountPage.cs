@@ -301,7 +301,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "getBankNo")
             {
                 JObject jb = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)jb["code"] == 200)
+                if ((int)jb["code"] == Constant.request_success)
                 {
                     // The payload's "data" field holds JSON text that is parsed a second time. The
                     // rows sit under data.rows inside it.
@@ -330,7 +330,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "selectMerchantAll")
             {
                 JObject jb = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)jb["code"] == 200)
+                if ((int)jb["code"] == Constant.request_success)
                 {
                     
                     Model.Name = jb["data"]["merchant"]["contact_name"].ToString();
@@ -421,7 +421,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "GetClassification")
             {
                 JObject jb = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)jb["code"]==200)
+                if ((int)jb["code"] == Constant.request_success)
                 {
                     // An empty first-level list means this is the reply to the "0" request. Any
                     // later reply holds the children of m_ManagementItem, the item last tapped.
@@ -474,7 +474,7 @@ namespace StarForce
             {
                 JObject jb = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 GameEntry.UI.CloseLoading(this);
-                if ((int)jb["code"] == 200)
+                if ((int)jb["code"] == Constant.request_success)
                 {
                     Model.Name = jb["data"]["legalName"].ToString();
                     Model.ID = jb["data"]["legalCertificationNo"].ToString();
@@ -490,7 +490,7 @@ namespace StarForce
             {
                 GameEntry.UI.CloseLoading(this);
                 JObject jb = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)jb["code"] == 200)
+                if ((int)jb["code"] == Constant.request_success)
                 {
                     Close();
                     GameEntry.NotificationTest.MessagePush("提交成功","您的开户申请已经提交",3);
@@ -505,7 +505,7 @@ namespace StarForce
             {
                 GameEntry.UI.CloseLoading(this);
                 JObject jb = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                if ((int)jb["code"] == 200)
+                if ((int)jb["code"] == Constant.request_success)
                 {
                     Close();
                     GameEntry.NotificationTest.MessagePush("提交成功","您的修改申请已经提交",3);

@@ -43,7 +43,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "loginOut")
             {
                 JObject jsonResult = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
-                if ((int)jsonResult["code"] == 200)
+                if ((int)jsonResult["code"] == Constant.request_success)
                 {
                     // Clears the stored sign, then closes the main page and opens login in its
                     // place.
