@@ -97,7 +97,7 @@ namespace StarForce
                                 Model.Text = "充值记录";
                                 // Only the recharge request opens the loading overlay. Its
                                 // response branch is the only one that closes it.
-                                UIExtension.OpenLoading(GameEntry.UI);
+                                GameEntry.UI.OpenLoading();
                                 WebUtility.Post(dic, "selectAccountNoRechargeListInfo");
                                 break;
                             }
@@ -171,7 +171,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "selectAccountNoRechargeListInfo")
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                UIExtension.CloseLoading(GameEntry.UI);
+                GameEntry.UI.CloseLoading();
                 if ((int)json["code"] == Constant.request_success)
                 {
                     Model.IsHasNall = !json["data"].Any();
@@ -192,7 +192,7 @@ namespace StarForce
                 }
                 else if ((int)json["code"] == 400)
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -243,7 +243,7 @@ namespace StarForce
                 JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 if ((int)json["code"] == Constant.request_success)
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
+                    GameEntry.UI.OpenTipPage("提现成功", TipType.Success);
                     Dictionary<string, object> dic = new Dictionary<string, object>();
                     dic.Add("merchant_code", merchant_code);
                     // After a merchant withdrawal, the balance is fetched again rather than worked
@@ -253,7 +253,7 @@ namespace StarForce
                 else
                 {
                     Model.InputAmount = null;
-                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
                 }
             }
             if (ne.UserData.ToString() == "accountNoWithdraw")
@@ -261,7 +261,7 @@ namespace StarForce
                 JObject json = (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 if ((int)json["code"] == Constant.request_success)
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
+                    GameEntry.UI.OpenTipPage("提现成功", TipType.Success);
                     // After a personal withdrawal, the balance is worked out locally. For example,
                     // "100.00" minus "30" gives "70.00". This relies on InputAmount still holding
                     // the sent value, so it is cleared only afterwards.
@@ -275,7 +275,7 @@ namespace StarForce
                 {
                     Model.InputAmount = null;
 
-                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -285,7 +285,7 @@ namespace StarForce
             // Empty or null input is rejected before any request is built.
             if (string.IsNullOrEmpty(Model.InputAmount))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入金额", TipType.Failure);
+                GameEntry.UI.OpenTipPage("请输入金额", TipType.Failure);
                 return;
             }
             Dictionary<string, object> dic = new Dictionary<string, object>();
@@ -299,7 +299,7 @@ namespace StarForce
             }
             else
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入正确金额", TipType.Failure);
+                GameEntry.UI.OpenTipPage("请输入正确金额", TipType.Failure);
                 Model.InputAmount = null;
                 return;
             }

@@ -43,7 +43,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
                 }
             }
             if (ne.UserData.ToString() == "deleteAccount")
@@ -51,15 +51,15 @@ namespace StarForce
                 JObject json = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
                 if ((int)json["code"] == Constant.request_success)
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, "账号注销成功", TipType.Success);
+                    GameEntry.UI.OpenTipPage("账号注销成功", TipType.Success);
                     // Closes this page before opening the login page, so no account screen is left
                     // open over it after deletion.
                     Close();
-                    UIExtension.OpenUIForm(GameEntry.UI, UIFormId.LoginPage);
+                    GameEntry.UI.OpenUIForm(UIFormId.LoginPage);
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
                 }
             }
         }
@@ -79,12 +79,12 @@ namespace StarForce
             // posted. Deletion can be confirmed only when all three flags are false.
             if (Model.isXftAccount || Model.isMerchant || Model.isService)
             {
-                UIExtension.OpenDialog(GameEntry.UI, ReferencePool.Acquire<DialogParams>().Fill("提示", "尚有账户信息未处理请联系客服0000-12345678",
+                GameEntry.UI.OpenDialog(ReferencePool.Acquire<DialogParams>().Fill("提示", "尚有账户信息未处理请联系客服0000-12345678",
                             CancelNo, SureNo));
             }
             else
             {
-                UIExtension.OpenDialog(GameEntry.UI, ReferencePool.Acquire<DialogParams>().Fill("注销账号", "是否注销账号",
+                GameEntry.UI.OpenDialog(ReferencePool.Acquire<DialogParams>().Fill("注销账号", "是否注销账号",
                             Cancel, Sure));
             }
         }

@@ -63,11 +63,11 @@ namespace StarForce
                 {
                     // On success the page closes and then shows the tip.
                     Close();
-                    UIExtension.OpenTipPage(GameEntry.UI, "成功", TipType.Success);
+                    GameEntry.UI.OpenTipPage("成功", TipType.Success);
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
                 }
             }
         }

@@ -145,7 +145,7 @@ namespace StarForce
                 GameEntry.UI.OpenTipPage("提交失败请重试", TipType.Warning);
                 // On failure no FileUploadToPngEventArgs is fired; closing the loading page here
                 // is the only signal the waiting UI gets.
-                UIExtension.CloseLoading(GameEntry.UI, "");
+                GameEntry.UI.CloseLoading("");
             }
             File.Delete(filePath);
             System.GC.Collect();

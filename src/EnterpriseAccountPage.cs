@@ -134,7 +134,7 @@ namespace StarForce
                 Dictionary<string ,object> dic= new Dictionary<string, object>();
                 dic.Add("license_no", Model.BusinessLicense);
                 WebUtility.Post(dic,"selectOpenCompany",false);
-                UIExtension.OpenLoading(GameEntry.UI);
+                GameEntry.UI.OpenLoading();
             }
             else
             {
@@ -169,7 +169,7 @@ namespace StarForce
             {
                 // On failure, only the loading overlay is closed. The slot keeps its previous
                 // picture and URL.
-                UIExtension.CloseLoading(GameEntry.UI, null);
+                GameEntry.UI.CloseLoading(null);
             }
         }
 
@@ -251,7 +251,7 @@ namespace StarForce
 
             if (ne.Result.Length < 17 || ne.Result.Substring(7, 10) != "gsxt.hnaic")
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "上传的不是可识别的营业执照二维码", TipType.Failure);
+                GameEntry.UI.OpenTipPage("上传的不是可识别的营业执照二维码", TipType.Failure);
                 return;
             }
 
@@ -297,7 +297,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "merchantLicenseCode")//识别图片
             {
                 JObject data = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                UIExtension.CloseLoading(GameEntry.UI,this);
+                GameEntry.UI.CloseLoading(this);
                 if ((int)data["code"] == Constant.request_success)
                 {
                     // Recognition results only overwrite the person or company fields that belong
@@ -327,7 +327,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, data["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(data["message"].ToString(), TipType.Failure);
                 }
                 
             }
@@ -355,7 +355,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
 
                 }
             }
@@ -363,24 +363,24 @@ namespace StarForce
             if(ne.UserData.ToString()=="UpLoad")//单独上传图片
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                UIExtension.CloseLoading(GameEntry.UI,null);
+                GameEntry.UI.CloseLoading(null);
                 // The file_id is stored and the success tip shown only when "result" is true;
                 // otherwise the reply's message is shown.
                 if ((bool)json["result"])
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI,"上传成功",TipType.Success);
+                    GameEntry.UI.OpenTipPage("上传成功",TipType.Success);
                     SetImageUrl(json["data"]["file_id"].ToString());
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
                 }
             }
             
             if(ne.UserData.ToString()=="selectOpenCompany")//重写企业账户
             {
                 JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                UIExtension.CloseLoading(GameEntry.UI,null);
+                GameEntry.UI.CloseLoading(null);
                 if ((int)json["code"] == Constant.request_success)
                 {
                     Model.EnterpriseName = json["data"]["name"].ToString();
@@ -473,7 +473,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
                 }
                 // Hooked here whether or not the lookup succeeded, so a failed lookup still leaves
                 // branch search working.
@@ -545,7 +545,7 @@ namespace StarForce
 
             if (ne.UserData.ToString()== "openCompany")//提交企业账户
             {
-                UIExtension.CloseLoading(GameEntry.UI,this);
+                GameEntry.UI.CloseLoading(this);
                 JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 if ((int)json["code"] == Constant.request_success)
                 {
@@ -553,29 +553,29 @@ namespace StarForce
                     // and a local notification is pushed.
                     Close();
                     GameEntry.Event.Fire(this, ReferencePool.Acquire<CloseUIEvent>().Fill(typeof(AddSettlementAccountPage)));
-                    UIExtension.OpenTipPage(GameEntry.UI, "添加账户成功", TipType.Success);
+                    GameEntry.UI.OpenTipPage("添加账户成功", TipType.Success);
                     GameEntry.NotificationTest.MessagePush("提交成功", "您的开户申请已经提交", 3);
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
                 }
             }
 
             if (ne.UserData.ToString()=="openCompanyAgain")//重写企业账户
             {
-                UIExtension.CloseLoading(GameEntry.UI,this);
+                GameEntry.UI.CloseLoading(this);
                 JObject json = (JObject)JsonConvert.DeserializeObject(Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 if ((int)json["code"] == Constant.request_success)
                 {
                     Close();
                     GameEntry.Event.Fire(this, ReferencePool.Acquire<CloseUIEvent>().Fill(typeof(AddSettlementAccountPage)));
-                    UIExtension.OpenTipPage(GameEntry.UI, "重新入户申请成功", TipType.Success);
+                    GameEntry.UI.OpenTipPage("重新入户申请成功", TipType.Success);
                     GameEntry.NotificationTest.MessagePush("提交成功", "您的重新入户申请已经提交", 3);
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -638,7 +638,7 @@ namespace StarForce
                     m_Type = i;
                     WebUtility.SendToOss(tex.EncodeToJPG(), m_Type.ToString());
                     m_Texture2D = tex;
-                    UIExtension.OpenLoading(GameEntry.UI);
+                    GameEntry.UI.OpenLoading();
                 });
         }
 
@@ -727,17 +727,17 @@ namespace StarForce
         public void BodyStyleBtn()
         {
 
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.DownPage, m_BodyStyleList);
+            GameEntry.UI.OpenUIForm(UIFormId.DownPage, m_BodyStyleList);
         }
 
         public void EnterpriseDocumentTypeBtn()
         {
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.DownPage, m_EnterpriseDocumentTypeList);
+            GameEntry.UI.OpenUIForm(UIFormId.DownPage, m_EnterpriseDocumentTypeList);
         }
 
         public void DocumentTypeBtn()
         {
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.DownPage, m_DocumentTypeList);
+            GameEntry.UI.OpenUIForm(UIFormId.DownPage, m_DocumentTypeList);
         }
 
         #endregion
@@ -759,7 +759,7 @@ namespace StarForce
                     byte[] datas = tex.EncodeToJPG();
                     dic.Add("type", "certification");
                     WebUtility.Post(dic, datas, "merchantLicenseCode", false);
-                    UIExtension.OpenLoading(GameEntry.UI);
+                    GameEntry.UI.OpenLoading();
                     
 
                 });
@@ -776,7 +776,7 @@ namespace StarForce
                     byte[] datas = tex.EncodeToJPG();
                     dic.Add("type", "certification");
                     WebUtility.Post(dic, datas, "merchantLicenseCode", false);
-                    UIExtension.OpenLoading(GameEntry.UI);
+                    GameEntry.UI.OpenLoading();
                 });
         }
 
@@ -791,7 +791,7 @@ namespace StarForce
                     byte[] datas = tex.EncodeToJPG();
                     dic.Add("type", "license");
                     WebUtility.Post(dic, datas, "merchantLicenseCode", false);
-                    UIExtension.OpenLoading(GameEntry.UI);
+                    GameEntry.UI.OpenLoading();
                     
                 });
         }
@@ -803,159 +803,159 @@ namespace StarForce
         {
             if (string.IsNullOrEmpty(Model.EnterpriseName))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "企业名称不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("企业名称不能为空", TipType.Failure);
                 Model.Type = 0;
                 return;
             }
             if (string.IsNullOrEmpty(m_BodyStyle.Text))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "企业主体类型不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("企业主体类型不能为空", TipType.Failure);
                 Model.Type = 0;
                 return;
             }
             if (string.IsNullOrEmpty(m_EnterpriseDocumentType.Text))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "企业证件类型不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("企业证件类型不能为空", TipType.Failure);
                 Model.Type = 0;
                 return;
             }
             if (string.IsNullOrEmpty(m_DocumentType.Text))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "证件类型不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("证件类型不能为空", TipType.Failure);
                 Model.Type = 0;
                 return;
             }
             if (string.IsNullOrEmpty(Model.BusinessLicense))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "营业执照号不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("营业执照号不能为空", TipType.Failure);
                 Model.Type = 0;
                 return;
             }
             if (string.IsNullOrEmpty(Model.AccountOpeningPermit))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "开户许可证核准号不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("开户许可证核准号不能为空", TipType.Failure);
                 Model.Type = 0;
                 return;
             }
             if (string.IsNullOrEmpty(Model.EnterprisePhone))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "企业联系电话", TipType.Failure);
+                GameEntry.UI.OpenTipPage("企业联系电话", TipType.Failure);
                 Model.Type = 0;
                 return;
             }
             if (string.IsNullOrEmpty(Model.LegalPersonName))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "企业法人姓名不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("企业法人姓名不能为空", TipType.Failure);
                 Model.Type = 0;
                 return;
             }
             if (string.IsNullOrEmpty(Model.LegalPersonID))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "企业法人身份证号不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("企业法人身份证号不能为空", TipType.Failure);
                 Model.Type = 0;
                 return;
             }
             if (string.IsNullOrEmpty(Model.AccountName))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "账户名称不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("账户名称不能为空", TipType.Failure);
                 Model.Type = 1;
                 return;
             }
             if (string.IsNullOrEmpty(Model.SubbranchName))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "开户行支行名称不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("开户行支行名称不能为空", TipType.Failure);
                 Model.Type = 1;
                 return;
             }
             // A typed branch name that was never picked from the search has no codes to send.
             if (string.IsNullOrEmpty(m_Subbranch.ID))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请选择开户行支行", TipType.Failure);
+                GameEntry.UI.OpenTipPage("请选择开户行支行", TipType.Failure);
                 Model.Type = 1;
                 return;
             }
             if (string.IsNullOrEmpty(Model.BankAccount))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "银行账号不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("银行账号不能为空", TipType.Failure);
                 Model.Type = 1;
                 return;
             }
             // The city is required. Until a province and city are picked, m_CityId stays null.
             if (string.IsNullOrEmpty(m_CityId))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "必须选择所在城市", TipType.Failure);
+                GameEntry.UI.OpenTipPage("必须选择所在城市", TipType.Failure);
                 Model.Type = 1;
                 return;
             }
             if (string.IsNullOrEmpty(Model.TransactorName))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "经办人姓名不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("经办人姓名不能为空", TipType.Failure);
                 Model.Type = 2;
                 return;
             }
             if (string.IsNullOrEmpty(Model.TransactorTel))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "经办人手机号码不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("经办人手机号码不能为空", TipType.Failure);
                 Model.Type = 2;
                 return;
             }
             if (string.IsNullOrEmpty(Model.TransactorID))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "经办人身份证不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("经办人身份证不能为空", TipType.Failure);
                 Model.Type = 2;
                 return;
             }
             if (string.IsNullOrEmpty(Model.TransactorEmail))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "经办人邮箱不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("经办人邮箱不能为空", TipType.Failure);
                 Model.Type = 2;
                 return;
             }
             if (!EmailUtility.judgeEmailAddress(Model.TransactorEmail))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "经办人邮箱有误", TipType.Failure);
+                GameEntry.UI.OpenTipPage("经办人邮箱有误", TipType.Failure);
                 Model.Type = 2;
                 return;
             }
             // Only the storage URLs are required here. The bank file_ids are not checked.
             if (string.IsNullOrEmpty(license_photo_url_oss))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "营业执照不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("营业执照不能为空", TipType.Failure);
                 Model.Type = 3;
                 return;
             }
             if (string.IsNullOrEmpty(open_acct_photo_url_oss))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "开户许可证不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("开户许可证不能为空", TipType.Failure);
                 Model.Type = 3;
                 return;
             }
             if (string.IsNullOrEmpty(legal_id_front_url_oss))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "法人身份证正面不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("法人身份证正面不能为空", TipType.Failure);
                 Model.Type = 3;
                 return;
             }
             if (string.IsNullOrEmpty(legal_id_back_url_oss))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "法人身份证反面不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("法人身份证反面不能为空", TipType.Failure);
                 Model.Type = 3;
                 return;
             }
 
             if (string.IsNullOrEmpty(transactor_id_front_url_oss))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "经办人（联系人）身份证正面不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("经办人（联系人）身份证正面不能为空", TipType.Failure);
                 Model.Type = 3;
                 return;
             }
             if (string.IsNullOrEmpty(transactor_id_back_url_oss))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "经办人（联系人）身份证反面不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("经办人（联系人）身份证反面不能为空", TipType.Failure);
                 Model.Type = 3;
                 return;
             }
-            UIExtension.OpenLoading(GameEntry.UI);
+            GameEntry.UI.OpenLoading();
             SendMessage();
         }
 

@@ -67,7 +67,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, jsonData["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Failure);
                 }
             }
             if (ne.UserData.ToString() == "userWithdraw")
@@ -79,18 +79,18 @@ namespace StarForce
                     GameEntry.Event.Fire(this, ReferencePool.Acquire<RefreshEventArgs>());
                     if ((int)jsonData["data"]["state"] == 1)
                     {
-                        UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
+                        GameEntry.UI.OpenTipPage("提现成功", TipType.Success);
                     }
                     else
                     {
-                        UIExtension.OpenTipPage(GameEntry.UI, "提现失败", TipType.Failure);
+                        GameEntry.UI.OpenTipPage("提现失败", TipType.Failure);
                     }
                     // Closing unsubscribes this handler, so later replies are ignored.
                     Close();
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, jsonData["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Failure);
                 }
             }
         }

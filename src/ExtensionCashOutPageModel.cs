@@ -63,7 +63,7 @@ namespace StarForce
         /// </summary>
         public void OpenCashOutRecord()
         {
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.CashOutOrderPage, this);
+            GameEntry.UI.OpenUIForm(UIFormId.CashOutOrderPage, this);
         }
 
         /// <summary>

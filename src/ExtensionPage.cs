@@ -73,7 +73,7 @@ namespace StarForce
             if (ne.UserData.ToString() == "promote")
             {               
                 // Passes null here, where the other branches pass this page.
-                UIExtension.CloseLoading(GameEntry.UI, null);
+                GameEntry.UI.CloseLoading(null);
                 if ((int)jsonData["code"] == Constant.request_success)
                 {
                     // A null data field means no promote record, so the account list is fetched in
@@ -113,13 +113,13 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, jsonData["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Failure);
                 }
             }
 
             if (ne.UserData.ToString() == "merchantLicenseCode")
             {
-                UIExtension.CloseLoading(GameEntry.UI, this);
+                GameEntry.UI.CloseLoading(this);
                 if ((int)jsonData["code"] == Constant.request_success)
                 {
                     GetExtensionData(DateUtility.GetNowDateStamp());
@@ -129,7 +129,7 @@ namespace StarForce
 
             if (ne.UserData.ToString() == "selectMyOpenList")
             {
-                UIExtension.CloseLoading(GameEntry.UI, this);
+                GameEntry.UI.CloseLoading(this);
                 if ((int)jsonData["code"] == Constant.request_success)
                 {
                     Model.AccountItem.Clear();
@@ -173,11 +173,11 @@ namespace StarForce
                 {
                     // Reloads using the picker's selected time, not the current date.
                     GetExtensionData(DateUtility.GetDateStamp(DatePickerGroup._selectTime));
-                    UIExtension.OpenTipPage(GameEntry.UI, "成功", TipType.Success);
+                    GameEntry.UI.OpenTipPage("成功", TipType.Success);
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, jsonData["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(jsonData["message"].ToString(), TipType.Failure);
                 }
             }
         }
@@ -192,7 +192,7 @@ namespace StarForce
 
         public void OpenOrderPage()
         {
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.OrderPage, null);
+            GameEntry.UI.OpenUIForm(UIFormId.OrderPage, null);
         }
 
         public void OpenCaseOutPage()
@@ -200,22 +200,22 @@ namespace StarForce
             // A stamp in seconds, as the order page passes its months; the cash-out page appends
             // "000" for its balance request.
             string now = DateUtility.GetDateStamp(System.DateTime.Now);
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.ExtensionCashOutPage, now);
+            GameEntry.UI.OpenUIForm(UIFormId.ExtensionCashOutPage, now);
         }
 
         public void OpenInNetRecord()
         {
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.InNetRecordPage, null);
+            GameEntry.UI.OpenUIForm(UIFormId.InNetRecordPage, null);
         }
 
         public void MerchantAccount()
         {
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.AddSettlementAccountPage, 1);
+            GameEntry.UI.OpenUIForm(UIFormId.AddSettlementAccountPage, 1);
         }
 
         public void OpenCashOutOrderPage()
         {
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.CashOutOrderPage, null);
+            GameEntry.UI.OpenUIForm(UIFormId.CashOutOrderPage, null);
         }
 
         public void SaveShare()

@@ -48,21 +48,21 @@ namespace StarForce
         {
             var ne = (WebRequestSuccessEventArgs)e;
             // Loading is closed for every reply, including ones for other requests.
-            UIExtension.CloseLoading(GameEntry.UI,this);
+            GameEntry.UI.CloseLoading(this);
             if (ne.UserData.ToString() == "updatePassword")
             {
                 var json = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
                 if ((int)json["code"] == Constant.request_success)
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, "修改密码成功", TipType.Success);
+                    GameEntry.UI.OpenTipPage("修改密码成功", TipType.Success);
                     Close();
                     // Sends the phone number and new password to listeners after closing.
                     GameEntry.Event.Fire(this, ReferencePool.Acquire<RegisterEvent>().Fill(Model.Tel, Model.Password));
-                    UIExtension.OpenUIForm(GameEntry.UI, UIFormId.ChangePasswordSuccessPage, this);
+                    GameEntry.UI.OpenUIForm(UIFormId.ChangePasswordSuccessPage, this);
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, json["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(json["message"].ToString(), TipType.Failure);
                 }
             }
         }
@@ -71,23 +71,23 @@ namespace StarForce
         {
             if (string.IsNullOrEmpty(Model.Tel))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "手机号不能为空", TipType.Warning);
+                GameEntry.UI.OpenTipPage("手机号不能为空", TipType.Warning);
                 return;
             }
             if (string.IsNullOrEmpty(Model.Password))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "密码不能为空", TipType.Warning);
+                GameEntry.UI.OpenTipPage("密码不能为空", TipType.Warning);
                 return;
             }
             // Checked before the code, so a mismatch is reported first.
             if (Model.Password != Model.ConfirmPassword)
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "两次密码不相同", TipType.Warning);
+                GameEntry.UI.OpenTipPage("两次密码不相同", TipType.Warning);
                 return;
             }
             if (string.IsNullOrEmpty(Model.Code))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入验证码", TipType.Warning);
+                GameEntry.UI.OpenTipPage("请输入验证码", TipType.Warning);
                 return;
             }
 
@@ -99,7 +99,7 @@ namespace StarForce
             // to it.
             param.Add("password1", Model.Password);
             WebUtility.Post(param, "updatePassword");
-            UIExtension.OpenLoading(GameEntry.UI);
+            GameEntry.UI.OpenLoading();
         }
     }
 }

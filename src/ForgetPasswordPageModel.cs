@@ -171,7 +171,7 @@ namespace StarForce
         {
             if (string.IsNullOrEmpty(Tel))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "手机号不能为空", TipType.Warning);
+                GameEntry.UI.OpenTipPage("手机号不能为空", TipType.Warning);
                 return;
             }
 
@@ -182,7 +182,7 @@ namespace StarForce
             telCodeData.Tel = Tel;
             // Type 1 marks this request as coming from password reset on the image-code page.
             telCodeData.Type = 1;
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.ImageCodePage, telCodeData);
+            GameEntry.UI.OpenUIForm(UIFormId.ImageCodePage, telCodeData);
             // Starts the countdown at open, even if the image-code step is cancelled.
             TimeOutActive = true;
         }

@@ -469,7 +469,7 @@ namespace StarForce
             // A null or empty input is rejected before any request.
             if (string.IsNullOrEmpty(Model.AddInput))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "ID不能为空", TipType.Failure);
+                GameEntry.UI.OpenTipPage("ID不能为空", TipType.Failure);
                 return;
             }
             // The add panel closes before the request is sent, whatever the result.

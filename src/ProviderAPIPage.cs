@@ -104,10 +104,10 @@ namespace StarForce
             // confirmation step.
             if (!IsUrl(Model.InputCallBackUrl))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请填写正确的URl", TipType.Success);
+                GameEntry.UI.OpenTipPage("请填写正确的URl", TipType.Success);
                 return;
             }
-            UIExtension.OpenDialog(GameEntry.UI, ReferencePool.Acquire<DialogParams>().Fill("提示", "确认修改回调地址吗?", () =>
+            GameEntry.UI.OpenDialog(ReferencePool.Acquire<DialogParams>().Fill("提示", "确认修改回调地址吗?", () =>
             {
                 // Cancelling does nothing; the edit panel stays open with the typed text.
                 LeftCancel();

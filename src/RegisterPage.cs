@@ -226,7 +226,7 @@ namespace StarForce
         }
         public void OpenAgree()
         {
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.AgreementPage); //打开协议页面
+            GameEntry.UI.OpenUIForm(UIFormId.AgreementPage); //打开协议页面
         }
         public void OpenDownLoad()
         {
@@ -300,11 +300,11 @@ namespace StarForce
             if (ne.UserData.ToString() == "register")
             {
 
-                UIExtension.CloseLoading(GameEntry.UI, this);
+                GameEntry.UI.CloseLoading(this);
                 JObject ResultJson = WebUtility.GetResponseJson(ne.GetWebResponseBytes());
                 if ((int)ResultJson["code"] == Constant.request_success)
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, "注册成功", TipType.Success);
+                    GameEntry.UI.OpenTipPage("注册成功", TipType.Success);
                     // Closed before firing so a listener that opens the login page sees this page
                     // gone; the event passes phone and password on for login.
                     Close();
@@ -312,7 +312,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, ResultJson["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(ResultJson["message"].ToString(), TipType.Failure);
                 }
 
             }
@@ -323,51 +323,51 @@ namespace StarForce
 
             if (string.IsNullOrEmpty(Model.UserName))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "用户名不能为空", TipType.Warning);
+                GameEntry.UI.OpenTipPage("用户名不能为空", TipType.Warning);
                 return;
             }
 
             // On a bad-word match the name is cleared so the user must retype it.
             if (GameEntry.BadWord.HasBad(Model.UserName))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "用户名不合法", TipType.Failure);
+                GameEntry.UI.OpenTipPage("用户名不合法", TipType.Failure);
                 Model.UserName =string.Empty;
                 return;
             }
 
             if (string.IsNullOrEmpty(Model.Tel))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "手机号不能为空", TipType.Warning);
+                GameEntry.UI.OpenTipPage("手机号不能为空", TipType.Warning);
                 return;
             }
             if (string.IsNullOrEmpty(Model.Password))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "密码不能为空", TipType.Warning);
+                GameEntry.UI.OpenTipPage("密码不能为空", TipType.Warning);
                 return;
             }
             // Compared as plain strings; an empty confirmation fails unless the password is also
             // empty, which was already rejected.
             if (Model.Password != Model.ConfirmPassword)
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "两次密码不相同", TipType.Warning);
+                GameEntry.UI.OpenTipPage("两次密码不相同", TipType.Warning);
                 return;
             }
             if (string.IsNullOrEmpty(Model.CodeNum))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入验证码", TipType.Warning);
+                GameEntry.UI.OpenTipPage("请输入验证码", TipType.Warning);
                 return;
             }
 
             if (!Model.Agree)
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请同意用户协议与隐私政策", TipType.Warning);
+                GameEntry.UI.OpenTipPage("请同意用户协议与隐私政策", TipType.Warning);
                 return; 
             }
 
             // An empty referee id sends 0; a non-numeric one is refused here.
             if (!string.IsNullOrEmpty(Model.RefereeId) && !int.TryParse(Model.RefereeId, out _))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "推荐人ID有误", TipType.Warning);
+                GameEntry.UI.OpenTipPage("推荐人ID有误", TipType.Warning);
                 return;
             }
             Dictionary<string, object> _formData = new Dictionary<string, object> { { "account", Model.UserName }, { "password", Model.Password }, { "telephone", Model.Tel }, { "yzm", Model.CodeNum }, { "referee_id", string.IsNullOrEmpty(Model.RefereeId) ? 0 : int.Parse(Model.RefereeId)}
@@ -377,7 +377,7 @@ namespace StarForce
             };
             WebUtility.Post(_formData, "register", true);
             // Loading is opened after posting and closed in the "register" reply handler.
-            UIExtension.OpenLoading(GameEntry.UI);
+            GameEntry.UI.OpenLoading();
         }
 
         public void GetCode()
@@ -390,7 +390,7 @@ namespace StarForce
                     TelCodeData codeData = new TelCodeData();
                     codeData.Tel = Model.Tel;
                     codeData.Type = 0;
-                    UIExtension.OpenUIForm(GameEntry.UI, UIFormId.ImageCodePage, codeData);
+                    GameEntry.UI.OpenUIForm(UIFormId.ImageCodePage, codeData);
                     // The cooldown starts when the image-code page opens, not when a code is
                     // actually sent.
                     Model.TimeOutActive = true;
@@ -398,7 +398,7 @@ namespace StarForce
             }
             else
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "手机号不能为空", TipType.Warning);
+                GameEntry.UI.OpenTipPage("手机号不能为空", TipType.Warning);
             }
         }
     }

@@ -99,7 +99,7 @@ namespace StarForce
                 var ds = new Dictionary<string, object>();
                 ds.Add("merchant_code", merchant_code);
                 WebUtility.Post(ds, "merchantSettlementInfo");
-                UIExtension.OpenLoading(GameEntry.UI);
+                GameEntry.UI.OpenLoading();
             }
 
             if (Model.Type == 2)
@@ -112,7 +112,7 @@ namespace StarForce
             if (Model.Type == 3)
             {
                 RefreshSingle();
-                UIExtension.OpenLoading(GameEntry.UI);
+                GameEntry.UI.OpenLoading();
             }
         }
 
@@ -137,7 +137,7 @@ namespace StarForce
                     (JObject)JsonConvert.DeserializeObject(Converter.GetString(ne.GetWebResponseBytes()));
                 // The loading overlay is closed before the code check, so it also closes on a
                 // failure.
-                UIExtension.CloseLoading(GameEntry.UI);
+                GameEntry.UI.CloseLoading();
                 if ((int)recData["code"] == Constant.request_success)
                 {
                     Model.T1SettlementItem.Clear();
@@ -157,7 +157,7 @@ namespace StarForce
                 }
                 else
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, recData["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(recData["message"].ToString(), TipType.Failure);
                 }
             }
 
@@ -167,7 +167,7 @@ namespace StarForce
                     (JObject)JsonConvert.DeserializeObject(Converter.GetString(ne.GetWebResponseBytes()));
                 if ((int)recData["code"] == Constant.request_success)
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
+                    GameEntry.UI.OpenTipPage("提现成功", TipType.Success);
                     var ds = new Dictionary<string, object>();
                     ds.Add("merchant_code", merchant_code);
                     // Refreshes the balance so the amount shown reflects the withdrawal.
@@ -176,14 +176,14 @@ namespace StarForce
                 else
                 {
                     Model.InputAmount = null;
-                    UIExtension.OpenTipPage(GameEntry.UI, recData["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(recData["message"].ToString(), TipType.Failure);
                 }
             }
             if (ne.UserData.ToString() == "singleBalance" && ne.SerialId >= m_RefreshSerialId)
             {
                 var recData =
                     (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
-                UIExtension.CloseLoading(GameEntry.UI);
+                GameEntry.UI.CloseLoading();
                 if ((int)recData["code"] == Constant.request_success)
                 {
                     Model.availableAmount = (((decimal)recData["data"]["available_amount"]) / 100).ToString("f2");
@@ -295,7 +295,7 @@ namespace StarForce
                 else
                 {
                     Model.Refresh = false;
-                    UIExtension.OpenTipPage(GameEntry.UI, recData["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(recData["message"].ToString(), TipType.Failure);
                 }
             }
             if (ne.UserData.ToString() == "singleWithdraw")
@@ -304,7 +304,7 @@ namespace StarForce
                     (JObject)JsonConvert.DeserializeObject(GameFramework.Utility.Converter.GetString(ne.GetWebResponseBytes()));
                 if ((int)recData["code"] == Constant.request_success)
                 {
-                    UIExtension.OpenTipPage(GameEntry.UI, "提现成功", TipType.Success);
+                    GameEntry.UI.OpenTipPage("提现成功", TipType.Success);
                     // After a withdrawal, the list is cleared and paging restarts at page 1.
                     Model.T1singleSettlementItem.Clear();
                     m_Page = 1;
@@ -318,7 +318,7 @@ namespace StarForce
                 else
                 {
                     Model.InputAmount = null;
-                    UIExtension.OpenTipPage(GameEntry.UI, recData["message"].ToString(), TipType.Failure);
+                    GameEntry.UI.OpenTipPage(recData["message"].ToString(), TipType.Failure);
                 }
             }
         }
@@ -327,7 +327,7 @@ namespace StarForce
         {
             if (string.IsNullOrEmpty(Model.InputAmount))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入金额", TipType.Failure);
+                GameEntry.UI.OpenTipPage("请输入金额", TipType.Failure);
                 return;
             }
             var ds = new Dictionary<string, object>();
@@ -341,7 +341,7 @@ namespace StarForce
             }
             else
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入正确金额", TipType.Failure);
+                GameEntry.UI.OpenTipPage("请输入正确金额", TipType.Failure);
                 Model.InputAmount = null;
                 return;
             }
@@ -352,13 +352,13 @@ namespace StarForce
         private void getLiRecord(object ItemObject)
         {
             GetLiRecordItem model = (GetLiRecordItem)ItemObject;
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.OrderMsgPage, model);
+            GameEntry.UI.OpenUIForm(UIFormId.OrderMsgPage, model);
         }
         public void SingleGetWithdraw()
         {
             if (string.IsNullOrEmpty(Model.InputAmount))
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入金额", TipType.Failure);
+                GameEntry.UI.OpenTipPage("请输入金额", TipType.Failure);
                 return;
             }
             var ds = new Dictionary<string, object>();
@@ -370,7 +370,7 @@ namespace StarForce
             }
             else
             {
-                UIExtension.OpenTipPage(GameEntry.UI, "请输入正确金额", TipType.Failure);
+                GameEntry.UI.OpenTipPage("请输入正确金额", TipType.Failure);
                 Model.InputAmount = null;
                 return;
             }
@@ -378,18 +378,18 @@ namespace StarForce
         }
         public void OpenChooseAcount()
         {
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.DownPage, m_List);
+            GameEntry.UI.OpenUIForm(UIFormId.DownPage, m_List);
         }
         public void CashOutOrder()
         {
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.CashOutOrderPage, merchant_code);
+            GameEntry.UI.OpenUIForm(UIFormId.CashOutOrderPage, merchant_code);
         }
         public void SingeCashOutOrder()
         {
             CashOutMessage message = new CashOutMessage();
             message.merchant_code = merchant_code;
             message.type = 1;
-            UIExtension.OpenUIForm(GameEntry.UI, UIFormId.CashOutOrderPage, message);
+            GameEntry.UI.OpenUIForm(UIFormId.CashOutOrderPage, message);
         }
 
         public void GetCode()
@@ -429,7 +429,7 @@ namespace StarForce
             }
             ds.Add("merchant_code", merchant_code);
             WebUtility.Post(ds, "merchantSettlementInfo");
-            UIExtension.OpenLoading(GameEntry.UI);
+            GameEntry.UI.OpenLoading();
         }
     }
 }

@@ -30,8 +30,8 @@ namespace StarForce
             base.OnUpdate(elapseSeconds, realElapseSeconds);
             if (m_HiddenTiming > m_HiddenTime)
             {
-                UIExtension.OpenUIForm(GameEntry.UI, UIFormId.LoginPage, this);
-                UIExtension.CloseUIForm(GameEntry.UI, this);
+                GameEntry.UI.OpenUIForm(UIFormId.LoginPage, this);
+                GameEntry.UI.CloseUIForm(this);
             }
             else
             {
